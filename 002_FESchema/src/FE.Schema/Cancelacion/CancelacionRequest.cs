@@ -1,0 +1,7 @@
+namespace FE.Schema.DE.Cancelacion
+{
+    public class CancelacionRequest
+    {
+        public string cdc { get; set; }
+    }
+}

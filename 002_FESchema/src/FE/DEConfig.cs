@@ -1,0 +1,27 @@
+using FE.Logger;
+using FE.Ws.Envio;
+using Newtonsoft.Json;
+using System;
+
+namespace FE.Ws
+{
+    public class DEConfig 
+    {
+        internal JsonSerializerSettings JsonSerializerSettings { get; set; }
+        public DEConfig(String bASE_URL, ILog logging, TokenManager tokenManager)
+        {
+            this.BASE_URL = bASE_URL;
+            Log = logging;
+            this.TokenManager = tokenManager;
+            JsonSerializerSettings = new JsonSerializerSettings() { NullValueHandling = NullValueHandling.Ignore };
+        }
+
+        public String BASE_URL { get; set; }
+
+
+        public ILog Log { get; set; }
+        public TokenManager TokenManager { get; set; }
+        public static DEConfig config;
+
+    }
+}

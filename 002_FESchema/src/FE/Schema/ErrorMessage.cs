@@ -1,0 +1,7 @@
+namespace FE.Schema
+{
+    public class ErrorMessage
+    {
+        public string error { get; set; }
+    }
+}

@@ -1,0 +1,179 @@
+using FE.Schema.User;
+using System;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace FE.Ws.Envio
+{
+    public class WebService
+    {
+        private readonly HttpClient _client;
+        public WebService()
+        {
+            if (DEConfig.config == null)
+            {
+                throw new Exception("No se ha cargado la configuración");
+            }
+            _client = new HttpClient();
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
+        }
+        public class Header
+        {
+            public string HeaderName { get; set; }
+            public string HeaderValue { get; set; }
+            public Header(string _headerName, string _headerValue)
+            {
+                HeaderName = _headerName;
+                HeaderValue = _headerValue;
+            }
+        }
+        public async Task<HttpResponseMessage> Post(string url, string body, string logID, Header[] headers = null, Int64 timeout = 0, bool auth = false, Header[] queryParams = null)
+        {
+            string uri = DEConfig.config.BASE_URL + url;
+            if (queryParams != null)
+            {
+                uri += "?";
+                foreach (var param in queryParams)
+                {
+                    uri = uri + "&" + param.HeaderName + "=" + param.HeaderValue;
+                }
+            }
+            HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, uri);
+            request.Headers.Add("Connection", "keep-alive");
+            if (headers != null)
+            {
+                foreach (var header in headers)
+                {
+                    request.Headers.Add(header.HeaderName, header.HeaderValue);
+                }
+            }
+
+            request.Content = new StringContent(body, Encoding.UTF8, "application/json");
+            if (auth)
+            {
+                request=await DEConfig.config.TokenManager.AuthenticateRequest(request);
+            }
+            string bodyLog = url == new Login().GetLoginURI() ? "(credenciales omitidas)" : body;
+            await DEConfig.config.Log.Register(bodyLog, logID);
+            try
+            {
+                if (timeout > 0)
+                {
+                    _client.Timeout = TimeSpan.FromMilliseconds(timeout);
+                }
+                HttpResponseMessage response = await _client.SendAsync(request);
+                if (response.StatusCode == HttpStatusCode.Unauthorized && auth)
+                {
+                    await DEConfig.config.TokenManager.RefreshToken(request);
+                    request = await DEConfig.config.TokenManager.AuthenticateRequest(request);
+                    response = await _client.SendAsync(request);
+                }
+                return response;
+            }
+            catch (Exception ex)
+            {
+                await DEConfig.config.Log.Register("Atencion(_post):\n" + ex.ToString() + "\nSent JSON\n" + bodyLog, logID, FE.Logger.Logging.LogLevel.Error);
+                return null;
+            }
+        }
+
+        public async Task<HttpResponseMessage> GetConBody(string body, string url, string logID, Header[] headers = null, Header[] queryParams = null, Int64 timeout = 0, bool auth = false)
+        {
+            string uri = DEConfig.config.BASE_URL + url;
+            if (queryParams != null)
+            {
+                uri += "?";
+
+                foreach (var param in queryParams)
+                {
+                    uri = uri + "&" + param.HeaderName + "=" + param.HeaderValue;
+                }
+            }
+            HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, uri);
+            request.Content = new StringContent(body, Encoding.UTF8, "application/json");
+            request.Headers.Add("Connection", "keep-alive");
+
+            if (headers != null)
+            {
+                foreach (var header in headers)
+                {
+                    request.Headers.Add(header.HeaderName, header.HeaderValue);
+                }
+            }
+            if (auth)
+            {
+                request = await DEConfig.config.TokenManager.AuthenticateRequest(request);
+            }
+            try
+            {
+                if (timeout > 0)
+                {
+                    _client.Timeout = TimeSpan.FromMilliseconds(timeout);
+                }
+                HttpResponseMessage response = await _client.SendAsync(request);
+                if (response.StatusCode == HttpStatusCode.Unauthorized && auth)
+                {
+                    await DEConfig.config.TokenManager.RefreshToken(request);
+                    request = await DEConfig.config.TokenManager.AuthenticateRequest(request);
+                    response = await _client.SendAsync(request);
+                }
+                return response;
+            }
+            catch (Exception ex)
+            {
+                await DEConfig.config.Log.Register("Atencion(GET):\n" + ex.ToString() + "\nSent uri\n" + uri, logID, FE.Logger.Logging.LogLevel.Error);
+                return null;
+            }
+        }
+
+        public async Task<HttpResponseMessage> Get(string url, string logID, Header[] headers = null, Header[] queryParams = null, Int64 timeout = 0, bool auth = false)
+        {
+            string uri = DEConfig.config.BASE_URL + url;
+            if (queryParams != null)
+            {
+                uri += "?";
+
+                foreach (var param in queryParams)
+                {
+                    uri = uri + "&" + param.HeaderName + "=" + param.HeaderValue;
+                }
+            }
+            HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, uri);
+            request.Headers.Add("Connection", "keep-alive");
+
+            if (headers != null)
+            {
+                foreach (var header in headers)
+                {
+                    request.Headers.Add(header.HeaderName, header.HeaderValue);
+                }
+            }
+            if (auth)
+            {
+                request = await DEConfig.config.TokenManager.AuthenticateRequest(request);
+            }
+            try
+            {
+                if (timeout > 0)
+                {
+                    _client.Timeout = TimeSpan.FromMilliseconds(timeout);
+                }
+                HttpResponseMessage response = await _client.SendAsync(request);
+                if (response.StatusCode == HttpStatusCode.Unauthorized && auth)
+                {
+                    await DEConfig.config.TokenManager.RefreshToken(request);
+                    request = await DEConfig.config.TokenManager.AuthenticateRequest(request);
+                    response = await _client.SendAsync(request);
+                }
+                return response;
+            }
+            catch (Exception ex)
+            {
+                await DEConfig.config.Log.Register("Atencion(GET):\n" + ex.ToString() + "\nSent uri\n" + uri, logID, FE.Logger.Logging.LogLevel.Error);
+                return null;
+            }
+        }
+    }
+}

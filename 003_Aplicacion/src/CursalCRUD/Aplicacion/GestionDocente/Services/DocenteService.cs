@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using Aplicacion.GestionDocente.Models;
+using Datos;
+
+namespace Aplicacion.GestionDocente.Services
+{
+    public class DocenteService
+    {
+        internal Conexion Con { get; set; }
+
+        public DocenteService(Conexion con){
+            this.Con = con;
+        }
+
+        public IEnumerable<Docente> getDocente(string perId)
+        {
+            return Con.EjecutarSP<Docente>("[Academico].[ListarDocenteHorarioIntegral]", perId);
+        }
+        
+        public IEnumerable<dynamic> verficiarExistenciaDocente(string perId)
+        {
+            return Con.EjecutarSP<dynamic>("[dbo].[pa_consultarExistenciaDocenteIntegral]", perId);
+        }
+
+        public IEnumerable<dynamic> postDocente(RequestDocente a)
+        {
+            return Con.EjecutarSP<dynamic>("[dbo].[pa_RegistrarDocenteIntegral]", a.dni, a.nombres, a.paterno, a.materno, a.correo, a.genero, a.celular, a.direccion, a.tiempo, a.cargo, a.responsable);
+        }
+    }
+}
