@@ -40,7 +40,7 @@ namespace Aplicacion
         public void ConfigureServices(IServiceCollection services)
         {
             services.AddControllers();
-            services.AddTransient<Conexion>(x => new Conexion(Configuration.GetConnectionString("DefaultConnection")));
+            services.AddTransient<Conexion>(x => new Conexion(Configuration.GetConnectionString("DefaultConnection"), Configuration["Proveedor"]));
             services.AddAuthentication("Bearer").AddJwtBearer(options =>
             {
                 options.TokenValidationParameters = new TokenValidationParameters

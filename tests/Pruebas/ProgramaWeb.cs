@@ -1,0 +1,31 @@
+using System.Net.Http.Headers;
+using System.Net.Http.Json;
+using System.Text.Json;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Xunit;
+
+namespace Pruebas
+{
+    /// <summary>
+    /// El programa web tal como arranca (Program y Startup), en el entorno Development: base de datos PostgreSQL de db/postgresql
+    /// </summary>
+    public class ProgramaWeb : WebApplicationFactory<Aplicacion.Program>
+    {
+        public HttpClient ClienteConToken()
+        {
+            var cliente = CreateClient();
+            var respuesta = cliente.PostAsJsonAsync("/General/Login", new { usuario = "12345678", clave = "clave123" }).Result;
+            var token = JsonDocument.Parse(respuesta.Content.ReadAsStringAsync().Result).RootElement.GetProperty("permiso").GetString();
+            cliente.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
+            return cliente;
+        }
+
+        public static JsonElement Json(HttpResponseMessage respuesta)
+        {
+            return JsonDocument.Parse(respuesta.Content.ReadAsStringAsync().Result).RootElement;
+        }
+    }
+
+    [CollectionDefinition("web")]
+    public class ColeccionWeb : ICollectionFixture<ProgramaWeb> { }
+}
