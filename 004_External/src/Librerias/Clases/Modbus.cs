@@ -594,7 +594,7 @@ namespace Librerias.Clases
             try
             {
                 byte[] NumOper = BitConverter.GetBytes(1);
-                byte[] Length = BitConverter.GetBytes(6);
+                byte[] Length = BitConverter.GetBytes(pMensaje.Length - 2);
                 byte[] Protocolo = BitConverter.GetBytes(0);
                 byte[] mensaje = new byte[6 + pMensaje.Length - 2];
 

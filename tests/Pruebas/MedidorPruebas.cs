@@ -1,0 +1,98 @@
+using System.Net;
+using System.Net.Sockets;
+using Aplicacion.Recursos;
+using Librerias.Clases;
+using Xunit;
+
+namespace Pruebas
+{
+    public class MedidorPruebas
+    {
+        private readonly Modbus modbus = new Modbus((TcpClient)null);
+
+        [Fact]
+        public void ComandoLectura_ArmaLaTramaConSuCRC()
+        {
+            byte[] trama = new byte[8];
+            modbus.ComandoLectura(1, 0, 10, ref trama);
+            Assert.Equal(new byte[] { 0x01, 0x03, 0x00, 0x00, 0x00, 0x0A, 0xC5, 0xCD }, trama);
+        }
+
+        [Fact]
+        public void ComandoEscritura_ArmaLaTramaYSuCabeceraTCPConLaLongitudReal()
+        {
+            byte[] trama = null, crc = new byte[2];
+            modbus.ComandoEscritura(1, 4103, 4, new byte[] { 0x00, 0x25, 0x12, 0x10, 0x04, 0x13, 0x45, 0x30 }, ref trama);
+            Assert.Equal(new byte[] { 0x01, 0x10, 0x10, 0x07, 0x00, 0x04, 0x08, 0x00, 0x25 }, trama.Take(9));
+            Assert.Equal(17, trama.Length);
+            modbus.ObtenerCRC(trama, ref crc);
+            Assert.Equal(crc, trama.Skip(15));
+
+            modbus.ComandoTCP(ref trama);
+            Assert.Equal(new byte[] { 0x00, 0x01, 0x00, 0x00, 0x00, 15, 0x01, 0x10 }, trama.Take(8));
+            Assert.Equal(21, trama.Length);
+        }
+
+        [Fact]
+        public void RespuestaConUnByteAlterado_NoCoincideConSuCRC()
+        {
+            byte[] respuesta = { 0x01, 0x03, 0x02, 0x00, 0x01, 0x00, 0x00 }, crc = new byte[2];
+            modbus.ObtenerCRC(respuesta, ref crc);
+            respuesta[5] = crc[0]; respuesta[6] = crc[1];
+            respuesta[4] = 0x02;
+            modbus.ObtenerCRC(respuesta, ref crc);
+            Assert.False(crc[0] == respuesta[5] && crc[1] == respuesta[6]);
+        }
+
+        [Fact]
+        public async Task Lectura_PorTCP_DecodificaLosRegistrosQueResponde()
+        {
+            var escucha = new TcpListener(IPAddress.Loopback, 0);
+            escucha.Start();
+            byte[] peticion = new byte[12];
+            var medidor = Task.Run(async () =>
+            {
+                using var cliente = await escucha.AcceptTcpClientAsync();
+                var flujo = cliente.GetStream();
+                await flujo.ReadExactlyAsync(peticion);
+                byte[] datos = { 0xFF, 0xED, 0x29, 0x79, 0xFC, 0x18 };   // -1234567 y -1000
+                byte[] respuesta = { 0x00, 0x01, 0x00, 0x00, 0x00, (byte)(3 + datos.Length), peticion[6], 0x03, (byte)datos.Length };
+                await flujo.WriteAsync(respuesta.Concat(datos).ToArray());
+                await Task.Delay(500);
+            });
+
+            var disp = new Dispositivo("127.0.0.1", ((IPEndPoint)escucha.LocalEndpoint).Port);
+            disp.SetIdentidad(1);
+            byte[] r = null;
+            int estado = disp.Lectura(256, 3, ref r, 1000);
+            await medidor;
+            escucha.Stop();
+
+            Assert.Equal(Modbus.RES_OK, estado);
+            Assert.Equal(new byte[] { 0x00, 0x00, 0x00, 0x06, 0x01, 0x03, 0x01, 0x00, 0x00, 0x03 }, peticion.Skip(2));
+            Assert.Equal(-1234567, Variables.getInt32(r[3], r[4], r[5], r[6]));
+            Assert.Equal(-1000, Variables.getInt16(r[7], r[8]));
+        }
+
+        [Fact]
+        public void Variables_RangoYBCD()
+        {
+            Assert.True(Variables.Rango("30", 1, 30));
+            Assert.False(Variables.Rango("31", 1, 30));
+            Assert.False(Variables.Rango("", 0, 255));
+            Assert.Equal(0x25, Variables.EnteroAHex(25));
+            Assert.Equal(12, Variables.VAL_MESES.Length);
+        }
+
+        [Theory]
+        [InlineData("Español", "Salir", "Hora")]
+        [InlineData("English", "Exit", "Hour")]
+        [InlineData("Français", "Sortir", "Heure")]
+        public void Textos_TraduceSegunElIdioma(string idioma, string salir, string hora)
+        {
+            var textos = new Textos(idioma);
+            Assert.Equal(salir, textos.Idiomas.Get("Salir"));
+            Assert.Equal(hora, textos.Idiomas.Get("Hora"));
+        }
+    }
+}
