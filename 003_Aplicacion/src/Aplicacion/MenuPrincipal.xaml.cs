@@ -50,7 +50,7 @@ namespace Aplicacion
             {
                 byte[] Respuesta_1 = null;
                 disp.Lectura(0x8100, 4, ref Respuesta_1, VariablesEquipo.RESPUESTA_TIEMPO);
-                if (Respuesta_1 != null && Respuesta_1.Length == 13)
+                if (Respuesta_1 != null && Respuesta_1.Length == (disp.modbus.MODO_PROTOCOLO == Modbus.MODO_PROTOCOLO_TCP ? 11 : 13))
                 {                    
                     Librerias.Clases.Configuracion.SetAplicacionNombre(this, "AppNombreM1DL3T-MID");                    
                 }

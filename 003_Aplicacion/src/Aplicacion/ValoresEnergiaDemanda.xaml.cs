@@ -41,16 +41,16 @@ namespace Aplicacion
 			{
 					if (Respuesta == null) { return; }
 					var DATOS = Respuesta;
-										txt_EnergiaActivaTotalReiniciable.Set((getInt32(DATOS[3], DATOS[4], DATOS[5], DATOS[6]) / 100d).ToString(), "kvarh");
+										txt_EnergiaActivaTotalReiniciable.Set((getInt32(DATOS[3], DATOS[4], DATOS[5], DATOS[6]) / 100d).ToString(), "kWh");
 										txt_EnergiaReactivaTotalReiniciable.Set((getInt32(DATOS[7], DATOS[8], DATOS[9], DATOS[10]) / 100d).ToString(), "kvarh");
-										txt_DemandaActivaExportada.Set((getInt32(DATOS[11], DATOS[12], DATOS[13], DATOS[14]) / 100d).ToString(), "kvarh");
-										txt_DemandaMaximaEnergiaActivaExportada.Set((getInt32(DATOS[15], DATOS[16], DATOS[17], DATOS[18]) / 100d).ToString(), "kvarh");
-										txt_DemandaActivaImportada.Set((getInt32(DATOS[19], DATOS[20], DATOS[21], DATOS[22]) / 100d).ToString(), "kvarh");
-										txt_DemandaMaximaEnergiaActivaImportada.Set((getInt32(DATOS[23], DATOS[24], DATOS[25], DATOS[26]) / 100d).ToString(), "kvarh");
-										txt_DemandaReactivaExportada.Set((getInt32(DATOS[27], DATOS[28], DATOS[29], DATOS[30]) / 100d).ToString(), "kvarh");
-										txt_DemandaReactivaMaximaExportada.Set((getInt32(DATOS[31], DATOS[32], DATOS[33], DATOS[34]) / 100d).ToString(), "kvarh");
-										txt_DemandaReactivaImportada.Set((getInt32(DATOS[35], DATOS[36], DATOS[37], DATOS[38]) / 100d).ToString(), "kvarh");
-										txt_DemandaReactivaMaximaImportada.Set((getInt32(DATOS[39], DATOS[40], DATOS[41], DATOS[42]) / 100d).ToString(), "kvarh");
+										txt_DemandaActivaExportada.Set((getInt32(DATOS[11], DATOS[12], DATOS[13], DATOS[14]) / 100d).ToString(), "kW");
+										txt_DemandaMaximaEnergiaActivaExportada.Set((getInt32(DATOS[15], DATOS[16], DATOS[17], DATOS[18]) / 100d).ToString(), "kW");
+										txt_DemandaActivaImportada.Set((getInt32(DATOS[19], DATOS[20], DATOS[21], DATOS[22]) / 100d).ToString(), "kW");
+										txt_DemandaMaximaEnergiaActivaImportada.Set((getInt32(DATOS[23], DATOS[24], DATOS[25], DATOS[26]) / 100d).ToString(), "kW");
+										txt_DemandaReactivaExportada.Set((getInt32(DATOS[27], DATOS[28], DATOS[29], DATOS[30]) / 100d).ToString(), "kvar");
+										txt_DemandaReactivaMaximaExportada.Set((getInt32(DATOS[31], DATOS[32], DATOS[33], DATOS[34]) / 100d).ToString(), "kvar");
+										txt_DemandaReactivaImportada.Set((getInt32(DATOS[35], DATOS[36], DATOS[37], DATOS[38]) / 100d).ToString(), "kvar");
+										txt_DemandaReactivaMaximaImportada.Set((getInt32(DATOS[39], DATOS[40], DATOS[41], DATOS[42]) / 100d).ToString(), "kvar");
 										Respuesta = null;
 			}
 			catch (Exception) { }

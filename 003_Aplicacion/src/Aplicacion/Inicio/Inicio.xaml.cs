@@ -103,7 +103,8 @@ namespace Aplicacion
         {
           if (txt_DireccionTCPIP.Text == "" || txt_Puerto.Text == "" )
           {
-            new Alerta(this, Alerta.ICO_OK, Textos.Idiomas.Get("Campos vacíos")).Show();
+            new Alerta(this, Alerta.ICO_ALERTA, Textos.Idiomas.Get("Campos vacíos")).Show();
+            return;
           }
         }
 
