@@ -45,27 +45,28 @@ namespace Pruebas
         }
 
         [Fact]
-        public async Task Lectura_PorTCP_DecodificaLosRegistrosQueResponde()
+        public void Lectura_PorTCP_DecodificaLosRegistrosQueResponde()
         {
             var escucha = new TcpListener(IPAddress.Loopback, 0);
             escucha.Start();
             byte[] peticion = new byte[12];
-            var medidor = Task.Run(async () =>
+            var medidor = new Thread(() =>
             {
-                using var cliente = await escucha.AcceptTcpClientAsync();
+                using var cliente = escucha.AcceptTcpClient();
                 var flujo = cliente.GetStream();
-                await flujo.ReadExactlyAsync(peticion);
+                flujo.ReadExactly(peticion);
                 byte[] datos = { 0xFF, 0xED, 0x29, 0x79, 0xFC, 0x18 };   // -1234567 y -1000
                 byte[] respuesta = { 0x00, 0x01, 0x00, 0x00, 0x00, (byte)(3 + datos.Length), peticion[6], 0x03, (byte)datos.Length };
-                await flujo.WriteAsync(respuesta.Concat(datos).ToArray());
-                await Task.Delay(500);
+                flujo.Write(respuesta.Concat(datos).ToArray());
+                Thread.Sleep(1500);
             });
+            medidor.Start();
 
             var disp = new Dispositivo("127.0.0.1", ((IPEndPoint)escucha.LocalEndpoint).Port);
             disp.SetIdentidad(1);
             byte[] r = null;
             int estado = disp.Lectura(256, 3, ref r, 1000);
-            await medidor;
+            medidor.Join();
             escucha.Stop();
 
             Assert.Equal(Modbus.RES_OK, estado);
