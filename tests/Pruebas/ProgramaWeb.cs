@@ -1,7 +1,9 @@
 using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using System.Text.Json;
+using MediatR;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
 namespace Pruebas
@@ -11,13 +13,24 @@ namespace Pruebas
     /// </summary>
     public class ProgramaWeb : WebApplicationFactory<Aplicacion.Program>
     {
-        public HttpClient ClienteConToken()
+        public HttpClient ClienteConToken(string token = null)
         {
             var cliente = CreateClient();
-            var respuesta = cliente.PostAsJsonAsync("/General/Login", new { usuario = "12345678", clave = "clave123" }).Result;
-            var token = JsonDocument.Parse(respuesta.Content.ReadAsStringAsync().Result).RootElement.GetProperty("permiso").GetString();
+            if (token == null)
+            {
+                var respuesta = cliente.PostAsJsonAsync("/General/Login", new { usuario = "12345678", clave = "clave123" }).Result;
+                token = JsonDocument.Parse(respuesta.Content.ReadAsStringAsync().Result).RootElement.GetProperty("permiso").GetString();
+            }
             cliente.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
             return cliente;
+        }
+
+        /// <summary>
+        /// El IMediator del proveedor de servicios del programa, en un ambito nuevo
+        /// </summary>
+        public IMediator Mediador()
+        {
+            return Services.CreateScope().ServiceProvider.GetRequiredService<IMediator>();
         }
 
         public static JsonElement Json(HttpResponseMessage respuesta)

@@ -11,6 +11,10 @@ using Microsoft.AspNetCore.Authentication.JwtBearer;
 using Microsoft.IdentityModel.Tokens;
 using Microsoft.OpenApi.Models;
 using System.Text;
+using Aplicacion.ManejadorError;
+using MediatR;
+using Microsoft.EntityFrameworkCore;
+using Persistencia;
 
 namespace Aplicacion
 {
@@ -41,6 +45,10 @@ namespace Aplicacion
         {
             services.AddControllers();
             services.AddTransient<Conexion>(x => new Conexion(Configuration.GetConnectionString("DefaultConnection"), Configuration["Proveedor"]));
+            services.AddDbContext<ValdeRelDBContext>(UsarMotor);
+            services.AddMediatR(c => c.RegisterServicesFromAssembly(typeof(Startup).Assembly));
+            services.AddAutoMapper(typeof(MappingProfile));
+            services.AddTransient<Seguridad.TokenManager>();
             services.AddAuthentication("Bearer").AddJwtBearer(options =>
             {
                 options.TokenValidationParameters = new TokenValidationParameters
@@ -110,6 +118,18 @@ namespace Aplicacion
         }
 
         /// <summary>
+        /// Motor de base de datos de los contextos EF segun la configuracion "Proveedor": SQL Server (por defecto) o PostgreSQL
+        /// </summary>
+        private void UsarMotor(DbContextOptionsBuilder opciones)
+        {
+            string cadena = Configuration.GetConnectionString("DefaultConnection");
+            if (string.Equals(Configuration["Proveedor"], "PostgreSQL", StringComparison.OrdinalIgnoreCase))
+                opciones.UseNpgsql(cadena);
+            else
+                opciones.UseSqlServer(cadena);
+        }
+
+        /// <summary>
         /// Metodo para configurar lass opciones HTTP
         /// </summary>
         /// <param name="app">Propiedad que configurar lar respuestas HTTP para su XML o JSON</param>
@@ -125,6 +145,7 @@ namespace Aplicacion
                 app.UseExceptionHandler("/Error");
                 app.UseHsts();
             }
+            app.UseMiddleware<ManejadorErrorMiddleware>();
             app.UseAuthentication();
             app.UseRouting();
             app.UseCors();

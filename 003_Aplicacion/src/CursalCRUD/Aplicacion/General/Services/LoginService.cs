@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.IdentityModel.Tokens.Jwt;
 using System.Linq;
 using System.Security.Claims;
-using System.Text;
 using Aplicacion.General.Models;
 using Datos;
 using Microsoft.Extensions.Configuration;
-using Microsoft.IdentityModel.Tokens;
 
 namespace Aplicacion.General.Services
 {
@@ -40,14 +37,7 @@ namespace Aplicacion.General.Services
                 new Claim("persPaterno", usuario.persPaterno),
                 new Claim("persMaterno", usuario.persMaterno),
             };
-            var clave = new SymmetricSecurityKey(Encoding.UTF8.GetBytes(Configuracion["JWT:ClaveSecreta"]));
-            var token = new JwtSecurityToken(
-                issuer: Configuracion["JWT:Issuer"],
-                audience: Configuracion["JWT:Audience"],
-                claims: claims,
-                expires: DateTime.UtcNow.AddHours(8),
-                signingCredentials: new SigningCredentials(clave, SecurityAlgorithms.HmacSha256));
-            return new JwtSecurityTokenHandler().WriteToken(token);
+            return new Seguridad.TokenManager(Configuracion).Firmar(claims, DateTime.UtcNow.AddHours(8));
         }
 
         public IEnumerable<Menu> GetMenu(string sistema, string docNumId, int aplicacion)

@@ -1,0 +1,2 @@
+// Espacio de nombres que importan ConsultaCabecera y CobroFacturas; no se usa nada de el
+namespace ControlesInv { }

@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using System.Threading.Tasks;
+using Aplicacion.ManejadorError;
+using MediatR;
+using Microsoft.EntityFrameworkCore;
+using Persistencia;
+
+namespace Aplicacion.Inventario
+{
+    public static class Apertura
+    {
+        /// <summary>
+        /// Rechaza el pedido sin numero de apertura y devuelve el numero sin espacios
+        /// </summary>
+        public static string Validar(string numapertura)
+        {
+            if (numapertura == null || numapertura.Trim().Equals(""))
+            {
+                throw new ManejadorExcepcion(HttpStatusCode.BadRequest, "Campo numapertura(requerido) no ingresado");
+            }
+            return numapertura.Trim();
+        }
+    }
+
+    /// <summary>
+    /// Manejador de las listas de una apertura: devuelve, sin seguimiento, las filas que elige Consultar
+    /// </summary>
+    public abstract class ManejadorApertura<TPedido, TFila> : IRequestHandler<TPedido, List<TFila>>
+        where TPedido : IRequest<List<TFila>> where TFila : class
+    {
+        protected readonly ValdeRelDBContext context;
+
+        protected ManejadorApertura(ValdeRelDBContext context)
+        {
+            this.context = context;
+        }
+
+        protected abstract IQueryable<TFila> Consultar(TPedido request);
+
+        public async Task<List<TFila>> Handle(TPedido request, CancellationToken cancellationToken)
+        {
+            return await Consultar(request).AsNoTracking().ToListAsync(cancellationToken);
+        }
+    }
+}

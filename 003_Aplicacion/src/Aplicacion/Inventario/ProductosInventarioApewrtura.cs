@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using System.Linq;
+using Dominio;
+using MediatR;
+using Persistencia;
+
+namespace Aplicacion.Inventario.P
+{
+    public class ProductosInventarioApewrtura : IRequest<List<V_LISTAPRODUCTOSINVENTARIO_POR_APERTURA>>
+    {
+        public string NumApertura { get; set; }
+
+        public class Manejador : ManejadorApertura<ProductosInventarioApewrtura, V_LISTAPRODUCTOSINVENTARIO_POR_APERTURA>
+        {
+            public Manejador(ValdeRelDBContext context) : base(context)
+            {
+            }
+
+            protected override IQueryable<V_LISTAPRODUCTOSINVENTARIO_POR_APERTURA> Consultar(ProductosInventarioApewrtura request)
+            {
+                string numapertura = Apertura.Validar(request.NumApertura);
+                return context.V_ListaProductosInventarioPorApertura.Where(p => p.NUMAPERTURA.Trim().Equals(numapertura));
+            }
+        }
+    }
+}

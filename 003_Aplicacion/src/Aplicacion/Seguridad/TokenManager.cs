@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using System.IdentityModel.Tokens.Jwt;
+using System.Security.Claims;
+using System.Text;
+using Microsoft.Extensions.Configuration;
+using Microsoft.IdentityModel.Tokens;
+
+namespace Seguridad
+{
+    /// <summary>
+    /// Genera los token JWT del API con la configuracion JWT (Issuer, Audience, ClaveSecreta)
+    /// </summary>
+    public class TokenManager
+    {
+        private readonly IConfiguration configuracion;
+
+        public TokenManager(IConfiguration configuracion)
+        {
+            this.configuracion = configuracion;
+        }
+
+        /// <summary>
+        /// Token del usuario (codigo en ClaimTypes.Name) con su rol, valido por 8 horas
+        /// </summary>
+        public TokenDatos GenerateToken(string id, string rol)
+        {
+            var expira = DateTime.UtcNow.AddHours(8);
+            return new TokenDatos
+            {
+                Token = Firmar(new[] { new Claim(ClaimTypes.Name, id), new Claim(ClaimTypes.Role, rol) }, expira),
+                Expires = expira
+            };
+        }
+
+        public string Firmar(IEnumerable<Claim> claims, DateTime expira)
+        {
+            var clave = new SymmetricSecurityKey(Encoding.UTF8.GetBytes(configuracion["JWT:ClaveSecreta"]));
+            var token = new JwtSecurityToken(
+                issuer: configuracion["JWT:Issuer"],
+                audience: configuracion["JWT:Audience"],
+                claims: claims,
+                expires: expira,
+                signingCredentials: new SigningCredentials(clave, SecurityAlgorithms.HmacSha256));
+            return new JwtSecurityTokenHandler().WriteToken(token);
+        }
+    }
+
+    public class TokenDatos
+    {
+        public string Token { get; set; }
+        public DateTime Expires { get; set; }
+    }
+}
