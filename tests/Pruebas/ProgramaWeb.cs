@@ -2,6 +2,7 @@ using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using System.Text.Json;
 using MediatR;
+using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
@@ -9,10 +10,24 @@ using Xunit;
 namespace Pruebas
 {
     /// <summary>
-    /// El programa web tal como arranca (Program y Startup), en el entorno Development: base de datos PostgreSQL de db/postgresql
+    /// El programa web tal como arranca (Program y Startup), en el entorno Development: base de datos PostgreSQL de db/postgresql,
+    /// con el programa de servicios externos (stubs/ServiciosExternos) escuchando en la direccion de su configuracion
     /// </summary>
     public class ProgramaWeb : WebApplicationFactory<Aplicacion.Program>
     {
+        private readonly WebApplication servicios = ServiciosExternos.Programa.Crear(new[] { "--urls", "http://127.0.0.1:5090" });
+
+        public ProgramaWeb()
+        {
+            servicios.StartAsync().Wait();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            servicios.StopAsync().Wait();
+            base.Dispose(disposing);
+        }
+
         public HttpClient ClienteConToken(string token = null)
         {
             var cliente = CreateClient();

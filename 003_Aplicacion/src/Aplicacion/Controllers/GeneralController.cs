@@ -21,11 +21,13 @@ namespace Aplicacion.General
         private readonly LoginService _loginService;
         private readonly GeneralService _generalService;
         private readonly Utilitarios _utilitarios = new Utilitarios();
+        private readonly IConfiguration _configuracion;
 
         public GeneralController(Conexion con, IConfiguration conf)
         {
             _loginService = new LoginService(con, conf);
             _generalService = new GeneralService(con);
+            _configuracion = conf;
         }
 
         [HttpPost("auditoria")]
@@ -345,7 +347,7 @@ namespace Aplicacion.General
                     client.DefaultRequestHeaders.Authorization =
                   new AuthenticationHeaderValue("Bearer", "");
                     var response = await client
-.GetAsync("https://consulta.api-peru.com/api/dni/" + dni);
+.GetAsync(_configuracion["ConsultaDniRuc"] + "dni/" + dni);
                     response.EnsureSuccessStatusCode();
                     string responseBody = await response
 .Content.ReadAsStringAsync();
@@ -401,7 +403,7 @@ namespace Aplicacion.General
                     client.DefaultRequestHeaders.Authorization =
                   new AuthenticationHeaderValue("Bearer", "<API_PERU_TOKEN>");
                     var response = await client
-.GetAsync("https://consulta.api-peru.com/api/ruc/" + ruc);
+.GetAsync(_configuracion["ConsultaDniRuc"] + "ruc/" + ruc);
                     response.EnsureSuccessStatusCode();
                     string responseBody = await response.Content.ReadAsStringAsync();
                     var dataObject = JsonSerializer.Deserialize<object>(responseBody);

@@ -136,6 +136,8 @@ namespace Aplicacion
         /// <param name="env">Propiedad que indica el entorno de como se ejecutra el API</param>
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)
         {
+            FE.Ws.DEConfig.config = new FE.Ws.DEConfig(Configuration["FE:BASE_URL"], new RegistroFE(app.ApplicationServices.GetRequiredService<ILogger<RegistroFE>>()),
+                new FE.Ws.Envio.TokenManager(Configuration["FE:Usuario"], Configuration["FE:Clave"]));
             if (env.IsDevelopment())
             {
                 app.UseDeveloperExceptionPage();
