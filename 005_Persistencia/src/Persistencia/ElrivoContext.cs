@@ -1,10 +1,10 @@
 using System.Reflection;
 using FE;
 using FE.Dominio.TABLAS;
-using FE.Dominio.VISTAS.V_FACTURA;
-using FE.Dominio.VISTAS.V_NOTACREDITO;
-using FE.Dominio.VISTAS.V_NOTADEBITO;
-using FE.Dominio.VISTAS.V_NOTAREMISION;
+using static FE.Dominio.VISTAS.V_FACTURA;
+using static FE.Dominio.VISTAS.V_NOTACREDITO;
+using static FE.Dominio.VISTAS.V_NOTADEBITO;
+using static FE.Dominio.VISTAS.V_NOTAREMISION;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.VisualBasic;
 
@@ -143,16 +143,16 @@ public class ElrivoContext : DbContext
                    fc.HasNoKey();
                    });   
 
-      modelBuilder.Entity<V_NOTADEBITO_CABECERA>(
+      modelBuilder.Entity<V_NOTADEBITO_DETALLE>(
      fc =>{
-                   fc.ToView("V_NOTADEBITO_CABECERA");
+                   fc.ToView("V_NOTADEBITO_DETALLE");
                    fc.HasNoKey();
                    });                            
     
 
-      modelBuilder.Entity<V_NOTADEBITO_CABECERA>(
+      modelBuilder.Entity<V_NOTADEBITO_DOCUMENTOASOCIADO>(
      fc =>{
-                   fc.ToView("V_NOTADEBITO_CABECERA");
+                   fc.ToView("V_NOTADEBITO_DOCUMENTOASOCIADO");
                    fc.HasNoKey();
                    });     
 

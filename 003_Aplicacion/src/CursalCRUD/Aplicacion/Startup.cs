@@ -45,7 +45,11 @@ namespace Aplicacion
         {
             services.AddControllers();
             services.AddTransient<Conexion>(x => new Conexion(Configuration.GetConnectionString("DefaultConnection"), Configuration["Proveedor"]));
+            AppContext.SetSwitch("Npgsql.EnableLegacyTimestampBehavior", true);   // PostgreSQL: fechas locales, como en SQL Server
             services.AddDbContext<ValdeRelDBContext>(UsarMotor);
+            services.AddDbContext<ElrivoContext>(UsarMotor);
+            services.AddScoped<Persistencia.DEService.NotaDebito>();
+            services.AddScoped<Persistencia.DEService.NotaRemision>();
             services.AddMediatR(c => c.RegisterServicesFromAssembly(typeof(Startup).Assembly));
             services.AddAutoMapper(typeof(MappingProfile));
             services.AddTransient<Seguridad.TokenManager>();

@@ -10,9 +10,8 @@ using FE.Schema.DE.EnvioDE;
 using Persistencia;
 using Persistencia.DEService;
 using static FE.Schema.DE.ConsultaDE.ConsultaDE_Response;
-using Aplicacion.Marcaciones;
-using Persistencia.CT;
-using Field = Persistencia.CT.Config.Field;
+using FE.Schema.DE.ConsultaDE;
+using Aplicacion.ManejadorError;
 
 namespace Aplicacion.DE
 {
@@ -41,7 +40,7 @@ namespace Aplicacion.DE
             {
                 if (request.codigoNotaDebito == null)
                 {
-                    throw new ManejadorException(HttpStatusCode.BadRequest, "Debe de ingresar el codigo de NotaDebito");
+                    throw new ManejadorExcepcion(HttpStatusCode.BadRequest, "Debe de ingresar el codigo de NotaDebito");
                 }
 
                 var rs = await NotaDebitoService.GetCabecera(request.codigoNotaDebito, cancellationToken);
@@ -103,23 +102,23 @@ namespace Aplicacion.DE
             {
                 if (request.codigoNotaDebito is null)
                 {
-                    throw new ManejadorException(HttpStatusCode.BadRequest, "Debe de ingresar el codigo de NotaDebito");
+                    throw new ManejadorExcepcion(HttpStatusCode.BadRequest, "Debe de ingresar el codigo de NotaDebito");
                 }
 
                 var cabecera = await context.V_NOTADEBITO_CABECERA.AsNoTracking().Where(vf => request.codigoNotaDebito.Equals(vf.ID_DE.Trim())).FirstOrDefaultAsync(cancellationToken);
 
                 if (cabecera is null)
                 {
-                    throw new ManejadorException(HttpStatusCode.BadRequest, "No se han podido encontrar los datos de la NotaDebito.");
+                    throw new ManejadorExcepcion(HttpStatusCode.BadRequest, "No se han podido encontrar los datos de la NotaDebito.");
                 }
 
-                FE.Dominio.TABLAS.RemisionDE RemisionDE = new();
+                FE.Dominio.TABLAS.NotaDebitoDE RemisionDE = new();
 
                 var resultado = await FE.Ws.Envio.DE.ConsultarDTE(6, cabecera.numeroComprobante, cabecera.timbrado, cabecera,string.Empty);
 
                 if(resultado == null) 
                 { 
-                    throw new ManejadorException(HttpStatusCode.BadRequest, "No se han podido recuperar los datos");
+                    throw new ManejadorExcepcion(HttpStatusCode.BadRequest, "No se han podido recuperar los datos");
                 }
 
                 foreach(var de in resultado)
@@ -136,9 +135,9 @@ namespace Aplicacion.DE
                         RemisionDE.FECGRA = DateTime.Now;
                         RemisionDE.Codigo = request.codigoNotaDebito;
 
-                        if (consultaCDC != null && consultaCDC.Comprobantes != null && consultaCDC.Comprobantes.Length > 0 && await context.RemisionDE.AsNoTracking().Where(v => v.CDC.Equals(de.codigoControl)).Select(v => v.Codigo).FirstOrDefaultAsync(cancellationToken) == null) {
+                        if (consultaCDC != null && consultaCDC.Comprobantes != null && consultaCDC.Comprobantes.Length > 0 && await context.NOTADEBITODE.AsNoTracking().Where(v => v.CDC.Equals(de.codigoControl)).Select(v => v.Codigo).FirstOrDefaultAsync(cancellationToken) == null) {
                             RemisionDE.XML_FIRMADO = consultaCDC.Comprobantes[0].xmlContent;
-                            await context.RemisionDE.AddAsync(RemisionDE, cancellationToken);
+                            await context.NOTADEBITODE.AddAsync(RemisionDE, cancellationToken);
                         }
                     }
 

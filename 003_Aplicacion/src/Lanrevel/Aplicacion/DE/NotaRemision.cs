@@ -10,9 +10,8 @@ using FE.Schema.DE.EnvioDE;
 using Persistencia;
 using Persistencia.DEService;
 using static FE.Schema.DE.ConsultaDE.ConsultaDE_Response;
-using Aplicacion.Marcaciones;
-using Persistencia.CT;
-using Field = Persistencia.CT.Config.Field;
+using FE.Schema.DE.ConsultaDE;
+using Aplicacion.ManejadorError;
 
 namespace Aplicacion.DE
 {
@@ -41,7 +40,7 @@ namespace Aplicacion.DE
             {
                 if (request.codigoNotaRemision == null)
                 {
-                    throw new ManejadorException(HttpStatusCode.BadRequest, "Debe de ingresar el codigo de NotaRemision");
+                    throw new ManejadorExcepcion(HttpStatusCode.BadRequest, "Debe de ingresar el codigo de NotaRemision");
                 }
 
                 var rs = await NotaRemisionService.GetCabecera(request.codigoNotaRemision, cancellationToken);
@@ -105,14 +104,14 @@ namespace Aplicacion.DE
             {
                 if (request.codigoNotaRemision is null)
                 {
-                    throw new ManejadorException(HttpStatusCode.BadRequest, "Debe de ingresar el codigo de NotaRemision");
+                    throw new ManejadorExcepcion(HttpStatusCode.BadRequest, "Debe de ingresar el codigo de NotaRemision");
                 }
 
                 var cabecera = await context.V_NOTAREMISION_CABECERA.AsNoTracking().Where(vf => request.codigoNotaRemision.Equals(vf.ID_DE.Trim())).FirstOrDefaultAsync(cancellationToken);
 
                 if (cabecera is null)
                 {
-                    throw new ManejadorException(HttpStatusCode.BadRequest, "No se han podido encontrar los datos de la NotaRemision.");
+                    throw new ManejadorExcepcion(HttpStatusCode.BadRequest, "No se han podido encontrar los datos de la NotaRemision.");
                 }
 
                 FE.Dominio.TABLAS.RemisionDE RemisionDE = new();
@@ -121,7 +120,7 @@ namespace Aplicacion.DE
 
                 if(resultado == null) 
                 { 
-                    throw new ManejadorException(HttpStatusCode.BadRequest, "No se han podido recuperar los datos");
+                    throw new ManejadorExcepcion(HttpStatusCode.BadRequest, "No se han podido recuperar los datos");
                 }
 
                 foreach(var de in resultado)
