@@ -1,9 +1,8 @@
-using System.Net;
 using Aplicacion;
-using Aplicacion.ManejadorError;
 using Microsoft.Extensions.DependencyInjection;
 using Persistencia;
 using Xunit;
+using static Pruebas.ProgramaWeb;
 
 namespace Pruebas
 {
@@ -15,13 +14,6 @@ namespace Pruebas
 
         private ConsultaCabecera.ConsultaPorClienteCabecera Consulta(string nroDocumento, string password = "pronet") =>
             new ConsultaCabecera.ConsultaPorClienteCabecera { usuario = "pronet", password = password, nroDocumento = nroDocumento, moneda = "PYG" };
-
-        private static async Task<string> Error(Task<object> pedido)
-        {
-            var error = await Assert.ThrowsAsync<ManejadorExcepcion>(() => pedido);
-            Assert.Equal(HttpStatusCode.BadRequest, error.Codigo);
-            return error.Errores.ToString();
-        }
 
         [Fact]
         public async Task ConsultaCabecera_SegunLasDeudasDelCliente_YRegistraCadaConsulta()

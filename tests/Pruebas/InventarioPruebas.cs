@@ -1,7 +1,6 @@
 using System.Net;
 using System.Net.Http.Json;
 using Aplicacion;
-using Aplicacion.ManejadorError;
 using Aplicacion.Sucursal;
 using Aplicacion.TipoComprobante;
 using Xunit;
@@ -21,13 +20,6 @@ namespace Pruebas
             var cliente = programa.ClienteConToken(login.token);
             cliente.DefaultRequestHeaders.Add("numapertura", "AP-0001");
             return cliente;
-        }
-
-        private static async Task<string> Error(Task<object> pedido)
-        {
-            var error = await Assert.ThrowsAsync<ManejadorExcepcion>(() => pedido);
-            Assert.Equal(HttpStatusCode.BadRequest, error.Codigo);
-            return error.Errores.ToString();
         }
 
         [Fact]

@@ -48,6 +48,16 @@ namespace Pruebas
             return Services.CreateScope().ServiceProvider.GetRequiredService<IMediator>();
         }
 
+        /// <summary>
+        /// El mensaje de la ManejadorExcepcion (400) con que el manejador rechaza el pedido
+        /// </summary>
+        public static async Task<string> Error(Task<object> pedido)
+        {
+            var error = await Assert.ThrowsAsync<Aplicacion.ManejadorError.ManejadorExcepcion>(() => pedido);
+            Assert.Equal(System.Net.HttpStatusCode.BadRequest, error.Codigo);
+            return error.Errores.ToString();
+        }
+
         public static JsonElement Json(HttpResponseMessage respuesta)
         {
             return JsonDocument.Parse(respuesta.Content.ReadAsStringAsync().Result).RootElement;

@@ -4,6 +4,7 @@ using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using Aplicacion.ManejadorError;
+using Dominio;
 using MediatR;
 using Microsoft.EntityFrameworkCore;
 using Persistencia;
@@ -22,6 +23,17 @@ namespace Aplicacion.Inventario
                 throw new ManejadorExcepcion(HttpStatusCode.BadRequest, "Campo numapertura(requerido) no ingresado");
             }
             return numapertura.Trim();
+        }
+
+        /// <summary>
+        /// Rechaza el pedido sin productos contados
+        /// </summary>
+        public static void ValidarProductos(List<V_LISTAINVENTARIOPORCONTROLADOR> productos)
+        {
+            if (productos == null || productos.Count == 0)
+            {
+                throw new ManejadorExcepcion(HttpStatusCode.BadRequest, "Campo productos(requerido) no ingresado");
+            }
         }
     }
 

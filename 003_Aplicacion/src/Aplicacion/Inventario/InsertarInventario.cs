@@ -41,10 +41,7 @@ namespace Aplicacion.Inventario
         /// </summary>
         public static DataTable Detalles(List<V_LISTAINVENTARIOPORCONTROLADOR> productos)
         {
-            if (productos == null || productos.Count == 0)
-            {
-                throw new ManejadorExcepcion(HttpStatusCode.BadRequest, "Campo productos(requerido) no ingresado");
-            }
+            Apertura.ValidarProductos(productos);
             var detalles = new DataTable();
             detalles.Columns.Add("CODPRODUCTO", typeof(decimal));
             detalles.Columns.Add("Cantidad", typeof(decimal));

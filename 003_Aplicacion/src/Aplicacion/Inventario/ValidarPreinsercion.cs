@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
-using Aplicacion.ManejadorError;
 using Dominio;
 using MediatR;
 using Microsoft.EntityFrameworkCore;
@@ -44,19 +42,19 @@ namespace Aplicacion.Inventario
 
             public async Task<List<Resultado>> Handle(EjecutaValidarPreinsercion request, CancellationToken cancellationToken)
             {
-                if (request.productos == null || request.productos.Count == 0)
-                {
-                    throw new ManejadorExcepcion(HttpStatusCode.BadRequest, "Campo productos(requerido) no ingresado");
-                }
+                Apertura.ValidarProductos(request.productos);
                 decimal codusuario = decimal.Parse(request.codusuario);
+                var aperturas = request.productos.Select(p => Apertura.Validar(p.NUMAPERTURA)).Distinct().ToList();
+                var asignados = await context.V_ListaInventarioPorControlador.Where(p => aperturas.Contains(p.NUMAPERTURA.Trim()) && p.CODUSUARIO == codusuario)
+                                    .Select(p => new { NUMAPERTURA = p.NUMAPERTURA.Trim(), p.CODPRODUCTO }).ToListAsync(cancellationToken);
+                var inventariados = await context.V_ProductosInventariados.Where(p => aperturas.Contains(p.NUMAPERTURA.Trim()))
+                                    .Select(p => new { NUMAPERTURA = p.NUMAPERTURA.Trim(), p.CODPRODUCTO }).ToListAsync(cancellationToken);
                 var resultados = new List<Resultado>();
                 foreach (var producto in request.productos)
                 {
-                    string numapertura = Apertura.Validar(producto.NUMAPERTURA);
-                    bool asignado = await context.V_ListaInventarioPorControlador.AnyAsync(p => p.NUMAPERTURA.Trim().Equals(numapertura)
-                                        && p.CODPRODUCTO == producto.CODPRODUCTO && p.CODUSUARIO == codusuario, cancellationToken);
-                    bool inventariado = await context.V_ProductosInventariados.AnyAsync(p => p.NUMAPERTURA.Trim().Equals(numapertura)
-                                        && p.CODPRODUCTO == producto.CODPRODUCTO, cancellationToken);
+                    var clave = new { NUMAPERTURA = producto.NUMAPERTURA.Trim(), producto.CODPRODUCTO };
+                    bool asignado = asignados.Contains(clave);
+                    bool inventariado = inventariados.Contains(clave);
                     string mensaje = !asignado ? "Producto no asignado al controlador"
                                    : inventariado ? "Producto ya inventariado en la apertura"
                                    : producto.CANTIDAD < 0 ? "Cantidad no valida"

@@ -21,20 +21,19 @@ namespace Seguridad
         }
 
         /// <summary>
-        /// Token del usuario (codigo en ClaimTypes.Name) con su rol, valido por 8 horas
+        /// Token del usuario (codigo en ClaimTypes.Name) con su rol
         /// </summary>
         public TokenDatos GenerateToken(string id, string rol)
         {
-            var expira = DateTime.UtcNow.AddHours(8);
-            return new TokenDatos
-            {
-                Token = Firmar(new[] { new Claim(ClaimTypes.Name, id), new Claim(ClaimTypes.Role, rol) }, expira),
-                Expires = expira
-            };
+            return Firmar(new[] { new Claim(ClaimTypes.Name, id), new Claim(ClaimTypes.Role, rol) });
         }
 
-        public string Firmar(IEnumerable<Claim> claims, DateTime expira)
+        /// <summary>
+        /// Token firmado con los claims indicados, valido por 8 horas
+        /// </summary>
+        public TokenDatos Firmar(IEnumerable<Claim> claims)
         {
+            var expira = DateTime.UtcNow.AddHours(8);
             var clave = new SymmetricSecurityKey(Encoding.UTF8.GetBytes(configuracion["JWT:ClaveSecreta"]));
             var token = new JwtSecurityToken(
                 issuer: configuracion["JWT:Issuer"],
@@ -42,7 +41,7 @@ namespace Seguridad
                 claims: claims,
                 expires: expira,
                 signingCredentials: new SigningCredentials(clave, SecurityAlgorithms.HmacSha256));
-            return new JwtSecurityTokenHandler().WriteToken(token);
+            return new TokenDatos { Token = new JwtSecurityTokenHandler().WriteToken(token), Expires = expira };
         }
     }
 

@@ -37,7 +37,7 @@ namespace Aplicacion.General.Services
                 new Claim("persPaterno", usuario.persPaterno),
                 new Claim("persMaterno", usuario.persMaterno),
             };
-            return new Seguridad.TokenManager(Configuracion).Firmar(claims, DateTime.UtcNow.AddHours(8));
+            return new Seguridad.TokenManager(Configuracion).Firmar(claims).Token;
         }
 
         public IEnumerable<Menu> GetMenu(string sistema, string docNumId, int aplicacion)
