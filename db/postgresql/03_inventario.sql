@@ -1,6 +1,7 @@
 -- Reemplazo en PostgreSQL de las tablas y vistas de ValdeRelDBContext (inventario, sucursales, comprobantes y cobranza).
 -- Los nombres van entre comillas: EF (Npgsql) los usa tal como estan en el modelo.
--- Las vistas V_* son tablas simples con datos de ejemplo (la fuente real de la vista no se conoce).
+-- Las vistas V_* son tablas simples con datos de ejemplo (la fuente real de la vista no se conoce), salvo
+-- V_PRODUCTOSINVENTARIADOS y V_LISTAINVENTARIO_APERTURA: vistas sobre las tablas de inventario que escribe ZendaTra.Inventario.
 CREATE EXTENSION IF NOT EXISTS pgcrypto;
 
 CREATE TABLE "USUARIO" ("CODUSUARIO" numeric PRIMARY KEY, "DESUSUARIO" text NOT NULL, "PASSUSUARIO" text NOT NULL, "PRONET" numeric NOT NULL DEFAULT 0);
@@ -23,10 +24,28 @@ CREATE FUNCTION dbo.fnLeeClave(p_clave bytea) RETURNS text LANGUAGE sql AS $$ SE
 
 CREATE TABLE "V_LISTAINVENTARIOPORCONTROLADOR" ("NUMAPERTURA" text, "CODINVENTARIOAPERTURA" numeric, "CODUSUARIO" numeric, "CODPRODUCTO" numeric,
     "CODIGOBARRA" text, "DESPRODUCTO" text, "CANTIDAD" numeric);
-CREATE TABLE "V_PRODUCTOSINVENTARIADOS" ("NUMAPERTURA" text, "CODINVENTARIO" numeric, "NUMINVENTARIO" text, "CODPRODUCTO" numeric, "DESPRODUCTO" text, "CANTIDAD" numeric);
 CREATE TABLE "V_LISTAPRODUCTOSINVENTARIO_POR_APERTURA" ("NUMAPERTURA" text, "CODPRODUCTO" numeric, "CODIGOBARRA" text, "DESPRODUCTO" text, "EXISTENCIA" numeric);
-CREATE TABLE "V_LISTAINVENTARIO_APERTURA" ("NUMAPERTURA" text, "CODINVENTARIO" numeric, "NUMINVENTARIO" text, "CODUSUARIO" numeric, "CODPRODUCTO" numeric,
-    "DESPRODUCTO" text, "CANTIDAD" numeric);
+
+-- Tablas de ZendaTra.Inventario (sus consultas no usan comillas: nombres en minusculas) y las funciones de T-SQL que usa
+CREATE FUNCTION isnull(anycompatible, anycompatible) RETURNS anycompatible LANGUAGE sql AS 'SELECT coalesce($1, $2)';
+CREATE FUNCTION getdate() RETURNS timestamp LANGUAGE sql AS 'SELECT localtimestamp';
+CREATE TABLE aperturacierreinventariocab (codinventarioapertura numeric PRIMARY KEY, numapertura text NOT NULL, codsucursal numeric);
+CREATE TABLE productos (codproducto numeric PRIMARY KEY, desproducto text, codmoneda numeric, costopp numeric, ultimocosto numeric);
+CREATE TABLE inventario (codinventario numeric PRIMARY KEY, codmoneda numeric, codusuario numeric, codempresa numeric, codsucursal numeric,
+    codcomprobante numeric, numinventario text, fechainventario date, tipoinventario int, estado int, cotizacion1 numeric, cotizacion2 numeric,
+    fecgra timestamp, codinventarioapertura numeric REFERENCES aperturacierreinventariocab);
+CREATE TABLE inventariodetalle (lineanumero int, codproducto numeric REFERENCES productos, codinventario numeric REFERENCES inventario,
+    cantidad numeric, costopp numeric, fecgra timestamp, costoultimo numeric, PRIMARY KEY (codinventario, lineanumero));
+CREATE TABLE configuracion (codempresa numeric PRIMARY KEY, moneda1 numeric, moneda2 numeric);
+CREATE TABLE moneda (codmoneda numeric PRIMARY KEY, desmoneda text, nummoneda text, simbolo text);
+CREATE TABLE cotizacion (codempresa numeric, codmoneda numeric, fechamovimiento date, factorventa numeric, factorcobro numeric);
+CREATE VIEW "V_LISTAINVENTARIO_APERTURA" AS
+    SELECT a.numapertura AS "NUMAPERTURA", i.codinventario AS "CODINVENTARIO", i.numinventario AS "NUMINVENTARIO", i.codusuario AS "CODUSUARIO",
+           d.codproducto AS "CODPRODUCTO", p.desproducto AS "DESPRODUCTO", d.cantidad AS "CANTIDAD"
+    FROM inventario i JOIN aperturacierreinventariocab a USING (codinventarioapertura) JOIN inventariodetalle d USING (codinventario)
+    JOIN productos p USING (codproducto);
+CREATE VIEW "V_PRODUCTOSINVENTARIADOS" AS
+    SELECT "NUMAPERTURA", "CODINVENTARIO", "NUMINVENTARIO", "CODPRODUCTO", "DESPRODUCTO", "CANTIDAD" FROM "V_LISTAINVENTARIO_APERTURA";
 CREATE TABLE "V_CONSULTALISTAINVENTARIO" ("NUMAPERTURA" text, "CODINVENTARIOAPERTURA" numeric, "CODSUCURSAL" numeric, "DESSUCURSAL" text,
     "FECHAAPERTURA" timestamp, "ESTADO" text);
 CREATE TABLE "V_PRODUCTO_INVENTARIO_APERTURA" ("numapertura" text, "codigobarra" text, "codproducto" numeric, "desproducto" text, "existencia" numeric);
@@ -49,15 +68,21 @@ INSERT INTO "SUCURSAL" VALUES (1, '01', 'Casa Central'), (2, '02', 'Sucursal Nor
 INSERT INTO "TIPOCOMPROBANTE" ("codcomprobante", "descomprobante", "ventas", "cobros", "inventario", "conventas", "ncredito", "ndebito") VALUES
     (1, 'Factura contado', 1, 0, 0, 1, 0, 0), (2, 'Recibo', 0, 1, 0, 0, 0, 0), (3, 'Inventario', 0, 0, 1, 0, 0, 0),
     (4, 'Nota de credito', 0, 0, 0, 0, 1, 0), (5, 'Nota de debito', 0, 0, 0, 0, 0, 1);
-INSERT INTO "DETPC" VALUES (1, 1, 3, '192.0.2.10', 120);
+INSERT INTO "DETPC" VALUES (1, 1, 3, '192.0.2.10', 120), (1, 1, 3, '192.0.2.20', 200), (1, 1, 1, '192.0.2.10', 3000);
 INSERT INTO "V_CONSULTALISTAINVENTARIO" VALUES ('AP-0001 ', 10, 1, 'Casa Central', '2026-11-30 08:00', 'ABIERTA');
 INSERT INTO "V_LISTAINVENTARIOPORCONTROLADOR" VALUES
     ('AP-0001', 10, 5, 1001, '7790001000011', 'Arroz 1kg', 0), ('AP-0001', 10, 5, 1002, '7790001000028', 'Azucar 1kg', 0),
     ('AP-0001', 10, 7, 1003, '7790001000035', 'Yerba 500g', 0);
-INSERT INTO "V_PRODUCTOSINVENTARIADOS" VALUES ('AP-0001', 50, '121', 1002, 'Azucar 1kg', 12);
 INSERT INTO "V_LISTAPRODUCTOSINVENTARIO_POR_APERTURA" VALUES
     ('AP-0001', 1001, '7790001000011', 'Arroz 1kg', 40), ('AP-0001', 1002, '7790001000028', 'Azucar 1kg', 15), ('AP-0001', 1003, '7790001000035', 'Yerba 500g', 22);
-INSERT INTO "V_LISTAINVENTARIO_APERTURA" VALUES ('AP-0001', 50, '121', 5, 1002, 'Azucar 1kg', 12);
+-- Aperturas 10 y 11 de la sucursal 1; el inventario 50 (numero 121) de la apertura 10 conto 12 de 1002
+INSERT INTO aperturacierreinventariocab VALUES (10, 'AP-0001', 1), (11, 'AP-0002', 1);
+INSERT INTO productos VALUES (1001, 'Arroz 1kg', 1, 5200, 5300), (1002, 'Azucar 1kg', 1, 4800, 4900), (1003, 'Yerba 500g', 1, 12500, 13000);
+INSERT INTO inventario VALUES (50, 1, 5, 1, 1, 3, '121', '2026-11-30', 0, 0, 1, 7300, '2026-11-30 10:00', 10);
+INSERT INTO inventariodetalle VALUES (1, 1002, 50, 12, 4800, '2026-11-30 10:00', 4900);
+INSERT INTO configuracion VALUES (1, 1, 2);
+INSERT INTO moneda VALUES (1, 'Guarani', 'PYG', 'Gs'), (2, 'Dolar', 'USD', 'US$');
+INSERT INTO cotizacion VALUES (1, 1, '2026-01-01', 1, 1), (1, 2, '2026-11-01', 7300, 7250);
 INSERT INTO "V_PRODUCTO_INVENTARIO_APERTURA" VALUES
     ('AP-0001', '7790001000011', 1001, 'Arroz 1kg', 40), ('AP-0001', '7790001000028', 1002, 'Azucar 1kg', 15), ('AP-0001', '7790001000035', 1003, 'Yerba 500g', 22);
 INSERT INTO "CLIENTE" VALUES ('4567890', 'Carlos Benitez'), ('1234567', 'Rosa Acosta');

@@ -93,6 +93,71 @@ namespace Pruebas
             Assert.Equal("NO HAY PRODUCTOS QUE ACTUALIZAR", Json(sinCambios).GetProperty("resultado").GetString());
         }
 
+        private static object[] Contados(string numapertura, decimal codinventarioapertura, params (int producto, int cantidad)[] productos) =>
+            productos.Select(p => new { NUMAPERTURA = numapertura, CODINVENTARIOAPERTURA = codinventarioapertura, CODPRODUCTO = p.producto, CANTIDAD = p.cantidad }).ToArray();
+
+        private async Task<string> Insertar(HttpClient cliente, string ip, object[] productos)
+        {
+            var pedido = new HttpRequestMessage(HttpMethod.Post, "/api/Inventario") { Content = JsonContent.Create(productos) };
+            pedido.Headers.Add("codsucursal", "1");
+            pedido.Headers.Add("codcomprobante", "3");
+            pedido.Headers.Add("IP", ip);
+            pedido.Headers.Add("ID", "1");
+            var respuesta = await cliente.SendAsync(pedido);
+            Assert.Equal(HttpStatusCode.OK, respuesta.StatusCode);
+            return await respuesta.Content.ReadAsStringAsync();
+        }
+
+        private static async Task<string> Cantidad(HttpClient cliente, string ruta, string numinventario, int producto) =>
+            Json(await cliente.GetAsync("/api/Inventario/" + ruta)).EnumerateArray()
+                .Single(f => f.GetProperty("numinventario").GetString() == numinventario && f.GetProperty("codproducto").GetDecimal() == producto)
+                .GetProperty("cantidad").ToString();
+
+        [Fact]
+        public async Task Insertar_GuardaLoContadoBajoElNumeroQueResponde()
+        {
+            var cliente = await ClienteControlador();
+            string numero = await Insertar(cliente, "192.0.2.20", Contados("AP-0002", 11, (1001, 7), (1002, 3)));
+            Assert.Equal("201", numero);
+            cliente.DefaultRequestHeaders.Remove("numapertura");
+            cliente.DefaultRequestHeaders.Add("numapertura", "AP-0002");
+            Assert.Equal("7", await Cantidad(cliente, "ProductosInventariadosxd", numero, 1001));
+            Assert.Equal("3", await Cantidad(cliente, "ProductosInventariadosxd", numero, 1002));
+        }
+
+        [Fact]
+        public async Task Insertar_NumeraDesdeElUltimoDeLaPCSaltandoLosUsados()
+        {
+            // ULTIMO de la PC 192.0.2.10 es 120 y el 121 es del inventario 50
+            Assert.Equal("122", await Insertar(await ClienteControlador(), "192.0.2.10", Contados("AP-0002", 11, (1003, 4))));
+            var rango = await programa.Mediador().Send(new RangoComprobante.EjecutaRangoComprobante { codsucursal = 1, codcomprobante = 3, IP = "192.0.2.10" });
+            Assert.Equal(122m, rango.ultimo);
+        }
+
+        [Fact]
+        public async Task Modificar_CambiaLaCantidadDelInventarioIndicado()
+        {
+            var cliente = await ClienteControlador();
+            var pedido = new HttpRequestMessage(HttpMethod.Put, "/api/Inventario") { Content = JsonContent.Create(Contados("AP-0001", 10, (1002, 9))) };
+            pedido.Headers.Add("numinventario", "121");
+            Assert.Equal("50", await (await cliente.SendAsync(pedido)).Content.ReadAsStringAsync());
+            Assert.Equal("9", await Cantidad(cliente, "ProductosInventariadosxd", "121", 1002));
+
+            var sinNumero = await cliente.PutAsJsonAsync("/api/Inventario", Contados("AP-0001", 10, (1002, 9)));
+            Assert.Equal(HttpStatusCode.BadRequest, sinNumero.StatusCode);
+            Assert.Equal("Campo numinventario(requerido) no ingresado", Json(sinNumero).GetProperty("errores").GetString());
+        }
+
+        [Fact]
+        public async Task ModificarInventarioNuevo_CambiaLaCantidadInventariadaEnLaApertura()
+        {
+            var cliente = await ClienteControlador();
+            var respuesta = await cliente.PutAsJsonAsync("/api/Inventario/MODIFICAR_INVENTARIO_NUEVO",
+                new[] { new { CODINVENTARIO = 50, CODPRODUCTO = 1002, CANTIDADINVENTARIADA = 14 } });
+            Assert.Equal("Inventarios Actualizados Correctamente!!", Json(respuesta).GetProperty("resultado").GetString());
+            Assert.Equal("14", await Cantidad(cliente, "Inventario_x_Apertura", "121", 1002));
+        }
+
         [Fact]
         public async Task Sucursales()
         {
@@ -117,8 +182,8 @@ namespace Pruebas
             Assert.Equal("5", await Codigos(ListaTipoComprobante.TIPO.NDEBITO));
             Assert.Equal("", await Codigos(ListaTipoComprobante.TIPO.COMPRAS));
 
-            var rango = await mediador.Send(new RangoComprobante.EjecutaRangoComprobante { codsucursal = 1, codcomprobante = 3, IP = "192.0.2.10" });
-            Assert.Equal(120m, rango.ultimo);
+            var rango = await mediador.Send(new RangoComprobante.EjecutaRangoComprobante { codsucursal = 1, codcomprobante = 1, IP = "192.0.2.10" });
+            Assert.Equal(3000m, rango.ultimo);
             Assert.Equal("No existe rango cargado para la pc 192.0.2.11",
                 await Error(mediador.Send((object)new RangoComprobante.EjecutaRangoComprobante { codsucursal = 1, codcomprobante = 3, IP = "192.0.2.11" })));
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
 using System.Globalization;
 using System.Threading;
 using System.Threading.Tasks;
@@ -25,8 +26,8 @@ namespace ZendaTra
         public async Task<string> insertar(long codigo_usuario, System.Data.DataTable detalles, string codigo_ip, long codinventarioapertura, long codsucursal, long codcomprobante, CancellationToken cancellationToken)
         {
             string retorno = default;
-            SqlCommand cmd = new SqlCommand();
-            SqlConnection oConnection = new SqlConnection(ConnectionString);
+            DbCommand cmd = Motor.Fabrica.CreateCommand();
+            DbConnection oConnection = Motor.Conectar(ConnectionString);
 
             await oConnection.OpenAsync(cancellationToken);
 
@@ -64,7 +65,7 @@ namespace ZendaTra
 
                 if (existe_inventario == 0)
                 {
-                    this.sql = "DECLARE " +
+                    this.sql = !Motor.PostgreSQL ? "DECLARE " +
                             "@NUMERO NUMERIC(9),@EXISTE NUMERIC(18), " +
                             "@numerocomprobante1 as varchar(55), " +
                             "@condition as integer, " +
@@ -109,6 +110,18 @@ namespace ZendaTra
                             "getdate(), " + Convert.ToString(codinventarioapertura) + ") " +
                             "UPDATE DETPC SET ULTIMO =  @NUMERO " +
                             "WHERE IP = @IP AND CODEMPRESA = 1 " +
+                            "AND CODSUCURSAL = " + Convert.ToString(codsucursal) + " AND CODCOMPROBANTE = " + Convert.ToString(codcomprobante)
+                        // PostgreSQL: el mismo numerador (ULTIMO + 1 de la PC, saltando los numeros ya usados), el INVENTARIO y el nuevo ULTIMO
+                        : "WITH N AS (SELECT MIN(X) AS NUMERO FROM \"DETPC\" D, GENERATE_SERIES(COALESCE(D.ULTIMO + 1, 1), COALESCE(D.ULTIMO + 1, 1) + " +
+                            "(SELECT COUNT(*) FROM INVENTARIO)) X WHERE D.CODEMPRESA = 1 AND D.CODSUCURSAL = " + Convert.ToString(codsucursal) + " " +
+                            "AND D.IP = @IP AND D.CODCOMPROBANTE = " + Convert.ToString(codcomprobante) + " " +
+                            "AND NOT EXISTS (SELECT 1 FROM INVENTARIO WHERE NUMINVENTARIO = X::TEXT)), " +
+                            "I AS (INSERT INTO INVENTARIO (CODINVENTARIO, CODMONEDA, CODUSUARIO, CODEMPRESA, CODSUCURSAL, CODCOMPROBANTE, NUMINVENTARIO, " +
+                            "FECHAINVENTARIO, TIPOINVENTARIO, ESTADO, COTIZACION1, COTIZACION2, FECGRA, CODINVENTARIOAPERTURA) " +
+                            "SELECT (SELECT MAX(CODINVENTARIO) + 1 FROM INVENTARIO), 1, " + Convert.ToString(codigo_usuario) + ", 1, " + Convert.ToString(codsucursal) + ", " +
+                            Convert.ToString(codcomprobante) + ", NUMERO, CAST(GETDATE() AS DATE), 0, 0, " + montocotizado.Replace(",", ".") + ", " + Cotizacion1.Replace(",", ".") + ", " +
+                            "GETDATE(), " + Convert.ToString(codinventarioapertura) + " FROM N) " +
+                            "UPDATE \"DETPC\" SET ULTIMO = (SELECT NUMERO FROM N) WHERE IP = @IP AND CODEMPRESA = 1 " +
                             "AND CODSUCURSAL = " + Convert.ToString(codsucursal) + " AND CODCOMPROBANTE = " + Convert.ToString(codcomprobante);
                     cmd.Parameters.AddWithValue("@IP", codigo_ip ?? "");
                 }
@@ -122,10 +135,10 @@ namespace ZendaTra
                 cmd.CommandText = sql;
                 cmd.ExecuteNonQuery();
 
-                cmd.CommandText = "SELECT TOP 1 NUMINVENTARIO FROM INVENTARIO ORDER BY FECGRA DESC";
+                cmd.CommandText = Motor.PostgreSQL ? "SELECT NUMINVENTARIO FROM INVENTARIO ORDER BY FECGRA DESC LIMIT 1" : "SELECT TOP 1 NUMINVENTARIO FROM INVENTARIO ORDER BY FECGRA DESC";
                 retorno = Convert.ToString(cmd.ExecuteScalar());
 
-                cmd.CommandText = "SELECT ISNULL(MAX(LINEANUMERO),0) FROM INVENTARIODETALLE WITH(NOLOCK) WHERE CODINVENTARIO = " + Convert.ToString(CodInventario);
+                cmd.CommandText = "SELECT ISNULL(MAX(LINEANUMERO),0) FROM INVENTARIODETALLE" + (Motor.PostgreSQL ? "" : " WITH(NOLOCK)") + " WHERE CODINVENTARIO = " + Convert.ToString(CodInventario);
                 int ultimo_detalle_resultado = Convert.ToInt32(await cmd.ExecuteScalarAsync(cancellationToken));
 
                 int ultimo_detalle = ultimo_detalle_resultado;
@@ -175,13 +188,13 @@ namespace ZendaTra
                 return retorno;
 
             }
-            catch (Microsoft.Data.SqlClient.SqlException ex)
+            catch (DbException ex)
             {
                 try
                 {
                     tran.Rollback("InsertarInventario");
                 }
-                catch (Microsoft.Data.SqlClient.SqlException ex1)
+                catch (DbException ex1)
                 {
                     if (tran.Connection != null)
                     {
@@ -208,8 +221,8 @@ namespace ZendaTra
         {
             long retorno = default;
 
-            SqlCommand cmd = new SqlCommand();
-            SqlConnection oConnection = new SqlConnection(ConnectionString);
+            DbCommand cmd = Motor.Fabrica.CreateCommand();
+            DbConnection oConnection = Motor.Conectar(ConnectionString);
             await oConnection.OpenAsync(cancellationToken);
 
             cmd.Connection = oConnection;
@@ -253,13 +266,13 @@ namespace ZendaTra
                 return retorno;
 
             }
-            catch (Microsoft.Data.SqlClient.SqlException ex)
+            catch (DbException ex)
             {
                 try
                 {
                     tran.Rollback("ModificarInventario");
                 }
-                catch (Microsoft.Data.SqlClient.SqlException ex1)
+                catch (DbException ex1)
                 {
                     if (tran.Connection != null)
                     {
@@ -286,8 +299,8 @@ namespace ZendaTra
         {
             string retorno = default;
 
-            SqlCommand cmd = new();
-            SqlConnection oConnection = new(connectionString);
+            DbCommand cmd = Motor.Fabrica.CreateCommand();
+            DbConnection oConnection = Motor.Conectar(connectionString);
             await oConnection.OpenAsync(cancellationToken);
 
             cmd.Connection = oConnection;
@@ -339,13 +352,13 @@ namespace ZendaTra
                 retorno = "Inventarios Actualizados Correctamente!!";
                 return retorno;
             }
-            catch (SqlException ex)
+            catch (DbException ex)
             {
                 try
                 {
                     tran.Rollback("ModificarInventario");
                 }
-                catch (SqlException ex1)
+                catch (DbException ex1)
                 {
                     if (tran.Connection != null)
                     {
@@ -369,7 +382,7 @@ namespace ZendaTra
 
         public async Task<DataTable> Moneda_Cotizacion(long codigo_empresa , long codigo_moneda , string fecha , CancellationToken cancellationToken)
         {
-            SqlConnection oConnection = new SqlConnection(ConnectionString);
+            DbConnection oConnection = Motor.Conectar(ConnectionString);
             await oConnection.OpenAsync(cancellationToken);
 
             try
@@ -424,7 +437,21 @@ namespace ZendaTra
                         "AND CODEMPRESA = @empre and codmoneda = @mone2), 0) as Cotizacion2Compra" +
                         " FROM Configuracion C WHERE C.CODEMPRESA = @empre ";
 
-                SqlDataAdapter adapter = new SqlDataAdapter(sql, oConnection);
+                if (Motor.PostgreSQL)
+                    sql = "SELECT C.MONEDA1 AS \"Moneda1\", RTRIM(M1.DESMONEDA) AS \"DesMoneda1\", RTRIM(M1.NUMMONEDA) AS \"NumMoneda1\", RTRIM(M1.SIMBOLO) AS \"SimMoneda1\", " +
+                        "C.MONEDA2 AS \"Moneda2\", RTRIM(M2.DESMONEDA) AS \"Desmoneda2\", RTRIM(M2.NUMMONEDA) AS \"NumMoneda2\", RTRIM(M2.SIMBOLO) AS \"SimMoneda2\", " +
+                        "COALESCE(K1.FACTORVENTA, 0) AS \"Cotizacion1Venta\", COALESCE(K1.FACTORCOBRO, 0) AS \"Cotizacion1Compra\", " +
+                        "COALESCE(K2.FACTORVENTA, 0) AS \"Cotizacion2Venta\", COALESCE(K2.FACTORCOBRO, 0) AS \"Cotizacion2Compra\" " +
+                        "FROM CONFIGURACION C LEFT JOIN MONEDA M1 ON C.MONEDA1 = M1.CODMONEDA LEFT JOIN MONEDA M2 ON C.MONEDA2 = M2.CODMONEDA " +
+                        "LEFT JOIN LATERAL (SELECT FACTORVENTA, FACTORCOBRO FROM COTIZACION WHERE CODEMPRESA = C.CODEMPRESA AND CODMONEDA = " + Convert.ToString(codigo_moneda) + " " +
+                        "AND FECHAMOVIMIENTO <= CAST(@pfecha AS DATE) ORDER BY FECHAMOVIMIENTO DESC LIMIT 1) K1 ON TRUE " +
+                        "LEFT JOIN LATERAL (SELECT FACTORVENTA, FACTORCOBRO FROM COTIZACION WHERE CODEMPRESA = C.CODEMPRESA AND CODMONEDA = C.MONEDA2 " +
+                        "AND FECHAMOVIMIENTO <= CAST(@pfecha AS DATE) ORDER BY FECHAMOVIMIENTO DESC LIMIT 1) K2 ON TRUE " +
+                        "WHERE C.CODEMPRESA = " + Convert.ToString(codigo_empresa);
+
+                DbDataAdapter adapter = Motor.Fabrica.CreateDataAdapter();
+                adapter.SelectCommand = oConnection.CreateCommand();
+                adapter.SelectCommand.CommandText = sql;
                 adapter.SelectCommand.Parameters.AddWithValue("@pfecha", fecha);
                 DataTable Datos = new DataTable();
                 adapter.Fill(Datos);

@@ -45,6 +45,7 @@ namespace Aplicacion
         {
             services.AddControllers();
             services.AddTransient<Conexion>(x => new Conexion(Configuration.GetConnectionString("DefaultConnection"), Configuration["Proveedor"]));
+            ZendaTra.Motor.Proveedor = Configuration["Proveedor"];
             AppContext.SetSwitch("Npgsql.EnableLegacyTimestampBehavior", true);   // PostgreSQL: fechas locales, como en SQL Server
             services.AddDbContext<ValdeRelDBContext>(UsarMotor);
             services.AddDbContext<ElrivoContext>(UsarMotor);

@@ -1,0 +1,52 @@
+using System;
+using System.Data;
+using System.Data.Common;
+using Microsoft.Data.SqlClient;
+using Npgsql;
+
+namespace ZendaTra
+{
+    /// <summary>
+    /// Motor de base de datos de ZendaTra segun la configuracion "Proveedor" (la fija Startup al arrancar):
+    /// SQL Server (por defecto) o PostgreSQL, y las llamadas de SqlClient que no tienen forma comun en System.Data.Common
+    /// </summary>
+    public static class Motor
+    {
+        public static string Proveedor;
+
+        public static bool PostgreSQL => string.Equals(Proveedor, "PostgreSQL", StringComparison.OrdinalIgnoreCase);
+
+        public static DbProviderFactory Fabrica => PostgreSQL ? NpgsqlFactory.Instance : SqlClientFactory.Instance;
+
+        public static DbConnection Conectar(string cadenaConexion)
+        {
+            var conexion = Fabrica.CreateConnection();
+            conexion.ConnectionString = cadenaConexion;
+            return conexion;
+        }
+
+        public static void AddWithValue(this DbParameterCollection parametros, string nombre, object valor)
+        {
+            var parametro = Fabrica.CreateParameter();
+            parametro.ParameterName = nombre;
+            parametro.Value = valor;
+            parametros.Add(parametro);
+        }
+
+        /// <summary>
+        /// Transaccion con nombre en SQL Server; PostgreSQL no les da nombre
+        /// </summary>
+        public static DbTransaction BeginTransaction(this DbConnection conexion, IsolationLevel nivel, string nombre)
+        {
+            return conexion is SqlConnection sql ? sql.BeginTransaction(nivel, nombre) : conexion.BeginTransaction(nivel);
+        }
+
+        public static void Rollback(this DbTransaction transaccion, string nombre)
+        {
+            if (transaccion is SqlTransaction sql)
+                sql.Rollback(nombre);
+            else
+                transaccion.Rollback();
+        }
+    }
+}
