@@ -50,14 +50,51 @@ CREATE TABLE "V_CONSULTALISTAINVENTARIO" ("NUMAPERTURA" text, "CODINVENTARIOAPER
     "FECHAAPERTURA" timestamp, "ESTADO" text);
 CREATE TABLE "V_PRODUCTO_INVENTARIO_APERTURA" ("numapertura" text, "codigobarra" text, "codproducto" numeric, "desproducto" text, "existencia" numeric);
 
--- Cobranza: clientes y sus cuotas; CABECERA cuenta las cuotas pendientes de cada cliente
+-- Cobranza: clientes, sus cuotas y los cobros; DETALLE son las cuotas sin cobro vigente y CABECERA las cuenta por cliente
 CREATE TABLE "CLIENTE" ("nroDocumento" text PRIMARY KEY, "nombreApellido" text NOT NULL);
-CREATE TABLE "DETALLE" ("nroDocumento" text REFERENCES "CLIENTE", "nroFactura" text, "moneda" text, "importe" numeric, "fcVto" timestamp);
+CREATE TABLE "CUOTA" ("nroDocumento" text REFERENCES "CLIENTE", "nroFactura" text, "moneda" text, "importe" numeric, "fcVto" timestamp,
+    PRIMARY KEY ("nroFactura", "fcVto"));
+CREATE TABLE "COBRO" ("ID" serial PRIMARY KEY, "nroFactura" text, "fcVto" timestamp, "codUsuario" numeric, "importe" numeric, "moneda" text,
+    "medioPago" text, "codTransaccion" text, "FECGRA" timestamp NOT NULL DEFAULT now(), "codTransaccionAnulacion" text);
+CREATE VIEW "DETALLE" AS
+    SELECT c.* FROM "CUOTA" c WHERE NOT EXISTS (SELECT 1 FROM "COBRO" p
+        WHERE p."nroFactura" = c."nroFactura" AND p."fcVto" = c."fcVto" AND p."codTransaccionAnulacion" IS NULL);
 CREATE VIEW "CABECERA" AS
     SELECT c."nroDocumento", c."nombreApellido", (SELECT count(*)::int FROM "DETALLE" d WHERE d."nroDocumento" = c."nroDocumento") AS "cantFilas",
            NULL::text AS "codRetorno", NULL::text AS "desRetorno"
     FROM "CLIENTE" c;
 CREATE TABLE "TRANSACCIONBANCARD" ("ID" serial PRIMARY KEY, "descripcion" text, "DesRetorno" text, "FECGRA" timestamp NOT NULL DEFAULT now());
+
+-- Cobro de una cuota pendiente (por factura y vencimiento) y su anulacion; responden como ConsultaCabecera: "000" aprobado, otro codigo si no
+CREATE FUNCTION SP_INSERTAR_COBRANZA_PRONET(p_nroFactura text, p_codUsuario numeric, p_importe text, p_moneda text, p_medioPago text,
+    p_fechaVencimiento text, p_codTransaccion text)
+RETURNS TABLE ("codServicio" text, "tipoTrx" text, "codRetorno" text, "desRetorno" text) LANGUAGE plpgsql AS $$
+BEGIN
+    IF NOT EXISTS (SELECT 1 FROM "CUOTA" WHERE "nroFactura" = p_nroFactura AND "fcVto"::date = p_fechaVencimiento::date) THEN
+        RETURN QUERY SELECT NULL::text, NULL::text, '002'::text, 'Cuota no existe'::text;
+        RETURN;
+    END IF;
+    INSERT INTO "COBRO" ("nroFactura", "fcVto", "codUsuario", "importe", "moneda", "medioPago", "codTransaccion")
+    SELECT d."nroFactura", d."fcVto", p_codUsuario, p_importe::numeric, p_moneda, p_medioPago, p_codTransaccion
+    FROM "DETALLE" d WHERE d."nroFactura" = p_nroFactura AND d."fcVto"::date = p_fechaVencimiento::date;
+    IF FOUND THEN
+        RETURN QUERY SELECT NULL::text, NULL::text, '000'::text, 'Aprobado'::text;
+    ELSE
+        RETURN QUERY SELECT NULL::text, NULL::text, '001'::text, 'Cuota ya cobrada'::text;
+    END IF;
+END $$;
+
+CREATE FUNCTION SP_ANULAR_COBRANZA_PRONET(p_nroFactura text, p_codUsuario numeric, p_codTransaccion text, p_codTransaccionAnular text, p_tipoTrx text)
+RETURNS TABLE ("codServicio" text, "tipoTrx" text, "codRetorno" text, "desRetorno" text) LANGUAGE plpgsql AS $$
+BEGIN
+    UPDATE "COBRO" SET "codTransaccionAnulacion" = p_codTransaccion
+    WHERE "nroFactura" = p_nroFactura AND "codTransaccion" = p_codTransaccionAnular AND "codTransaccionAnulacion" IS NULL;
+    IF FOUND THEN
+        RETURN QUERY SELECT NULL::text, p_tipoTrx, '000'::text, 'Aprobado'::text;
+    ELSE
+        RETURN QUERY SELECT NULL::text, p_tipoTrx, '002'::text, 'Transaccion no existe'::text;
+    END IF;
+END $$;
 
 -- Datos de ejemplo: usuario 5 (controlador 3, clave inv123) y usuario 7 sin controlador (clave abc);
 -- usuario 9 de cobranza (PRONET = 1, clave pronet)
@@ -86,6 +123,6 @@ INSERT INTO cotizacion VALUES (1, 1, '2026-01-01', 1, 1), (1, 2, '2026-11-01', 7
 INSERT INTO "V_PRODUCTO_INVENTARIO_APERTURA" VALUES
     ('AP-0001', '7790001000011', 1001, 'Arroz 1kg', 40), ('AP-0001', '7790001000028', 1002, 'Azucar 1kg', 15), ('AP-0001', '7790001000035', 1003, 'Yerba 500g', 22);
 INSERT INTO "CLIENTE" VALUES ('4567890', 'Carlos Benitez'), ('1234567', 'Rosa Acosta');
-INSERT INTO "DETALLE"
+INSERT INTO "CUOTA"
 SELECT '4567890', 'F-' || lpad(n::text, 4, '0'), 'PYG', 150000 + n, timestamp '2026-01-10' + (n || ' month')::interval FROM generate_series(1, 12) n;
-INSERT INTO "DETALLE" VALUES ('4567890', 'F-0100', 'USD', 250.50, '2026-02-15');
+INSERT INTO "CUOTA" VALUES ('4567890', 'F-0100', 'USD', 250.50, '2026-02-15');

@@ -85,7 +85,7 @@ namespace Aplicacion
                     throw new ManejadorExcepcion(HttpStatusCode.BadRequest, "Usuario y/o Contraseña incorrectos");
                 }
 
-                var query = "Exec SP_ANULAR_COBRANZA_PRONET {0}, {1}, {2}, {3}, {4}";
+                var query = context.Database.IsNpgsql() ? "SELECT * FROM SP_ANULAR_COBRANZA_PRONET({0}, {1}, {2}, {3}, {4})" : "Exec SP_ANULAR_COBRANZA_PRONET {0}, {1}, {2}, {3}, {4}";
 
                 var listado = context.movimientosResponse.FromSqlRaw(query, request.nroFactura, codUsuario.Value, request.codTransaccion, request.codTransaccionAnular, request.tipoTrx).AsNoTracking().AsEnumerable();
 

@@ -103,7 +103,7 @@ namespace Aplicacion
                 
                 var importe = Strings.Left(request.importe, request.importe.Length - 2) +"."+ Strings.Right(request.importe, 2) ;
 
-                var query = "Exec SP_INSERTAR_COBRANZA_PRONET {0}, {1}, {2}, {3}, {4}, {5}, {6}";
+                var query = context.Database.IsNpgsql() ? "SELECT * FROM SP_INSERTAR_COBRANZA_PRONET({0}, {1}, {2}, {3}, {4}, {5}, {6})" : "Exec SP_INSERTAR_COBRANZA_PRONET {0}, {1}, {2}, {3}, {4}, {5}, {6}";
 
                 var listado = context.movimientosResponse.FromSqlRaw(query,
                     request.nroFactura,
