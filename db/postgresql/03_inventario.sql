@@ -35,7 +35,7 @@ CREATE TABLE inventario (codinventario numeric PRIMARY KEY, codmoneda numeric, c
     codcomprobante numeric, numinventario text, fechainventario date, tipoinventario int, estado int, cotizacion1 numeric, cotizacion2 numeric,
     fecgra timestamp, codinventarioapertura numeric REFERENCES aperturacierreinventariocab);
 CREATE TABLE inventariodetalle (lineanumero int, codproducto numeric REFERENCES productos, codinventario numeric REFERENCES inventario,
-    cantidad numeric, costopp numeric, fecgra timestamp, costoultimo numeric, PRIMARY KEY (codinventario, lineanumero));
+    cantidad numeric(18, 2), costopp numeric, fecgra timestamp, costoultimo numeric, PRIMARY KEY (codinventario, lineanumero));
 CREATE TABLE configuracion (codempresa numeric PRIMARY KEY, moneda1 numeric, moneda2 numeric);
 CREATE TABLE moneda (codmoneda numeric PRIMARY KEY, desmoneda text, nummoneda text, simbolo text);
 CREATE TABLE cotizacion (codempresa numeric, codmoneda numeric, fechamovimiento date, factorventa numeric, factorcobro numeric);

@@ -42,7 +42,7 @@ namespace Pruebas
         [Theory]
         [InlineData("", "\"CODPRODUCTO\":1001", "\"CODPRODUCTO\":1003")]
         [InlineData("/ProductosInventariadosxd", "\"NUMINVENTARIO\":\"121\",\"CODPRODUCTO\":1002", "1001")]
-        [InlineData("/ProductosInventarioAperturaxd", "\"CODPRODUCTO\":1003,\"CODIGOBARRA\":\"7790001000035\"", "AP-0002")]
+        [InlineData("/ProductosInventarioAperturaxd", "\"CODPRODUCTO\":1002,\"CODIGOBARRA\":\"7790001000028\"", "\"codproducto\":1003")]
         [InlineData("/Inventario_x_Apertura", "\"CODINVENTARIO\":50,\"NUMINVENTARIO\":\"121\"", "1001")]
         [InlineData("/Consulta", "\"CODINVENTARIOAPERTURA\":10,\"CODSUCURSAL\":1", "[")]
         [InlineData("/Consulta/Producto", "\"codproducto\":1002", "1001")]
@@ -51,6 +51,7 @@ namespace Pruebas
         {
             var cliente = await ClienteControlador();
             cliente.DefaultRequestHeaders.Add("codigobarra", "7790001000028");
+            cliente.DefaultRequestHeaders.Add("codproducto", "1002");
             string cuerpo = await cliente.GetStringAsync("/api/Inventario" + ruta);
             Assert.Contains(esperado, cuerpo, StringComparison.OrdinalIgnoreCase);
             Assert.DoesNotContain(ausente, cuerpo);
@@ -108,10 +109,10 @@ namespace Pruebas
             return await respuesta.Content.ReadAsStringAsync();
         }
 
-        private static async Task<string> Cantidad(HttpClient cliente, string ruta, string numinventario, int producto) =>
+        private static async Task<decimal> Cantidad(HttpClient cliente, string ruta, string numinventario, int producto) =>
             Json(await cliente.GetAsync("/api/Inventario/" + ruta)).EnumerateArray()
                 .Single(f => f.GetProperty("numinventario").GetString() == numinventario && f.GetProperty("codproducto").GetDecimal() == producto)
-                .GetProperty("cantidad").ToString();
+                .GetProperty("cantidad").GetDecimal();
 
         [Fact]
         public async Task Insertar_GuardaLoContadoBajoElNumeroQueResponde()
@@ -121,8 +122,8 @@ namespace Pruebas
             Assert.Equal("201", numero);
             cliente.DefaultRequestHeaders.Remove("numapertura");
             cliente.DefaultRequestHeaders.Add("numapertura", "AP-0002");
-            Assert.Equal("7", await Cantidad(cliente, "ProductosInventariadosxd", numero, 1001));
-            Assert.Equal("3", await Cantidad(cliente, "ProductosInventariadosxd", numero, 1002));
+            Assert.Equal(7m, await Cantidad(cliente, "ProductosInventariadosxd", numero, 1001));
+            Assert.Equal(3m, await Cantidad(cliente, "ProductosInventariadosxd", numero, 1002));
         }
 
         [Fact]
@@ -141,7 +142,7 @@ namespace Pruebas
             var pedido = new HttpRequestMessage(HttpMethod.Put, "/api/Inventario") { Content = JsonContent.Create(Contados("AP-0001", 10, (1002, 9))) };
             pedido.Headers.Add("numinventario", "121");
             Assert.Equal("50", await (await cliente.SendAsync(pedido)).Content.ReadAsStringAsync());
-            Assert.Equal("9", await Cantidad(cliente, "ProductosInventariadosxd", "121", 1002));
+            Assert.Equal(9m, await Cantidad(cliente, "ProductosInventariadosxd", "121", 1002));
 
             var sinNumero = await cliente.PutAsJsonAsync("/api/Inventario", Contados("AP-0001", 10, (1002, 9)));
             Assert.Equal(HttpStatusCode.BadRequest, sinNumero.StatusCode);
@@ -155,7 +156,13 @@ namespace Pruebas
             var respuesta = await cliente.PutAsJsonAsync("/api/Inventario/MODIFICAR_INVENTARIO_NUEVO",
                 new[] { new { CODINVENTARIO = 50, CODPRODUCTO = 1002, CANTIDADINVENTARIADA = 14 } });
             Assert.Equal("Inventarios Actualizados Correctamente!!", Json(respuesta).GetProperty("resultado").GetString());
-            Assert.Equal("14", await Cantidad(cliente, "Inventario_x_Apertura", "121", 1002));
+            Assert.Equal(14m, await Cantidad(cliente, "Inventario_x_Apertura", "121", 1002));
+
+            // Si un producto no se puede actualizar, no se actualiza ninguno ni se informa exito
+            var fallida = await cliente.PutAsJsonAsync("/api/Inventario/MODIFICAR_INVENTARIO_NUEVO", new[] {
+                new { CODINVENTARIO = 50, CODPRODUCTO = 1002, CANTIDADINVENTARIADA = 20m }, new { CODINVENTARIO = 50, CODPRODUCTO = 1002, CANTIDADINVENTARIADA = 1e17m } });
+            Assert.NotEqual(HttpStatusCode.OK, fallida.StatusCode);
+            Assert.Equal(14m, await Cantidad(cliente, "Inventario_x_Apertura", "121", 1002));
         }
 
         [Fact]

@@ -101,7 +101,7 @@ namespace ZendaTra
                             "COTIZACION1 , COTIZACION2, " +
                             "FECGRA, codinventarioapertura) " +
                             "VALUES " +
-                            "((SELECT MAX(CODINVENTARIO) + 1 FROM INVENTARIO), " +
+                            "(" + Convert.ToString(CodInventario) + ", " +
                             "1, " + Convert.ToString(codigo_usuario) + ", " +
                             "1,  " + Convert.ToString(codsucursal) + " , " +
                             " " + Convert.ToString(codcomprobante) + "  , @NUMERO, cast(getdate() as date), " +
@@ -118,7 +118,7 @@ namespace ZendaTra
                             "AND NOT EXISTS (SELECT 1 FROM INVENTARIO WHERE NUMINVENTARIO = X::TEXT)), " +
                             "I AS (INSERT INTO INVENTARIO (CODINVENTARIO, CODMONEDA, CODUSUARIO, CODEMPRESA, CODSUCURSAL, CODCOMPROBANTE, NUMINVENTARIO, " +
                             "FECHAINVENTARIO, TIPOINVENTARIO, ESTADO, COTIZACION1, COTIZACION2, FECGRA, CODINVENTARIOAPERTURA) " +
-                            "SELECT (SELECT MAX(CODINVENTARIO) + 1 FROM INVENTARIO), 1, " + Convert.ToString(codigo_usuario) + ", 1, " + Convert.ToString(codsucursal) + ", " +
+                            "SELECT " + Convert.ToString(CodInventario) + ", 1, " + Convert.ToString(codigo_usuario) + ", 1, " + Convert.ToString(codsucursal) + ", " +
                             Convert.ToString(codcomprobante) + ", NUMERO, CAST(GETDATE() AS DATE), 0, 0, " + montocotizado.Replace(",", ".") + ", " + Cotizacion1.Replace(",", ".") + ", " +
                             "GETDATE(), " + Convert.ToString(codinventarioapertura) + " FROM N) " +
                             "UPDATE \"DETPC\" SET ULTIMO = (SELECT NUMERO FROM N) WHERE IP = @IP AND CODEMPRESA = 1 " +
@@ -135,7 +135,7 @@ namespace ZendaTra
                 cmd.CommandText = sql;
                 cmd.ExecuteNonQuery();
 
-                cmd.CommandText = Motor.PostgreSQL ? "SELECT NUMINVENTARIO FROM INVENTARIO ORDER BY FECGRA DESC LIMIT 1" : "SELECT TOP 1 NUMINVENTARIO FROM INVENTARIO ORDER BY FECGRA DESC";
+                cmd.CommandText = "SELECT NUMINVENTARIO FROM INVENTARIO WHERE CODINVENTARIO = " + Convert.ToString(CodInventario);
                 retorno = Convert.ToString(cmd.ExecuteScalar());
 
                 cmd.CommandText = "SELECT ISNULL(MAX(LINEANUMERO),0) FROM INVENTARIODETALLE" + (Motor.PostgreSQL ? "" : " WITH(NOLOCK)") + " WHERE CODINVENTARIO = " + Convert.ToString(CodInventario);
@@ -343,7 +343,7 @@ namespace ZendaTra
                     }
                     catch (Exception ex) 
                     {
-                        
+                        throw;
                     }
 
                 }

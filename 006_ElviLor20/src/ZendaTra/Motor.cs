@@ -34,19 +34,16 @@ namespace ZendaTra
         }
 
         /// <summary>
-        /// Transaccion con nombre en SQL Server; PostgreSQL no les da nombre
+        /// Transaccion con nombre en SQL Server; en PostgreSQL el nombre es un punto de guardado al inicio,
+        /// asi DbTransaction.Rollback(nombre) deshace todo lo hecho en ella como en SQL Server
         /// </summary>
         public static DbTransaction BeginTransaction(this DbConnection conexion, IsolationLevel nivel, string nombre)
         {
-            return conexion is SqlConnection sql ? sql.BeginTransaction(nivel, nombre) : conexion.BeginTransaction(nivel);
-        }
-
-        public static void Rollback(this DbTransaction transaccion, string nombre)
-        {
-            if (transaccion is SqlTransaction sql)
-                sql.Rollback(nombre);
-            else
-                transaccion.Rollback();
+            if (conexion is SqlConnection sql)
+                return sql.BeginTransaction(nivel, nombre);
+            var transaccion = conexion.BeginTransaction(nivel);
+            transaccion.Save(nombre);
+            return transaccion;
         }
     }
 }

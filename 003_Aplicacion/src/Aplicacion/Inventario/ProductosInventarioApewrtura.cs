@@ -9,6 +9,7 @@ namespace Aplicacion.Inventario.P
     public class ProductosInventarioApewrtura : IRequest<List<V_LISTAPRODUCTOSINVENTARIO_POR_APERTURA>>
     {
         public string NumApertura { get; set; }
+        public int CodProducto { get; set; }
 
         public class Manejador : ManejadorApertura<ProductosInventarioApewrtura, V_LISTAPRODUCTOSINVENTARIO_POR_APERTURA>
         {
@@ -19,7 +20,7 @@ namespace Aplicacion.Inventario.P
             protected override IQueryable<V_LISTAPRODUCTOSINVENTARIO_POR_APERTURA> Consultar(ProductosInventarioApewrtura request)
             {
                 string numapertura = Apertura.Validar(request.NumApertura);
-                return context.V_ListaProductosInventarioPorApertura.Where(p => p.NUMAPERTURA.Trim().Equals(numapertura));
+                return context.V_ListaProductosInventarioPorApertura.Where(p => p.NUMAPERTURA.Trim().Equals(numapertura) && (request.CodProducto == 0 || p.CODPRODUCTO == request.CodProducto));
             }
         }
     }

@@ -63,7 +63,7 @@ namespace ValdeRel.Controllers.Inventario
             var resultado = await mediator.Send(new Aplicacion.Inventario.P.ProductosInventarioApewrtura
             {
                 NumApertura = numapertura,
-                
+                CodProducto = codproducto
             });
 
             return resultado;
