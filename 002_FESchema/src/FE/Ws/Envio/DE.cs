@@ -144,7 +144,7 @@ namespace FE.Ws.Envio
             }
             else if (((int)rs.StatusCode) <= 500 && ((int)rs.StatusCode) > 401)
             {
-                await DEConfig.config.Log.Register("Error en la recepción\nMensaje:\n" + JsonConvert.DeserializeObject<List<ErrorMessage>>(await rs.Content.ReadAsStringAsync())?.ToString(), log_id);
+                await DEConfig.config.Log.Register("Error en la recepción\nMensaje:\n" + JsonConvert.DeserializeObject<ErrorMessage>(await rs.Content.ReadAsStringAsync())?.error, log_id);
 
             }
             else

@@ -39,7 +39,7 @@ namespace FE.Ws.Envio
                     throw new Exception("No se ha podido iniciar sesión con el usuario " + user);
                 }
             }
-            request.Headers.Add("Authorization", "Bearer " + Token.accessToken);
+            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", Token.accessToken);
             return request;
         }
         public async Task<HttpRequestMessage> RefreshToken(HttpRequestMessage request)
@@ -49,7 +49,7 @@ namespace FE.Ws.Envio
             {
                 throw new Exception("No se ha podido iniciar sesión con el usuario " + user);
             }
-            request.Headers.Add("Authorization", "Bearer " + Token.accessToken);
+            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", Token.accessToken);
             return request;
         }
 

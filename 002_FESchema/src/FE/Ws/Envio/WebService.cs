@@ -66,6 +66,7 @@ namespace FE.Ws.Envio
                 HttpResponseMessage response = await _client.SendAsync(request);
                 if (response.StatusCode == HttpStatusCode.Unauthorized && auth)
                 {
+                    request = CopiarRequest(request);
                     await DEConfig.config.TokenManager.RefreshToken(request);
                     request = await DEConfig.config.TokenManager.AuthenticateRequest(request);
                     response = await _client.SendAsync(request);
@@ -115,6 +116,7 @@ namespace FE.Ws.Envio
                 HttpResponseMessage response = await _client.SendAsync(request);
                 if (response.StatusCode == HttpStatusCode.Unauthorized && auth)
                 {
+                    request = CopiarRequest(request);
                     await DEConfig.config.TokenManager.RefreshToken(request);
                     request = await DEConfig.config.TokenManager.AuthenticateRequest(request);
                     response = await _client.SendAsync(request);
@@ -163,6 +165,7 @@ namespace FE.Ws.Envio
                 HttpResponseMessage response = await _client.SendAsync(request);
                 if (response.StatusCode == HttpStatusCode.Unauthorized && auth)
                 {
+                    request = CopiarRequest(request);
                     await DEConfig.config.TokenManager.RefreshToken(request);
                     request = await DEConfig.config.TokenManager.AuthenticateRequest(request);
                     response = await _client.SendAsync(request);
@@ -174,6 +177,19 @@ namespace FE.Ws.Envio
                 await DEConfig.config.Log.Register("Atencion(GET):\n" + ex.ToString() + "\nSent uri\n" + uri, logID, FE.Logger.Logging.LogLevel.Error);
                 return null;
             }
+        }
+
+        /// <summary>
+        /// Un mensaje ya enviado no se puede reenviar: la copia lleva el mismo método, dirección, cabeceras y contenido
+        /// </summary>
+        private static HttpRequestMessage CopiarRequest(HttpRequestMessage request)
+        {
+            var copia = new HttpRequestMessage(request.Method, request.RequestUri) { Content = request.Content };
+            foreach (var header in request.Headers)
+            {
+                copia.Headers.TryAddWithoutValidation(header.Key, header.Value);
+            }
+            return copia;
         }
     }
 }
