@@ -1,7 +1,12 @@
 using FE.Schema.DE.Cancelacion;
 using FE.Schema.DE.EnvioDE;
+using FE.Schema.User;
 using FE.Ws;
 using FE.Ws.Envio;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Configuration;
 using Xunit;
 using static FE.Schema.DE.Inutilizacion.Inutilizacion;
 using static Pruebas.ProgramaWeb;
@@ -39,6 +44,15 @@ namespace Pruebas
             var ruc = Json(await cliente.GetAsync("/General/ruc/20131312955"));
             Assert.Equal("HABIDO", ruc.GetProperty("data").GetProperty("condicion").GetString());
             Assert.False(Json(await cliente.GetAsync("/General/ruc/20000000001")).GetProperty("success").GetBoolean());
+
+            // La Key se toma de la configuracion (ConsultaDniRucKey)
+            var rotada = programa.WithWebHostBuilder(b => b.ConfigureAppConfiguration((_, c) =>
+                c.AddInMemoryCollection(new Dictionary<string, string> { ["ConsultaDniRucKey"] = "clave-rotada" }))).CreateClient();
+            rotada.DefaultRequestHeaders.Add("Key", "<CLIENT_API_KEY>");
+            Assert.Equal("Ingrese una key valida", Json(await rotada.GetAsync("/General/dni/46027897")).GetProperty("mensaje").GetString());
+            rotada.DefaultRequestHeaders.Remove("Key");
+            rotada.DefaultRequestHeaders.Add("Key", "clave-rotada");
+            Assert.True(Json(await rotada.GetAsync("/General/dni/46027897")).GetProperty("success").GetBoolean());
         }
 
         [Fact]
@@ -72,11 +86,33 @@ namespace Pruebas
             Assert.Equal("0500", (await RUC.ConsultarRUC("80000001")).codigoRespuesta);
 
             var configuracion = DEConfig.config;
-            DEConfig.config = new DEConfig(configuracion.BASE_URL, configuracion.Log, new TokenManager("facturador", "mala"));
+            // Con un token vencido el API responde 401: se inicia sesion de nuevo y se reenvia el pedido
+            DEConfig.config = new DEConfig(configuracion.BASE_URL, configuracion.Log, new TokenManager("facturador", "facturador123", new Token { accessToken = "vencido" }));
             try
             {
+                Assert.Equal("0502", (await RUC.ConsultarRUC("80012345")).codigoRespuesta);
+                Assert.Equal("001-001-0000105", (await DE.SendDTE(new[] { Documento("001-001-0000105") }, "")).Single().numeroComprobante);
+                DEConfig.config = new DEConfig(configuracion.BASE_URL, configuracion.Log, new TokenManager("facturador", "mala"));
                 var error = await Assert.ThrowsAsync<Exception>(() => RUC.ConsultarRUC("80012345"));
                 Assert.Equal("No se ha podido iniciar sesión con el usuario facturador", error.Message);
+            }
+            finally
+            {
+                DEConfig.config = configuracion;
+            }
+        }
+
+        [Fact]
+        public async Task ConsultaDE_ConUnErrorDelApi_DevuelveNull()
+        {
+            await using var api = WebApplication.Create(new[] { "--urls", "http://127.0.0.1:0" });
+            api.Run(c => { c.Response.StatusCode = 404; return c.Response.WriteAsJsonAsync(new { error = "Comprobante no encontrado" }); });
+            await api.StartAsync();
+            var configuracion = DEConfig.config;
+            DEConfig.config = new DEConfig(api.Urls.First(), configuracion.Log, new TokenManager("facturador", "facturador123", new Token { accessToken = "t" }));
+            try
+            {
+                Assert.Null(await DE.ConsultarDTE(6, "001-001-0000999", "12345678", Documento("001-001-0000999"), ""));
             }
             finally
             {

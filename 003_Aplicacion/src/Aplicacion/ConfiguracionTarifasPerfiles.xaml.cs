@@ -25,11 +25,11 @@ namespace Aplicacion
             InitializeComponent();
             Textos = pPantalla.Textos;
 
-            if (!pDisp.EstaConectado())
-                PantallaSalir(1);
-
             this.disp = pDisp;
             this.pantalla_Anterior = pPantalla;
+
+            if (!pDisp.EstaConectado())
+                PantallaSalir(1);
 
             CargarPerfiles();
             CargarDatos();

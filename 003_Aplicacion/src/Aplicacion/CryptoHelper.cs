@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -10,11 +11,12 @@ namespace Aplicacion
 
         public static byte[] EncryptPassword(string plainText)
         {
-            using (var deriveBytes = new Rfc2898DeriveBytes(passphrase, Encoding.ASCII.GetBytes("SaltValue")))
+            byte[] salt = RandomNumberGenerator.GetBytes(16);
+            using (var deriveBytes = new Rfc2898DeriveBytes(passphrase, salt))
             using (Aes aes = Aes.Create())
             {
                 aes.Key = deriveBytes.GetBytes(aes.KeySize / 8);
-                aes.IV = deriveBytes.GetBytes(aes.BlockSize / 8);
+                aes.GenerateIV();
                 var encryptor = aes.CreateEncryptor(aes.Key, aes.IV);
 
                 using (var memoryStream = new MemoryStream())
@@ -25,7 +27,8 @@ namespace Aplicacion
                         streamWriter.Write(plainText);
                     }
 
-                    return memoryStream.ToArray();
+                    // La sal y el IV, aleatorios, van delante del texto cifrado
+                    return salt.Concat(aes.IV).Concat(memoryStream.ToArray()).ToArray();
                 }
             }
         }

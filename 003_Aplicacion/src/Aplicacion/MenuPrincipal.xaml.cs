@@ -32,14 +32,14 @@ namespace Aplicacion
 
             this.Textos = pPantalla.Textos; // Idioma
 
+            this.disp = pDisp;
+
+            pantalla_Inicio = pPantalla;
+
             if (!pDisp.EstaConectado())
             {
                 PantallaSalir(1);
             }
-
-            this.disp = pDisp;
-
-            pantalla_Inicio = pPantalla;
 
             this.ModeloEquipoObtener();
         }

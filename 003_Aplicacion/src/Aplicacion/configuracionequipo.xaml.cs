@@ -26,11 +26,11 @@ namespace Aplicacion
         {
             InitializeComponent();
             Textos = pPantalla.Textos;
-            if (pDisp.EstaConectado() == false)
-                PantallaSalir();
-
             disp = pDisp;
             pantalla_Anterior = pPantalla;
+
+            if (pDisp.EstaConectado() == false)
+                PantallaSalir();
 
             CargarDatos();
         }

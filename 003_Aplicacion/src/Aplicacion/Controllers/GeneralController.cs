@@ -160,8 +160,7 @@ namespace Aplicacion.General
             }
             catch (Exception e)
             {
-                return StatusCode(500, $"Error del Servidor, comuniquese con la oficina de informatica." +
-                    $"{e.Message}{e.StackTrace}");
+                return StatusCode(500, $"Error del Servidor, comuniquese con la oficina de informatica.");
             }
         }
 
@@ -185,8 +184,7 @@ namespace Aplicacion.General
             }
             catch (Exception e)
             {
-                return StatusCode(500, $"Error del Servidor, comuniquese con la oficina de informatica." +
-                    $"{e.Message}{e.StackTrace}");
+                return StatusCode(500, $"Error del Servidor, comuniquese con la oficina de informatica.");
             }
 
         }
@@ -333,7 +331,7 @@ namespace Aplicacion.General
                         Mensaje = "No ingreso la Key"
                     });
                 }
-                if (key != "<CLIENT_API_KEY>")
+                if (key != _configuracion["ConsultaDniRucKey"])
                 {
                     return StatusCode(500, new
                     {
@@ -388,7 +386,7 @@ namespace Aplicacion.General
                         Mensaje = "No ingreso la Key"
                     });
                 }
-                if (key != "<CLIENT_API_KEY>")
+                if (key != _configuracion["ConsultaDniRucKey"])
                 {
                     return StatusCode(500, new
                     {
@@ -401,7 +399,7 @@ namespace Aplicacion.General
                 using (var client = new HttpClient())
                 {
                     client.DefaultRequestHeaders.Authorization =
-                  new AuthenticationHeaderValue("Bearer", "<API_PERU_TOKEN>");
+                  new AuthenticationHeaderValue("Bearer", _configuracion["ConsultaDniRucToken"]);
                     var response = await client
 .GetAsync(_configuracion["ConsultaDniRuc"] + "ruc/" + ruc);
                     response.EnsureSuccessStatusCode();

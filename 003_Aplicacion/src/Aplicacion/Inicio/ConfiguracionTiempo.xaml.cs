@@ -25,11 +25,11 @@ namespace Aplicacion
       InitializeComponent();
       Textos = pPantalla.Textos;
 
-      if(!pDisp.EstaConectado())
-        PantallaSalir();
-
       disp = pDisp;
       pantalla_Anterior = pPantalla;
+
+      if(!pDisp.EstaConectado())
+        PantallaSalir();
 
       CargarDatos();
       CargarTareasAutomaticas();
@@ -37,7 +37,7 @@ namespace Aplicacion
 
     private void PantallaSalir(int pOpcion = 1)
     {
-      BGW_FechaHora.CancelAsync();
+      BGW_FechaHora?.CancelAsync();
       pantalla_Anterior.Visibility = Visibility.Visible;
 
       if(pOpcion == 1)

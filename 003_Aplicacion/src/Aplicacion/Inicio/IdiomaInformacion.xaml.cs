@@ -48,7 +48,8 @@ namespace Aplicacion
 
     private void Window_Closing(object sender, CancelEventArgs e)
     {
-      pantalla_Inicio.Visibility = Visibility.Visible;
+      if(Application.Current.MainWindow == pantalla_Inicio)
+        pantalla_Inicio.Visibility = Visibility.Visible;
     }
 
     private void Label_Loaded(object sender, RoutedEventArgs e)
