@@ -1,5 +1,7 @@
+using System.IO.Ports;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using Aplicacion.Recursos;
 using Librerias.Clases;
 using Xunit;
@@ -73,6 +75,42 @@ namespace Pruebas
             Assert.Equal(new byte[] { 0x00, 0x00, 0x00, 0x06, 0x01, 0x03, 0x01, 0x00, 0x00, 0x03 }, peticion.Skip(2));
             Assert.Equal(-1234567, Variables.getInt32(r[3], r[4], r[5], r[6]));
             Assert.Equal(-1000, Variables.getInt16(r[7], r[8]));
+        }
+
+        [Fact]
+        public void Comando0xOE_EnviaElAñoEnDosCifrasYElDiaDeLaSemana()
+        {
+            byte[] conFecha = new byte[14], conNumeros = new byte[14];
+            modbus.Comando0xOE(1, new DateTime(2026, 12, 11, 10, 30, 15), ref conFecha);
+            modbus.Comando0xOE(1, 26, 12, 11, 10, 30, 15, ref conNumeros);
+            Assert.Equal(new byte[] { 26, 12, 11, 10, 30, 15, (byte)DayOfWeek.Friday }, conFecha.Skip(4).Take(7));
+            Assert.Equal(conFecha, conNumeros);
+        }
+
+        [Fact]
+        public void Conectar_AbreElPuertoSerieConLaParidadDelModo()
+        {
+            var disp = new Dispositivo();
+            var puerto = (SerialPort)typeof(Dispositivo).GetField("SerialPuerto", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(disp);
+            disp.Conectar("/dev/ttyNOEXISTE", 9600, 1);   // E-8-1 (el puerto no existe: la paridad queda puesta)
+            Assert.Equal(Parity.Even, puerto.Parity);
+            disp.Conectar("/dev/ttyNOEXISTE", 9600, 2);   // O-8-1
+            Assert.Equal(Parity.Odd, puerto.Parity);
+        }
+
+        [Fact]
+        public void ConexionId_SinLecturaNoDaConectado_YReconectaPorTCPAlMismoPuerto()
+        {
+            Assert.False(new Dispositivo().ConexionId(4099, 1));   // sin puerto serie abierto la lectura falla
+
+            var escucha = new TcpListener(IPAddress.Loopback, 0);
+            escucha.Start();
+            var disp = new Dispositivo("127.0.0.1", ((IPEndPoint)escucha.LocalEndpoint).Port);
+            disp.Desconectar();
+            Assert.False(disp.EstaConectado());
+            Assert.False(disp.ConexionId(4099, 1));   // vuelve a conectar por TCP, pero nadie responde
+            Assert.True(disp.EstaConectado());
+            escucha.Stop();
         }
 
         [Fact]

@@ -52,7 +52,7 @@ namespace Librerias.Controles
         {
             get
             {
-                return new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, Hora, Minuto, Segundo);
+                return new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, Math.Max(Hora, 0), Math.Max(Minuto, 0), Math.Max(Segundo, 0));
             }
             set
             {

@@ -31,6 +31,7 @@ namespace Librerias.Clases
         public static int BIT_BAJO = 1;
 
         private string DIRECCION_TCPIP = "";
+        private int PUERTO_TCPIP = -1;
 
         public int PROC_ESTADO = PROC_NULO;
         public int TIEMPO_CONEXION = 500;  // en ms
@@ -68,6 +69,7 @@ namespace Librerias.Clases
             try
             {
                 this.DIRECCION_TCPIP = pDireccionTCPIP;
+                this.PUERTO_TCPIP = pPuertoTCPIP;
 
                 this.TcpCliente = new System.Net.Sockets.TcpClient(DIRECCION_TCPIP, pPuertoTCPIP == -1 ? Modbus.TCP_PUERTO : pPuertoTCPIP);
                 this.modbus = new Modbus(TcpCliente);
@@ -129,7 +131,7 @@ namespace Librerias.Clases
 
                 if (modbus.MODO_PROTOCOLO == Modbus.MODO_PROTOCOLO_TCP)
                 {
-                    ret_val = ConectarTCP(DIRECCION_TCPIP);
+                    ret_val = ConectarTCP(DIRECCION_TCPIP, PUERTO_TCPIP);
                 }
 
                 return ret_val;
@@ -144,6 +146,7 @@ namespace Librerias.Clases
             try
             {
                 this.DIRECCION_TCPIP = pDireccionTCPIP;
+                this.PUERTO_TCPIP = pPuertoTCPIP;
 
                 this.TcpCliente = new System.Net.Sockets.TcpClient(DIRECCION_TCPIP, pPuertoTCPIP == -1 ? Modbus.TCP_PUERTO : pPuertoTCPIP);
                 this.modbus = new Modbus(TcpCliente);
@@ -179,7 +182,7 @@ namespace Librerias.Clases
                 SerialPuerto.Close();
                 SerialPuerto.PortName = pPuerto;
                 SerialPuerto.BaudRate = pBaudios;
-                SerialPuerto.Parity = (Parity)Enum.Parse(typeof(Parity), PARIDAD.ToString());
+                SerialPuerto.Parity = PARIDAD == 1 ? Parity.Even : PARIDAD == 2 ? Parity.Odd : Parity.None;   // PARIDAD: 0 N, 1 E, 2 O
                 SerialPuerto.DataBits = BITS;
                 SerialPuerto.StopBits = (StopBits)Enum.Parse(typeof(StopBits), STOP.ToString());
                 SerialPuerto.ReadTimeout = TIMEOUT_LECTURA;
@@ -223,7 +226,7 @@ namespace Librerias.Clases
                 SerialPuerto.Close();
                 SerialPuerto.PortName = pPuerto;
                 SerialPuerto.BaudRate = pBaudios;
-                SerialPuerto.Parity = (Parity)Enum.Parse(typeof(Parity), PARIDAD.ToString());
+                SerialPuerto.Parity = PARIDAD == 1 ? Parity.Even : PARIDAD == 2 ? Parity.Odd : Parity.None;   // PARIDAD: 0 N, 1 E, 2 O
                 SerialPuerto.DataBits = BITS;
                 SerialPuerto.StopBits = (StopBits)Enum.Parse(typeof(StopBits), STOP.ToString());
                 SerialPuerto.ReadTimeout = TIMEOUT_LECTURA;
@@ -336,7 +339,7 @@ namespace Librerias.Clases
             {
                 if (PROC_ESTADO != PROC_NULO) return true;
 
-                if (!EstaConectado()) Conectar(PUERTO, VAR_BAUDIOS[BAUDIOS], MODO);
+                if (!EstaConectado()) Conectar();
 
                 int cantReg = -1;
                 byte[] bytesRecibidos = null;
@@ -385,7 +388,7 @@ namespace Librerias.Clases
             {
                 if (PROC_ESTADO != PROC_NULO) return true;
 
-                if (!EstaConectado()) Conectar(PUERTO, VAR_BAUDIOS[BAUDIOS], MODO);
+                if (!EstaConectado()) Conectar();
 
                 int cantReg = -1;
                 byte[] bytesRecibidos = null;
@@ -397,7 +400,7 @@ namespace Librerias.Clases
 
                 if (pRegId != -1 && pBitAB != -1)
                 {
-                    Lectura(pRegId, cantReg, ref bytesRecibidos, 0);
+                    if (Lectura(pRegId, cantReg, ref bytesRecibidos, 0) != Modbus.RES_OK) return false;
                     valores[0] = Convert.ToInt32(bytesRecibidos[3 + pBitAB]);
                 }
 

@@ -553,13 +553,13 @@ namespace Librerias.Clases
                 pMensaje[1] = (byte)Modbus.MB_COMANDO_0x0E; //Tipo de Comando de excritura
                 pMensaje[2] = (byte)0xA3; //Parameter Number
                 pMensaje[3] = (byte)0x0; //Parameter Number	
-                pMensaje[4] = (byte)pAño; //Last years
+                pMensaje[4] = (byte)(pAño % 100); //Last years
                 pMensaje[5] = (byte)pMes; //Last Month
                 pMensaje[6] = (byte)pDia; //Last Day	
                 pMensaje[7] = (byte)pHor; //Last hours
                 pMensaje[8] = (byte)pMin; //Last Minutes
                 pMensaje[9] = (byte)pSeg; //Last Second
-                pMensaje[10] = (byte)(int)new DateTime(pAño, pMes, pDia).DayOfWeek; //Last Day week
+                pMensaje[10] = (byte)(int)new DateTime(pAño < 100 ? 2000 + pAño : pAño, pMes, pDia).DayOfWeek; //Last Day week
                 pMensaje[11] = (byte)0x0; //params value
 
                 ObtenerCRC(pMensaje, ref CRC);

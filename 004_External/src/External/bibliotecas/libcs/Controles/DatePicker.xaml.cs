@@ -130,7 +130,7 @@ namespace Librerias.Controles
             btn_Date.IsEnabled = (vtmp == 3);
         }
 
-        private void btn_Date_Click(object sender, RoutedEventArgs e) { dp_Fecha.IsDropDownOpen = !dp_Fecha.IsDropDownOpen; }
+        private void btn_Date_Click(object sender, RoutedEventArgs e) { VAR_TIPOING = ""; dp_Fecha.IsDropDownOpen = !dp_Fecha.IsDropDownOpen; }
 
         private void txt_Dia_PreviewTextInput(object sender, TextCompositionEventArgs e) { VAR_TIPOING = "TXT"; Regex vreg = new Regex("[^0-9]+"); e.Handled = vreg.IsMatch(e.Text); }
 
@@ -173,7 +173,7 @@ namespace Librerias.Controles
         private void txt_Dia_TextChanged(object sender, TextChangedEventArgs e)
         {
             string vnum = ((TextBox)sender).Text;
-            int vvalor = Convert.ToInt32(txt_Dia.Text.Length == 0 ? "0" : txt_Dia.Text);
+            int.TryParse(txt_Dia.Text, out int vvalor);
             Regex vreg = new Regex("[^0-9]+");
 
             if (vreg.IsMatch(vnum) || (vvalor < 1 || vvalor > 31)) { ((TextBox)sender).Text = ""; }
@@ -186,7 +186,7 @@ namespace Librerias.Controles
         private void txt_Mes_TextChanged(object sender, TextChangedEventArgs e)
         {
             string vnum = ((TextBox)sender).Text;
-            int vvalor = Convert.ToInt32(txt_Mes.Text.Length == 0 ? "0" : txt_Mes.Text);
+            int.TryParse(txt_Mes.Text, out int vvalor);
             Regex vreg = new Regex("[^0-9]+");
 
             if (vreg.IsMatch(vnum) || (vvalor < 1 || vvalor > 12)) { ((TextBox)sender).Text = ""; }
@@ -199,10 +199,10 @@ namespace Librerias.Controles
         private void txt_Año_TextChanged(object sender, TextChangedEventArgs e)
         {
             string vnum = ((TextBox)sender).Text;
-            int vvalor = Convert.ToInt32(txt_Año.Text.Length == 0 ? "0" : txt_Año.Text);
+            int.TryParse(txt_Año.Text, out int vvalor);
             Regex vreg = new Regex("[^0-9]+");
 
-            if (vreg.IsMatch(vnum) || vvalor < 1) { ((TextBox)sender).Text = ""; }
+            if (vreg.IsMatch(vnum) || (vvalor < 1 || vvalor > 9999)) { ((TextBox)sender).Text = ""; }
             else { ValidarFecha(); }
 
             lbl_AA.Visibility = ((TextBox)sender).Text != "" ? Visibility.Hidden : Visibility.Visible;
