@@ -158,9 +158,9 @@ namespace Aplicacion.General
                 }
                 return Ok(listMenu);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                return StatusCode(500, $"Error del Servidor, comuniquese con la oficina de informatica.");
+                return StatusCode(500, "Error del Servidor, comuniquese con la oficina de informatica.");
             }
         }
 
@@ -182,9 +182,9 @@ namespace Aplicacion.General
                 }
 
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                return StatusCode(500, $"Error del Servidor, comuniquese con la oficina de informatica.");
+                return StatusCode(500, "Error del Servidor, comuniquese con la oficina de informatica.");
             }
 
         }
