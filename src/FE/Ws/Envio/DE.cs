@@ -98,7 +98,6 @@ namespace FE.Ws.Envio
                     auth: true);
             if (rs.StatusCode == HttpStatusCode.OK)
             {
-                var rsJson = await rs.Content.ReadAsStringAsync();
                 var response = JsonConvert.DeserializeObject<List<InutilizacionResponse>>(await rs.Content.ReadAsStringAsync());
                 return response;
             }
