@@ -78,11 +78,11 @@ namespace Pruebas
         }
 
         [Fact]
-        public void Comando0xOE_EnviaElAñoEnDosCifrasYElDiaDeLaSemana()
+        public void Comando0x0E_EnviaElAñoEnDosCifrasYElDiaDeLaSemana()
         {
             byte[] conFecha = new byte[14], conNumeros = new byte[14];
-            modbus.Comando0xOE(1, new DateTime(2026, 12, 11, 10, 30, 15), ref conFecha);
-            modbus.Comando0xOE(1, 26, 12, 11, 10, 30, 15, ref conNumeros);
+            modbus.Comando0x0E(1, new DateTime(2026, 12, 11, 10, 30, 15), ref conFecha);
+            modbus.Comando0x0E(1, 26, 12, 11, 10, 30, 15, ref conNumeros);
             Assert.Equal(new byte[] { 26, 12, 11, 10, 30, 15, (byte)DayOfWeek.Friday }, conFecha.Skip(4).Take(7));
             Assert.Equal(conFecha, conNumeros);
         }

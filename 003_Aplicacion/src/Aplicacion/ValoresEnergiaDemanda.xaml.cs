@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Threading;
 using System.Windows;
 using static Librerias.Clases.Variables;
-using Librerias.Clases.DispositivoExtension;
 using Librerias.Clases;
 
 namespace Aplicacion

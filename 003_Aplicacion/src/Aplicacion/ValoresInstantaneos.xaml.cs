@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Threading;
 using System.Windows;
 using static Librerias.Clases.Variables;
-using Librerias.Clases.DispositivoExtension;
 using Librerias.Clases;
 
 namespace Aplicacion

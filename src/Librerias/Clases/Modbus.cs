@@ -543,7 +543,7 @@ namespace Librerias.Clases
         /// <param name="pMin">Último minuto</param>
         /// <param name="pSeg">Último segundo</param>
         /// <param name="pMensaje">Cadena resultado para enviar</param>
-        public void Comando0xOE(int pIdentidad, int pAño, int pMes, int pDia, int pHor, int pMin, int pSeg, ref byte[] pMensaje)
+        public void Comando0x0E(int pIdentidad, int pAño, int pMes, int pDia, int pHor, int pMin, int pSeg, ref byte[] pMensaje)
         {
             try
             {
@@ -559,7 +559,7 @@ namespace Librerias.Clases
                 pMensaje[7] = (byte)pHor; //Last hours
                 pMensaje[8] = (byte)pMin; //Last Minutes
                 pMensaje[9] = (byte)pSeg; //Last Second
-                pMensaje[10] = (byte)(int)new DateTime(pAño < 100 ? 2000 + pAño : pAño, pMes, pDia).DayOfWeek; //Last Day week
+                pMensaje[10] = (byte)new DateTime(pAño < 100 ? 2000 + pAño : pAño, pMes, pDia).DayOfWeek; //Last Day week
                 pMensaje[11] = (byte)0x0; //params value
 
                 ObtenerCRC(pMensaje, ref CRC);
@@ -575,9 +575,9 @@ namespace Librerias.Clases
         /// <param name="pIdentidad">Id del cliente</param>
         /// <param name="pFechaHora">Fecha a escribr</param>
         /// <param name="pMensaje">Cadena resultado para enviar</param>
-        public void Comando0xOE(int pIdentidad, DateTime pFechaHora, ref byte[] pMensaje)
+        public void Comando0x0E(int pIdentidad, DateTime pFechaHora, ref byte[] pMensaje)
         {
-            Comando0xOE(pIdentidad, pFechaHora.Year, pFechaHora.Month, pFechaHora.Day,
+            Comando0x0E(pIdentidad, pFechaHora.Year, pFechaHora.Month, pFechaHora.Day,
                 pFechaHora.Hour, pFechaHora.Minute, pFechaHora.Second, ref pMensaje);
         }
 

@@ -423,7 +423,7 @@ namespace Librerias.Clases
             try
             {
                 byte[] pComando = new byte[8];
-                modbus.ComandoLectura(IDENTIDAD, pDireccion, pCantReg, ref pComando, 3);
+                modbus.ComandoLectura(IDENTIDAD, pDireccion, pCantReg, ref pComando, Modbus.MB_COMANDO_LECTURA_0x03);
                 PROC_ESTADO = PROC_LECTURA;
                 int retVal = modbus.Transmitir(pComando, ref pRespuesta, pRetraso);
                 PROC_ESTADO = PROC_NULO;
@@ -476,7 +476,7 @@ namespace Librerias.Clases
             try
             {
                 byte[] pComando = new byte[9 + pDatos.Length];
-                modbus.ComandoEscritura(IDENTIDAD, pDireccion, pCantReg, pDatos, ref pComando, 16);
+                modbus.ComandoEscritura(IDENTIDAD, pDireccion, pCantReg, pDatos, ref pComando, Modbus.MB_COMANDO_ESCRITURA_0x10);
                 PROC_ESTADO = PROC_ESCRIBIR;
 
                 int retVal = modbus.Transmitir(pComando, ref pRespuesta, 0);
@@ -551,7 +551,7 @@ namespace Librerias.Clases
             {
                 byte[] pComando = new byte[14];
                 byte[] pRespuesta = new byte[1];
-                modbus.Comando0xOE(IDENTIDAD, pAño, pMes, pDia, pHor, pMin, pSeg, ref pComando);
+                modbus.Comando0x0E(IDENTIDAD, pAño, pMes, pDia, pHor, pMin, pSeg, ref pComando);
                 PROC_ESTADO = PROC_ESCRIBIR;
 
                 int retVal = modbus.Transmitir(pComando, ref pRespuesta, pRetraso);
@@ -574,7 +574,7 @@ namespace Librerias.Clases
             {
                 byte[] pComando = new byte[14];
                 byte[] pRespuesta = new byte[1];
-                modbus.Comando0xOE(IDENTIDAD, Convert.ToInt32(pFechaHora.ToString("yy")), pFechaHora.Month, pFechaHora.Day,
+                modbus.Comando0x0E(IDENTIDAD, Convert.ToInt32(pFechaHora.ToString("yy")), pFechaHora.Month, pFechaHora.Day,
                                             pFechaHora.Hour, pFechaHora.Minute, pFechaHora.Second, ref pComando);
                 PROC_ESTADO = PROC_ESCRIBIR;
 
@@ -609,7 +609,7 @@ namespace Librerias.Clases
                 pDatos[4] = (byte)pFechaHora.Minute;
                 pDatos[5] = (byte)pFechaHora.Second;
 
-                modbus.ComandoEscritura(IDENTIDAD, pDireccion, pCantReg, pDatos, ref pComando, 16);
+                modbus.ComandoEscritura(IDENTIDAD, pDireccion, pCantReg, pDatos, ref pComando, Modbus.MB_COMANDO_ESCRITURA_0x10);
                 PROC_ESTADO = PROC_ESCRIBIR;
 
                 int retVal = modbus.Transmitir(pComando, ref pRespuesta, pRetraso);
