@@ -10,7 +10,6 @@ using Microsoft.EntityFrameworkCore;
 using AutoMapper;
 using Aplicacion.ManejadorError;
 using System.Net;
-using MovimientosResponse = Dominio.MovimientosResponse;
 
 namespace Aplicacion
 {

@@ -11,7 +11,6 @@ using AutoMapper;
 using Aplicacion.ManejadorError;
 using System.Net;
 using Microsoft.VisualBasic;
-using MovimientosResponse = Dominio.MovimientosResponse;
 
 namespace Aplicacion
 {

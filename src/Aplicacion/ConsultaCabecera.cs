@@ -13,7 +13,6 @@ using Aplicacion.ManejadorError;
 using System.Net;
 using System.ComponentModel;
 using Microsoft.VisualBasic;
-using CabeceraDto = Dominio.CabeceraDto;
 
 namespace Aplicacion
 {

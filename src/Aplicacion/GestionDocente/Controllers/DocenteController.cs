@@ -47,7 +47,7 @@ namespace Aplicacion.GestionDocente.Controllers
         {
             try
             {
-                var response = _docenteService.verficiarExistenciaDocente(dni);
+                var response = _docenteService.verificarExistenciaDocente(dni);
                 return Ok(new
                 {
                     status = 200

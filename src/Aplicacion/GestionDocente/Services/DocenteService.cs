@@ -17,7 +17,7 @@ namespace Aplicacion.GestionDocente.Services
             return Con.EjecutarSP<Docente>("[Academico].[ListarDocenteHorarioIntegral]", perId);
         }
         
-        public IEnumerable<dynamic> verficiarExistenciaDocente(string perId)
+        public IEnumerable<dynamic> verificarExistenciaDocente(string perId)
         {
             return Con.EjecutarSP<dynamic>("[dbo].[pa_consultarExistenciaDocenteIntegral]", perId);
         }

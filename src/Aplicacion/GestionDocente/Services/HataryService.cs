@@ -29,7 +29,7 @@ namespace Aplicacion.GestionDocente.Services
 
         }
 
-        public IEnumerable<dynamic> verficiarExistenciaDocente(string perId)
+        public IEnumerable<dynamic> verificarExistenciaDocente(string perId)
         {
             return Con.EjecutarSP<dynamic>("[dbo].[pa_consultarExistenciaDocenteIntegral]", perId);
         }
