@@ -4,7 +4,7 @@ using Dominio;
 using MediatR;
 using Persistencia;
 
-namespace Aplicacion.Inventario.A
+namespace Aplicacion.Inventario
 {
     public class ListaInventarioPorApertura : IRequest<List<V_LISTAINVENTARIO_APERTURA>>
     {

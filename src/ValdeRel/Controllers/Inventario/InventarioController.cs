@@ -1,14 +1,11 @@
 using Dominio;
 using Aplicacion;
-using Aplicacion.Administracion.V_SUCURSAL_SATRA;
-using Aplicacion.TablasSistemas;
 using Aplicacion.Inventario;
 using MediatR;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Configuration;
 using Microsoft.EntityFrameworkCore;
 using Persistencia;
-using Dominio.Entradas;
 using System.Security.Claims;
 
 namespace ValdeRel.Controllers.Inventario
@@ -48,32 +45,28 @@ namespace ValdeRel.Controllers.Inventario
 
             [FromHeader] string numapertura)
         {
-            var resultado = await mediator.Send(new ProductosInventariados
+            return await mediator.Send(new ProductosInventariados
             {
                 NumApertura = numapertura
             });
-
-            return(resultado);
         }
 
         [HttpGet("ProductosInventarioAperturaxd")]
         public async Task<ActionResult<List<V_LISTAPRODUCTOSINVENTARIO_POR_APERTURA>>> GetProductosInventarioApertura(
             [FromHeader] string numapertura,[FromHeader] int codproducto)
         {
-            var resultado = await mediator.Send(new Aplicacion.Inventario.P.ProductosInventarioApewrtura
+            return await mediator.Send(new ProductosInventarioApertura
             {
                 NumApertura = numapertura,
                 CodProducto = codproducto
             });
-
-            return resultado;
         }
 
         [HttpGet("Inventario_x_Apertura")]
         public async Task<ActionResult<List<V_LISTAINVENTARIO_APERTURA>>> GetInventarioPorApertura(
             [FromHeader] string numapertura)
         {
-            return await mediator.Send(new Aplicacion.Inventario.A.ListaInventarioPorApertura
+            return await mediator.Send(new ListaInventarioPorApertura
             {
                 NumApertura = numapertura
             });

@@ -4,20 +4,20 @@ using Dominio;
 using MediatR;
 using Persistencia;
 
-namespace Aplicacion.Inventario.P
+namespace Aplicacion.Inventario
 {
-    public class ProductosInventarioApewrtura : IRequest<List<V_LISTAPRODUCTOSINVENTARIO_POR_APERTURA>>
+    public class ProductosInventarioApertura : IRequest<List<V_LISTAPRODUCTOSINVENTARIO_POR_APERTURA>>
     {
         public string NumApertura { get; set; }
         public int CodProducto { get; set; }
 
-        public class Manejador : ManejadorApertura<ProductosInventarioApewrtura, V_LISTAPRODUCTOSINVENTARIO_POR_APERTURA>
+        public class Manejador : ManejadorApertura<ProductosInventarioApertura, V_LISTAPRODUCTOSINVENTARIO_POR_APERTURA>
         {
             public Manejador(ValdeRelDBContext context) : base(context)
             {
             }
 
-            protected override IQueryable<V_LISTAPRODUCTOSINVENTARIO_POR_APERTURA> Consultar(ProductosInventarioApewrtura request)
+            protected override IQueryable<V_LISTAPRODUCTOSINVENTARIO_POR_APERTURA> Consultar(ProductosInventarioApertura request)
             {
                 string numapertura = Apertura.Validar(request.NumApertura);
                 return context.V_ListaProductosInventarioPorApertura.Where(p => p.NUMAPERTURA.Trim().Equals(numapertura) && (request.CodProducto == 0 || p.CODPRODUCTO == request.CodProducto));
