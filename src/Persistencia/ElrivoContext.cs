@@ -86,130 +86,124 @@ public class ElrivoContext : DbContext
     protected override void OnModelCreating(ModelBuilder modelBuilder)
     {
         modelBuilder.Entity<V_FACTURA_CABECERA>(
-         fc =>{
-                       fc.ToView("V_FACTURA_CABECERA");
-                       fc.HasNoKey();
-                       });
+            fc =>{
+                fc.ToView("V_FACTURA_CABECERA");
+                fc.HasNoKey();
+            });
 
         modelBuilder.Entity<V_FACTURA_DETALLE>(
-       fc =>{
-                     fc.ToView("V_FACTURA_DETALLE");
-                     fc.HasNoKey();
-                     });           
-        
+            fc =>{
+                fc.ToView("V_FACTURA_DETALLE");
+                fc.HasNoKey();
+            });
+
         modelBuilder.Entity<V_FACTURA_CUOTAS>(
-        fc =>{
-                      fc.ToView("V_FACTURA_CUOTAS");
-                      fc.HasNoKey();
-                      });               
+            fc =>{
+                fc.ToView("V_FACTURA_CUOTAS");
+                fc.HasNoKey();
+            });
 
-      modelBuilder.Entity<V_FACTURA_PAGOS>(
-     fc =>{
-                   fc.ToView("V_FACTURA_PAGOS");
-                   fc.HasNoKey();
-                   });  
+        modelBuilder.Entity<V_FACTURA_PAGOS>(
+            fc =>{
+                fc.ToView("V_FACTURA_PAGOS");
+                fc.HasNoKey();
+            });
 
-      modelBuilder.Entity<VentasDE>(
-     fc =>{
-                   fc.ToTable("VENTASDE");
-                   });       
+        modelBuilder.Entity<VentasDE>(
+            fc =>{
+                fc.ToTable("VENTASDE");
+            });
 
-      modelBuilder.Entity<V_NOTACREDITO_CABECERA>(
-     fc =>{
-                   fc.ToView("V_NOTACREDITO_CABECERA");
-                   fc.HasNoKey();
-                   });    
-                   
-      modelBuilder.Entity<V_NOTACREDITO_DETALLE>(
-     fc =>{
-                   fc.ToView("V_NOTACREDITO_DETALLE");
-                   fc.HasNoKey();
-                   });
+        modelBuilder.Entity<V_NOTACREDITO_CABECERA>(
+            fc =>{
+                fc.ToView("V_NOTACREDITO_CABECERA");
+                fc.HasNoKey();
+            });
 
-      modelBuilder.Entity<V_NOTACREDITO_DOCUMENTOASOCIADO>(
-     fc =>{
-                   fc.ToView("V_NOTACREDITO_DOCUMENTOASOCIADO");
-                   fc.HasNoKey();
-                   });  
+        modelBuilder.Entity<V_NOTACREDITO_DETALLE>(
+            fc =>{
+                fc.ToView("V_NOTACREDITO_DETALLE");
+                fc.HasNoKey();
+            });
 
-      modelBuilder.Entity<DevolucionDE>(
-     fc =>{
-                   fc.ToTable("DEVOLUCIONDE");
-                   });                        
+        modelBuilder.Entity<V_NOTACREDITO_DOCUMENTOASOCIADO>(
+            fc =>{
+                fc.ToView("V_NOTACREDITO_DOCUMENTOASOCIADO");
+                fc.HasNoKey();
+            });
 
-      modelBuilder.Entity<V_NOTADEBITO_CABECERA>(
-     fc =>{
-                   fc.ToView("V_NOTADEBITO_CABECERA");
-                   fc.HasNoKey();
-                   });   
+        modelBuilder.Entity<DevolucionDE>(
+            fc =>{
+                fc.ToTable("DEVOLUCIONDE");
+            });
 
-      modelBuilder.Entity<V_NOTADEBITO_DETALLE>(
-     fc =>{
-                   fc.ToView("V_NOTADEBITO_DETALLE");
-                   fc.HasNoKey();
-                   });                            
-    
+        modelBuilder.Entity<V_NOTADEBITO_CABECERA>(
+            fc =>{
+                fc.ToView("V_NOTADEBITO_CABECERA");
+                fc.HasNoKey();
+            });
 
-      modelBuilder.Entity<V_NOTADEBITO_DOCUMENTOASOCIADO>(
-     fc =>{
-                   fc.ToView("V_NOTADEBITO_DOCUMENTOASOCIADO");
-                   fc.HasNoKey();
-                   });     
+        modelBuilder.Entity<V_NOTADEBITO_DETALLE>(
+            fc =>{
+                fc.ToView("V_NOTADEBITO_DETALLE");
+                fc.HasNoKey();
+            });
 
-      modelBuilder.Entity<NotaDebitoDE>(
-     fc =>{
-                   fc.ToTable("NOTADEBITODE");
-                   });             
-      
-                                       
+        modelBuilder.Entity<V_NOTADEBITO_DOCUMENTOASOCIADO>(
+            fc =>{
+                fc.ToView("V_NOTADEBITO_DOCUMENTOASOCIADO");
+                fc.HasNoKey();
+            });
 
+        modelBuilder.Entity<NotaDebitoDE>(
+            fc =>{
+                fc.ToTable("NOTADEBITODE");
+            });
 
-    modelBuilder.Entity<V_NOTAREMISION_CABECERA>(
-        fc =>{
-                      fc.ToView("V_NOTAREMISION_CABECERA");
-                      fc.HasNoKey();
-                      });
+        modelBuilder.Entity<V_NOTAREMISION_CABECERA>(
+            fc =>{
+                fc.ToView("V_NOTAREMISION_CABECERA");
+                fc.HasNoKey();
+            });
 
-    modelBuilder.Entity<V_NOTAREMISION_DETALLE>(
-       fc =>{
-                     fc.ToView("V_NOTAREMISION_DETALLE");
-                     fc.HasNoKey();
-                     }); 
-                     
-      modelBuilder.Entity<V_NOTAREMISION_DOCUMENTOASOCIADO>(
-        fc =>{
-                      fc.ToView("V_NOTAREMISION_DOCUMENTOASOCIADO");
-                      fc.HasNoKey();
-                      }); 
-      
-      modelBuilder.Entity<V_NOTAREMISION_DATOSREMISION>(
-        fc =>{
-                      fc.ToView("V_NOTAREMISION_DATOSREMISION");
-                      fc.HasNoKey();
-                      });                   
-                  
-      modelBuilder.Entity<RemisionDE>(
-                fc =>{
-                          fc.ToTable("REMISIONDE");
-                          }); 
-         
-      modelBuilder.Entity<HISTORICO_ENVIO>(
-        fc =>{
-                  fc.ToTable("HISTORICO_ENVIO");
-                  });
+        modelBuilder.Entity<V_NOTAREMISION_DETALLE>(
+            fc =>{
+                fc.ToView("V_NOTAREMISION_DETALLE");
+                fc.HasNoKey();
+            });
 
-      modelBuilder.Entity<V_Random>(
-     fc =>{
-                   fc.ToView("V_RANDOM");
-                   fc.HasNoKey();
-                   });
+        modelBuilder.Entity<V_NOTAREMISION_DOCUMENTOASOCIADO>(
+            fc =>{
+                fc.ToView("V_NOTAREMISION_DOCUMENTOASOCIADO");
+                fc.HasNoKey();
+            });
 
-      modelBuilder.Entity<EventosDE>(
-     fc =>{
-                   fc.ToTable("EVENTOSDE");
-                   });                        
+        modelBuilder.Entity<V_NOTAREMISION_DATOSREMISION>(
+            fc =>{
+                fc.ToView("V_NOTAREMISION_DATOSREMISION");
+                fc.HasNoKey();
+            });
 
+        modelBuilder.Entity<RemisionDE>(
+            fc =>{
+                fc.ToTable("REMISIONDE");
+            });
 
+        modelBuilder.Entity<HISTORICO_ENVIO>(
+            fc =>{
+                fc.ToTable("HISTORICO_ENVIO");
+            });
+
+        modelBuilder.Entity<V_Random>(
+            fc =>{
+                fc.ToView("V_RANDOM");
+                fc.HasNoKey();
+            });
+
+        modelBuilder.Entity<EventosDE>(
+            fc =>{
+                fc.ToTable("EVENTOSDE");
+            });
 
         foreach (var entity in modelBuilder.Model.GetEntityTypes())
         {
@@ -219,8 +213,7 @@ public class ElrivoContext : DbContext
             {
                 if (tableName.Length > MAX_ENTITY_LENGTH)
                 {
-                    string shortTableName = tableName;
-                    shortTableName = Strings.Left(shortTableName, MAX_ENTITY_LENGTH);
+                    string shortTableName = Strings.Left(tableName, MAX_ENTITY_LENGTH);
                     entity.SetViewName(shortTableName);
                 }
             }
