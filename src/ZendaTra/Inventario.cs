@@ -35,20 +35,15 @@ namespace ZendaTra
             cmd.CommandText = "SELECT ISNULL(MAX(CODINVENTARIO),0) + 1 FROM INVENTARIO ";
             var inventario_actual = Convert.ToInt64(await cmd.ExecuteScalarAsync(cancellationToken));
 
-            string montocotizado;
-            long CodInventario = 0;
-
-            CodInventario = inventario_actual;
-            montocotizado = Convert.ToString(1);
+            long CodInventario = inventario_actual;
+            string montocotizado = Convert.ToString(1);
             if (CodInventario == 0)
             {
                 CodInventario = 1;
             }
 
-            string Cotizacion1;
-            DataTable Datos2;
-            Datos2 = await Moneda_Cotizacion(1, 2, DateAndTime.Now.ToShortDateString(), cancellationToken);
-            Cotizacion1 = Datos2.Rows[0]["Cotizacion1Venta"].ToString();
+            DataTable Datos2 = await Moneda_Cotizacion(1, 2, DateAndTime.Now.ToShortDateString(), cancellationToken);
+            string Cotizacion1 = Datos2.Rows[0]["Cotizacion1Venta"].ToString();
 
             var tran = oConnection.BeginTransaction(IsolationLevel.ReadCommitted, "InsertarInventario");
             cmd.Connection = oConnection;
@@ -139,9 +134,7 @@ namespace ZendaTra
                 retorno = Convert.ToString(cmd.ExecuteScalar());
 
                 cmd.CommandText = "SELECT ISNULL(MAX(LINEANUMERO),0) FROM INVENTARIODETALLE" + (Motor.PostgreSQL ? "" : " WITH(NOLOCK)") + " WHERE CODINVENTARIO = " + Convert.ToString(CodInventario);
-                int ultimo_detalle_resultado = Convert.ToInt32(await cmd.ExecuteScalarAsync(cancellationToken));
-
-                int ultimo_detalle = ultimo_detalle_resultado;
+                int ultimo_detalle = Convert.ToInt32(await cmd.ExecuteScalarAsync(cancellationToken));
                 int contador = detalles.Rows.Count - 1;
 
                 for (var i = 0; i <= contador; i++)
@@ -150,8 +143,6 @@ namespace ZendaTra
                     CANTIDAD = CANTIDAD.Replace(".", "");
                     CANTIDAD = CANTIDAD.Replace(",", ".");
                     string CODPRODUCTO = Convert.ToString(detalles.Rows[i]["CODPRODUCTO"]).Replace(",", ".");
-
-                    this.sql = "";
 
                     this.sql =
                         "INSERT INTO INVENTARIODETALLE(" +
@@ -219,8 +210,6 @@ namespace ZendaTra
 
         public async Task<long> modificar(long codigo_usuario, System.Data.DataTable detalles, string codigo_ip, long codinventarioapertura, string numinventario, long codsucursal, long codcomprobante, CancellationToken cancellationToken)
         {
-            long retorno = default;
-
             DbCommand cmd = Motor.Fabrica.CreateCommand();
             DbConnection oConnection = Motor.Conectar(ConnectionString);
             await oConnection.OpenAsync(cancellationToken);
@@ -234,9 +223,7 @@ namespace ZendaTra
             {
                 cmd.CommandText = "SELECT ISNULL(CODINVENTARIO,0) from inventario where NUMINVENTARIO = @NUMINVENTARIO AND CODINVENTARIOAPERTURA = " + Convert.ToString(codinventarioapertura);
                 cmd.Parameters.AddWithValue("@NUMINVENTARIO", numinventario ?? "");
-                var existe_inventario = 0;
-                var existe_inventario_resultado = await cmd.ExecuteScalarAsync(cancellationToken);
-                existe_inventario = Convert.ToInt32(existe_inventario_resultado);
+                var existe_inventario = Convert.ToInt32(await cmd.ExecuteScalarAsync(cancellationToken));
                 if (existe_inventario > 0)
                 {
                     this.sql = "";
@@ -261,9 +248,7 @@ namespace ZendaTra
                 this.sql = "";
                 
                 await tran.CommitAsync(cancellationToken);
-                retorno = existe_inventario;
-
-                return retorno;
+                return existe_inventario;
 
             }
             catch (DbException ex)
@@ -297,8 +282,6 @@ namespace ZendaTra
 
         public static async Task<string> modificarInventarioNuevo(List<MODELO_DE_ACTUALIZACION_INVENTARIO> lista_modificaciones, string numapertura, string connectionString, CancellationToken cancellationToken)
         {
-            string retorno = default;
-
             DbCommand cmd = Motor.Fabrica.CreateCommand();
             DbConnection oConnection = Motor.Conectar(connectionString);
             await oConnection.OpenAsync(cancellationToken);
@@ -312,8 +295,7 @@ namespace ZendaTra
             {
                 cmd.CommandText = "SELECT ISNULL(CODINVENTARIOAPERTURA,0) FROM APERTURACIERREINVENTARIOCAB WHERE NUMAPERTURA LIKE @NUMAPERTURA";
                 cmd.Parameters.AddWithValue("@NUMAPERTURA", numapertura ?? "");
-                var resultado = await cmd.ExecuteScalarAsync(cancellationToken);
-                int codinventarioapertura = Convert.ToInt32(resultado);
+                int codinventarioapertura = Convert.ToInt32(await cmd.ExecuteScalarAsync(cancellationToken));
                 foreach (var item in lista_modificaciones)
                 {
                    
@@ -323,34 +305,23 @@ namespace ZendaTra
                         return "Token de Cancelación Solicitado";
                     }
 
-                    try
+                    cmd.CommandText = "SELECT count(*) from inventario where codinventario = @CODINVENTARIO AND CODINVENTARIOAPERTURA = " + codinventarioapertura;
+                    cmd.Parameters.Clear();
+                    cmd.Parameters.AddWithValue("@CODINVENTARIO", item.CODINVENTARIO);
+                    var existe_inventario = await cmd.ExecuteScalarAsync(cancellationToken);
+
+                    if (Convert.ToInt32(existe_inventario) > 0)
                     {
-                        cmd.CommandText = "SELECT count(*) from inventario where codinventario = @CODINVENTARIO AND CODINVENTARIOAPERTURA = " + codinventarioapertura;
-                        cmd.Parameters.Clear();
-                        cmd.Parameters.AddWithValue("@CODINVENTARIO", item.CODINVENTARIO);
-                        var existe_inventario = (await cmd.ExecuteScalarAsync(cancellationToken));
-
-                        if (Convert.ToInt32(existe_inventario) > 0)
-                        {
-                            var consulta = "UPDATE INVENTARIODETALLE SET CANTIDAD = @CANTIDAD" +
-                                        " WHERE CODINVENTARIO = @CODINVENTARIO AND CODPRODUCTO = @CODPRODUCTO";
-
-                            cmd.CommandText = consulta;
-                            cmd.Parameters.AddWithValue("@CANTIDAD", decimal.Parse(item.CANTIDADINVENTARIADA.ToString().Replace(".", "").Replace(",", "."), NumberStyles.Number, CultureInfo.InvariantCulture));
-                            cmd.Parameters.AddWithValue("@CODPRODUCTO", decimal.Parse(item.CODPRODUCTO.ToString().Replace(".", "").Replace(",", "."), NumberStyles.Number, CultureInfo.InvariantCulture));
-                            await cmd.ExecuteNonQueryAsync(cancellationToken);
-                        }
+                        cmd.CommandText = "UPDATE INVENTARIODETALLE SET CANTIDAD = @CANTIDAD" +
+                                    " WHERE CODINVENTARIO = @CODINVENTARIO AND CODPRODUCTO = @CODPRODUCTO";
+                        cmd.Parameters.AddWithValue("@CANTIDAD", decimal.Parse(item.CANTIDADINVENTARIADA.ToString().Replace(".", "").Replace(",", "."), NumberStyles.Number, CultureInfo.InvariantCulture));
+                        cmd.Parameters.AddWithValue("@CODPRODUCTO", decimal.Parse(item.CODPRODUCTO.ToString().Replace(".", "").Replace(",", "."), NumberStyles.Number, CultureInfo.InvariantCulture));
+                        await cmd.ExecuteNonQueryAsync(cancellationToken);
                     }
-                    catch (Exception ex) 
-                    {
-                        throw;
-                    }
-
                 }
 
                 await tran.CommitAsync(cancellationToken);
-                retorno = "Inventarios Actualizados Correctamente!!";
-                return retorno;
+                return "Inventarios Actualizados Correctamente!!";
             }
             catch (DbException ex)
             {
@@ -389,10 +360,8 @@ namespace ZendaTra
             {
                 if (string.IsNullOrEmpty(fecha))
                 {
-                    DateTime My = global::Microsoft.VisualBasic.DateAndTime.Now;
-                    fecha = My.ToShortDateString();
+                    fecha = DateAndTime.Now.ToShortDateString();
                 }
-                sql = "";
                 sql = "DECLARE @mone numeric(9), @mone2 numeric(9), @empre numeric(9), @fecha char(30) " +
 
                     "set @empre = " + Convert.ToString(codigo_empresa) + " " +
@@ -461,8 +430,7 @@ namespace ZendaTra
             }
             catch (System.Exception ex)
             {
-                var Datos = new DataTable();
-                return Datos;
+                return new DataTable();
             }
             finally
             {
