@@ -97,28 +97,28 @@ namespace Aplicacion
                 dato[0] = 0x00;
                 dato[1] = (byte)Convert.ToInt16(txt_DisplayTiempo.Text);
                 res = new byte[Modbus.VAR_REG_RES_ESC];
-                if (disp.Escritura(4107, max_reg, dato, ref res, VariablesEquipo.RESPUESTA_TIEMPO, 16) == Modbus.RES_OK)
+                if (disp.Escritura(4107, max_reg, dato, ref res, VariablesEquipo.RESPUESTA_TIEMPO, Modbus.MB_COMANDO_ESCRITURA_0x10) == Modbus.RES_OK)
                     valores_guardados++;
 
                 dato = new byte[2];
                 dato[0] = 0x00;
                 dato[1] = (byte)cb_ModoDemanda.SelectedIndex;
                 res = new byte[Modbus.VAR_REG_RES_ESC];
-                if (disp.Escritura(4112, max_reg, dato, ref res, VariablesEquipo.RESPUESTA_TIEMPO, 16) == Modbus.RES_OK)
+                if (disp.Escritura(4112, max_reg, dato, ref res, VariablesEquipo.RESPUESTA_TIEMPO, Modbus.MB_COMANDO_ESCRITURA_0x10) == Modbus.RES_OK)
                     valores_guardados++;
 
                 dato = new byte[2];
                 dato[0] = 0x00;
                 dato[1] = (byte)Convert.ToInt16(txt_CicloDemanda.Text);
                 res = new byte[Modbus.VAR_REG_RES_ESC];
-                if (disp.Escritura(4113, max_reg, dato, ref res, VariablesEquipo.RESPUESTA_TIEMPO, 16) == Modbus.RES_OK)
+                if (disp.Escritura(4113, max_reg, dato, ref res, VariablesEquipo.RESPUESTA_TIEMPO, Modbus.MB_COMANDO_ESCRITURA_0x10) == Modbus.RES_OK)
                     valores_guardados++;
 
                 dato = new byte[2];
                 dato[0] = 0x00;
                 dato[1] = (byte)Convert.ToInt16(txt_IDModbus.Text);
                 res = new byte[Modbus.VAR_REG_RES_ESC];
-                if (disp.Escritura(4099, max_reg, dato, ref res, (int)(VariablesEquipo.RESPUESTA_TIEMPO * 2.5), 16) == Modbus.RES_OK)
+                if (disp.Escritura(4099, max_reg, dato, ref res, (int)(VariablesEquipo.RESPUESTA_TIEMPO * 2.5), Modbus.MB_COMANDO_ESCRITURA_0x10) == Modbus.RES_OK)
                     valores_guardados++;
                 // Actualizar Identidad
                 disp.SetIdentidad(Convert.ToInt32(txt_IDModbus.Text));
@@ -128,7 +128,7 @@ namespace Aplicacion
                 dato[0] = 0x00;
                 dato[1] = (byte)disp.getBaudiosIndice(Convert.ToInt32(cb_Baudios.Text));
                 res = new byte[Modbus.VAR_REG_RES_ESC];
-                if (disp.Escritura(4108, max_reg, dato, ref res, (int)(VariablesEquipo.RESPUESTA_TIEMPO * 2.5), 16) == Modbus.RES_OK)
+                if (disp.Escritura(4108, max_reg, dato, ref res, (int)(VariablesEquipo.RESPUESTA_TIEMPO * 2.5), Modbus.MB_COMANDO_ESCRITURA_0x10) == Modbus.RES_OK)
                     valores_guardados++;
                 // Actualizar Conexion
                 disp.Conectar(disp.getPuerto(), Convert.ToInt32(cb_Baudios.Text), -1);

@@ -86,7 +86,7 @@ namespace Aplicacion
                 data[30] = 0;
                 data[31] = (byte)(cb_Tipo1_Tarifa_8.SelectedIndex + 1);
 
-                if (disp.Escritura(33024, nWord, data, ref response, Recursos.VariablesEquipo.RESPUESTA_TIEMPO * 5, 16) == Librerias.Clases.Modbus.RES_OK)
+                if (disp.Escritura(33024, nWord, data, ref response, Recursos.VariablesEquipo.RESPUESTA_TIEMPO * 5, Librerias.Clases.Modbus.MB_COMANDO_ESCRITURA_0x10) == Librerias.Clases.Modbus.RES_OK)
                 {
                     var alerta = new Librerias.Componentes.Alerta(this, Librerias.Componentes.Alerta.ICO_OK, Textos.Idiomas.Get("DATOS ACTUALIZADOS"));
                     alerta.Show();
@@ -127,7 +127,7 @@ namespace Aplicacion
                 data[22] = (byte)(this.dp_Festivos_12.HaySeleccion ? dp_Festivos_12.Mes : 0);
                 data[23] = (byte)(this.dp_Festivos_12.HaySeleccion ? dp_Festivos_12.Dia : 0);
 
-                if (disp.Escritura(33088, nWord, data, ref response, (int)(Recursos.VariablesEquipo.RESPUESTA_TIEMPO * 1.25), 16) == Librerias.Clases.Modbus.RES_OK)
+                if (disp.Escritura(33088, nWord, data, ref response, (int)(Recursos.VariablesEquipo.RESPUESTA_TIEMPO * 1.25), Librerias.Clases.Modbus.MB_COMANDO_ESCRITURA_0x10) == Librerias.Clases.Modbus.RES_OK)
                 {
                     var alerta = new Librerias.Componentes.Alerta(this, Librerias.Componentes.Alerta.ICO_OK, Textos.Idiomas.Get("DATOS ACTUALIZADOS"));
                     alerta.Show();
@@ -149,7 +149,7 @@ namespace Aplicacion
                 data[2] = (byte)0;
                 data[3] = (byte)(cb_Tarifa_hifs.SelectedIndex + 1);
 
-                if (disp.Escritura(33040, nWord, data, ref response, (int)(Recursos.VariablesEquipo.RESPUESTA_TIEMPO * 1.25), 16) == Librerias.Clases.Modbus.RES_OK) cOk++;
+                if (disp.Escritura(33040, nWord, data, ref response, (int)(Recursos.VariablesEquipo.RESPUESTA_TIEMPO * 1.25), Librerias.Clases.Modbus.MB_COMANDO_ESCRITURA_0x10) == Librerias.Clases.Modbus.RES_OK) cOk++;
 
                 response = null;
 
@@ -158,7 +158,7 @@ namespace Aplicacion
                 data[2] = (byte)0;
                 data[3] = (byte)(cb_Tarifa_hif.SelectedIndex + 1);
 
-                if (disp.Escritura(33072, nWord, data, ref response, (int)(Recursos.VariablesEquipo.RESPUESTA_TIEMPO * 1.25), 16) == Librerias.Clases.Modbus.RES_OK) cOk++;
+                if (disp.Escritura(33072, nWord, data, ref response, (int)(Recursos.VariablesEquipo.RESPUESTA_TIEMPO * 1.25), Librerias.Clases.Modbus.MB_COMANDO_ESCRITURA_0x10) == Librerias.Clases.Modbus.RES_OK) cOk++;
 
                 if (cOk == 2)
                 {

@@ -98,7 +98,7 @@ namespace Aplicacion
                 valores[31] = (byte)(cb_Tipo1_Tarifa_8.SelectedIndex + 1);
 
 
-                if (disp.Escritura(0x8100, count, valores, ref respuesta, ((int)(VariablesEquipo.RESPUESTA_TIEMPO * 1.75)), 16) == Modbus.RES_OK)
+                if (disp.Escritura(0x8100, count, valores, ref respuesta, ((int)(VariablesEquipo.RESPUESTA_TIEMPO * 1.75)), Modbus.MB_COMANDO_ESCRITURA_0x10) == Modbus.RES_OK)
                 {
                     new Librerias.Componentes.Alerta(this, Alerta.ICO_OK, Textos.Idiomas.Get("DATOS ACTUALIZADOS")).Show();
                 }
@@ -156,9 +156,9 @@ namespace Aplicacion
                 valores[30] = 0;
                 valores[31] = (byte)(cb_Tipo2_Tarifa_8.SelectedIndex + 1);
 
-                disp.Escritura(0x8130, count, valores, ref respuesta, ((int)(VariablesEquipo.RESPUESTA_TIEMPO * 1.75)), 16);
+                disp.Escritura(0x8130, count, valores, ref respuesta, ((int)(VariablesEquipo.RESPUESTA_TIEMPO * 1.75)), Modbus.MB_COMANDO_ESCRITURA_0x10);
 
-                if (disp.Escritura(0x8110, count, valores, ref respuesta, ((int)(VariablesEquipo.RESPUESTA_TIEMPO * 1.75)), 16) == Modbus.RES_OK)                
+                if (disp.Escritura(0x8110, count, valores, ref respuesta, ((int)(VariablesEquipo.RESPUESTA_TIEMPO * 1.75)), Modbus.MB_COMANDO_ESCRITURA_0x10) == Modbus.RES_OK)                
                 {
                     new Librerias.Componentes.Alerta(this, Alerta.ICO_OK, Textos.Idiomas.Get("DATOS ACTUALIZADOS")).Show();
                 }
@@ -237,7 +237,7 @@ namespace Aplicacion
                 valores[38] = (byte)(dp_Festivos_20.HaySeleccion == false ? 0 : dp_Festivos_20.Mes);
                 valores[39] = (byte)(dp_Festivos_20.HaySeleccion == false ? 0 : dp_Festivos_20.Dia);
 
-                if (disp.Escritura(0x8140, count, valores, ref respuesta, ((int)(VariablesEquipo.RESPUESTA_TIEMPO * 1.75)), 16) == Modbus.RES_OK)
+                if (disp.Escritura(0x8140, count, valores, ref respuesta, ((int)(VariablesEquipo.RESPUESTA_TIEMPO * 1.75)), Modbus.MB_COMANDO_ESCRITURA_0x10) == Modbus.RES_OK)
                 {
                     new Librerias.Componentes.Alerta(this, Alerta.ICO_OK, Textos.Idiomas.Get("DATOS ACTUALIZADOS")).Show();
                 }

@@ -82,7 +82,7 @@ namespace Aplicacion
         DATOS[5] = (byte)(Variables.EnteroAHex(tp_Hora.Hora));
         DATOS[6] = (byte)(Variables.EnteroAHex(tp_Hora.Minuto));
         DATOS[7] = (byte)(Variables.EnteroAHex(tp_Hora.Segundo));
-        disp.Escritura(4103, 4, DATOS, ref res, VariablesEquipo.RESPUESTA_TIEMPO, 16);
+        disp.Escritura(4103, 4, DATOS, ref res, VariablesEquipo.RESPUESTA_TIEMPO, Modbus.MB_COMANDO_ESCRITURA_0x10);
         new Alerta(this, Alerta.ICO_OK, Textos.Idiomas.Get("DATOS ACTUALIZADOS")).Show();
       }
       catch (Exception)

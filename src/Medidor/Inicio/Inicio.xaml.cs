@@ -85,7 +85,7 @@ namespace Aplicacion
         byte[] res = null;
         disp.Lectura(VariablesEquipo.ID_DIR, VariablesEquipo.ID_CANT_REG, ref res, (int)(VariablesEquipo.RESPUESTA_TIEMPO*1.5));
         if(res != null && res.Length >= 5){
-          disp.SetIdentidad((int)Variables.getInt16(res[3], res[4]));
+          disp.SetIdentidad(Variables.getInt16(res[3], res[4]));
           return true;
         }
       }catch(Exception)
