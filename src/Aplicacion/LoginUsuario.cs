@@ -58,7 +58,7 @@ namespace Aplicacion
 
                 var serialSql = context.V_Serial
                     .FromSqlRaw("SELECT Rtrim(numserial)numserial, cast(dbo.fnLeeClave(Convert(varbinary(8000),serial)) as varchar(50)) as serial, estado from V_Serial");
-                var serialSql2 = await serialSql.Where(s => s.serial.Equals(request.serial)).AsNoTracking().FirstOrDefaultAsync(cancellationToken);
+                var serialRegistrado = await serialSql.Where(s => s.serial.Equals(request.serial)).AsNoTracking().FirstOrDefaultAsync(cancellationToken);
 
                 var codUsuario = await Controles.UsuarioInventarioAsync(context, request.username, request.password);
 

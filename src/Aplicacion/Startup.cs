@@ -24,7 +24,7 @@ namespace Aplicacion
     public class Startup
     {
         /// <summary>
-        /// Propiedad que se obstiene la configuracion del aplicativo
+        /// Propiedad que obtiene la configuracion del aplicativo
         /// </summary>
         public IConfiguration Configuration { get; }
         
@@ -135,7 +135,7 @@ namespace Aplicacion
         }
 
         /// <summary>
-        /// Metodo para configurar lass opciones HTTP
+        /// Metodo para configurar las opciones HTTP
         /// </summary>
         /// <param name="app">Propiedad que configurar lar respuestas HTTP para su XML o JSON</param>
         /// <param name="env">Propiedad que indica el entorno de como se ejecutra el API</param>

@@ -66,7 +66,7 @@ namespace Aplicacion.GestionDocente.Models
         public int Ocupado { get; set; }
 
         /// <summary>
-        /// Propiedad del nopmbre del docente encargado
+        /// Propiedad del nombre del docente encargado
         /// </summary>
         public string Docente { get; set; }
 

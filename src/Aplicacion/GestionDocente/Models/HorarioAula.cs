@@ -67,7 +67,7 @@ namespace Aplicacion.GestionDocente.Models
         public int Capacidad { get; set; }
 
         /// <summary>
-        /// Propiedad que obtiene la ocuapcion actual del aula
+        /// Propiedad que obtiene la ocupacion actual del aula
         /// </summary>
         public int Ocupado { get; set; }
 
