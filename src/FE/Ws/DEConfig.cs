@@ -8,9 +8,9 @@ namespace FE.Ws
     public class DEConfig 
     {
         internal JsonSerializerSettings JsonSerializerSettings { get; set; }
-        public DEConfig(String bASE_URL, ILog logging, TokenManager tokenManager)
+        public DEConfig(String baseUrl, ILog logging, TokenManager tokenManager)
         {
-            this.BASE_URL = bASE_URL;
+            this.BASE_URL = baseUrl;
             Log = logging;
             this.TokenManager = tokenManager;
             JsonSerializerSettings = new JsonSerializerSettings() { NullValueHandling = NullValueHandling.Ignore };
