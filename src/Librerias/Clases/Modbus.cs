@@ -443,14 +443,14 @@ namespace Librerias.Clases
             {
                 byte[] CRC = new byte[2];
                 byte[] vaddr = BitConverter.GetBytes(pDireccion);
-                byte[] vaddr2 = BitConverter.GetBytes(pCantReg);
+                byte[] vcantReg = BitConverter.GetBytes(pCantReg);
 
                 pMensaje[0] = (byte)pIdentidad; //Id cliente
                 pMensaje[1] = (byte)pTipoComando; //Tipo de Comando de lectura
-                pMensaje[2] = (byte)vaddr[1]; //High dirección inicial
-                pMensaje[3] = (byte)vaddr[0]; //Low dirección inicial
-                pMensaje[4] = (byte)vaddr2[1]; //Cantidad de registros High
-                pMensaje[5] = (byte)vaddr2[0]; //Cantidad de registros Low
+                pMensaje[2] = vaddr[1]; //High dirección inicial
+                pMensaje[3] = vaddr[0]; //Low dirección inicial
+                pMensaje[4] = vcantReg[1]; //Cantidad de registros High
+                pMensaje[5] = vcantReg[0]; //Cantidad de registros Low
 
                 ObtenerCRC(pMensaje, ref CRC);
                 pMensaje[pMensaje.Length - 2] = CRC[0];
@@ -479,7 +479,7 @@ namespace Librerias.Clases
             {
                 byte[] CRC = new byte[2];
                 byte[] vaddr = BitConverter.GetBytes(pDireccion);
-                byte[] vaddr2 = BitConverter.GetBytes(pCantReg);
+                byte[] vcantReg = BitConverter.GetBytes(pCantReg);
 
                 //Comando 0x06
                 if (pTipoComando == Modbus.MB_COMANDO_ESCRITURA_0x06)
@@ -488,10 +488,10 @@ namespace Librerias.Clases
 
                     pMensaje[0] = (byte)pIdentidad; //Id cliente
                     pMensaje[1] = (byte)pTipoComando; //Tipo de Comando de lectura
-                    pMensaje[2] = (byte)vaddr[1]; //High dirección inicial
-                    pMensaje[3] = (byte)vaddr[0]; //Low dirección inicial
+                    pMensaje[2] = vaddr[1]; //High dirección inicial
+                    pMensaje[3] = vaddr[0]; //Low dirección inicial
                     for (int i = 0; i < 2; i++) //Datos a escribir, solo soporta 2 bytes
-                        pMensaje[4 + i] = (byte)pDatos[i];
+                        pMensaje[4 + i] = pDatos[i];
                 }
                 //Comando 0x10
                 if (pTipoComando == Modbus.MB_COMANDO_ESCRITURA_0x10)
@@ -500,14 +500,14 @@ namespace Librerias.Clases
 
                     pMensaje[0] = (byte)pIdentidad; //Id cliente
                     pMensaje[1] = (byte)pTipoComando; //Tipo de Comando de lectura
-                    pMensaje[2] = (byte)vaddr[1]; //High dirección inicial
-                    pMensaje[3] = (byte)vaddr[0]; //Low dirección inicial
-                    pMensaje[4] = (byte)vaddr2[1]; //Cantidad de registros High
-                    pMensaje[5] = (byte)vaddr2[0]; //Cantidad de registros Low
+                    pMensaje[2] = vaddr[1]; //High dirección inicial
+                    pMensaje[3] = vaddr[0]; //Low dirección inicial
+                    pMensaje[4] = vcantReg[1]; //Cantidad de registros High
+                    pMensaje[5] = vcantReg[0]; //Cantidad de registros Low
                     pMensaje[6] = (byte)(pCantReg * 2); //Cantidad de datos a escribir
 
                     for (int i = 0; i < pDatos.Length; i++) //Datos a escribir
-                        pMensaje[7 + i] = (byte)pDatos[i];
+                        pMensaje[7 + i] = pDatos[i];
                 }
                 //Comando 0x05
                 if (pTipoComando == Modbus.MB_COMANDO_ESCRITURA_0x05)
@@ -516,10 +516,10 @@ namespace Librerias.Clases
 
                     pMensaje[0] = (byte)pIdentidad; //Id cliente
                     pMensaje[1] = (byte)pTipoComando; //Tipo de Comando de lectura
-                    pMensaje[2] = (byte)vaddr[1]; //High dirección inicial
-                    pMensaje[3] = (byte)vaddr[0]; //Low dirección inicial
+                    pMensaje[2] = vaddr[1]; //High dirección inicial
+                    pMensaje[3] = vaddr[0]; //Low dirección inicial
                     for (int i = 0; i < 2; i++) //Datos a escribir, solo soporta 2 bytes
-                        pMensaje[4 + i] = (byte)(pDatos[i]);
+                        pMensaje[4 + i] = pDatos[i];
                 }
 
                 if (pMensaje != null)
