@@ -66,8 +66,6 @@ namespace Aplicacion.DE
                 // Convertimos el resultado a IEnumerable
                 IEnumerable<FE.Dominio.VISTAS.V_NOTADEBITO.V_NOTADEBITO_CABECERA> return_value = rs;
 
-                FE.Dominio.TABLAS.VentasDE bdVentasDE = new();
-
                 // Enviamos los documentos electrónicos a partir de los datos de la cabecera
                 var de_Response = await FE.Ws.Envio.DE.SendDTE(return_value, OperationID.ToString());
 
@@ -112,7 +110,7 @@ namespace Aplicacion.DE
                     throw new ManejadorExcepcion(HttpStatusCode.BadRequest, "No se han podido encontrar los datos de la NotaDebito.");
                 }
 
-                FE.Dominio.TABLAS.NotaDebitoDE RemisionDE = new();
+                FE.Dominio.TABLAS.NotaDebitoDE notaDebitoDE = new();
 
                 var resultado = await FE.Ws.Envio.DE.ConsultarDTE(6, cabecera.numeroComprobante, cabecera.timbrado, cabecera,string.Empty);
 
@@ -130,14 +128,14 @@ namespace Aplicacion.DE
                     {
                         var consultaCDC = await FE.Ws.Envio.DE.ConsultarCDC(de.codigoControl, cabecera, OperationID);
 
-                        RemisionDE.OperationID = Guid.Parse(OperationID);
-                        RemisionDE.CDC = de.codigoControl;
-                        RemisionDE.FECGRA = DateTime.Now;
-                        RemisionDE.Codigo = request.codigoNotaDebito;
+                        notaDebitoDE.OperationID = Guid.Parse(OperationID);
+                        notaDebitoDE.CDC = de.codigoControl;
+                        notaDebitoDE.FECGRA = DateTime.Now;
+                        notaDebitoDE.Codigo = request.codigoNotaDebito;
 
                         if (consultaCDC != null && consultaCDC.Comprobantes != null && consultaCDC.Comprobantes.Length > 0 && await context.NOTADEBITODE.AsNoTracking().Where(v => v.CDC.Equals(de.codigoControl)).Select(v => v.Codigo).FirstOrDefaultAsync(cancellationToken) == null) {
-                            RemisionDE.XML_FIRMADO = consultaCDC.Comprobantes[0].xmlContent;
-                            await context.NOTADEBITODE.AddAsync(RemisionDE, cancellationToken);
+                            notaDebitoDE.XML_FIRMADO = consultaCDC.Comprobantes[0].xmlContent;
+                            await context.NOTADEBITODE.AddAsync(notaDebitoDE, cancellationToken);
                         }
                     }
 

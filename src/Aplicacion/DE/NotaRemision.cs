@@ -68,8 +68,6 @@ namespace Aplicacion.DE
                 // Convertimos el resultado a IEnumerable
                 IEnumerable<FE.Dominio.VISTAS.V_NOTAREMISION.V_NOTAREMISION_CABECERA> return_value = rs;
 
-                FE.Dominio.TABLAS.VentasDE bdVentasDE = new();
-
                 // Enviamos los documentos electrónicos a partir de los datos de la cabecera
                 var de_Response = await FE.Ws.Envio.DE.SendDTE(return_value, OperationID.ToString());
 
