@@ -103,19 +103,35 @@ namespace Pruebas
         }
 
         [Fact]
-        public async Task ConsultaDE_ConUnErrorDelApi_DevuelveNull()
+        public async Task ErroresDelApi_SeRegistranYLasConsultasDevuelvenNull()
         {
             await using var api = WebApplication.Create(new[] { "--urls", "http://127.0.0.1:0" });
-            api.Run(c => { c.Response.StatusCode = 404; return c.Response.WriteAsJsonAsync(new { error = "Comprobante no encontrado" }); });
+            api.Run(async c =>
+            {
+                c.Response.StatusCode = c.Request.Path == "/comprobantes/uploadasync" ? 503 : 404;
+                if (c.Request.Path == "/comprobantes/consultacomprobantetimbrado") await c.Response.WriteAsJsonAsync(new { error = "Comprobante no encontrado" });
+                if (c.Response.StatusCode == 503) await c.Response.WriteAsync("En mantenimiento");
+            });
             await api.StartAsync();
             var configuracion = DEConfig.config;
+            var registros = new List<string>();
+            EventHandler registrar = (log, _) => registros.Add(((FE.Dominio.Log)log).Data);
+            configuracion.Log.OnRegister += registrar;
             DEConfig.config = new DEConfig(api.Urls.First(), configuracion.Log, new TokenManager("facturador", "facturador123", new Token { accessToken = "t" }));
             try
             {
                 Assert.Null(await DE.ConsultarDTE(6, "001-001-0000999", "12345678", Documento("001-001-0000999"), ""));
+                Assert.Null(await DE.ConsultarCDC("0680012345", Documento("001-001-0000999"), ""));   // 404 sin cuerpo
+                await Assert.ThrowsAsync<Exception>(() => DE.SendDTE(new[] { Documento("001-001-0000999") }, ""));
+                Assert.Contains(registros, r => r.EndsWith("Código:503\nMensaje:\nEn mantenimiento"));
+
+                // Sin respuesta del API el inicio de sesion falla con su mensaje
+                DEConfig.config = new DEConfig("http://127.0.0.1:1", configuracion.Log, new TokenManager("facturador", "facturador123"));
+                Assert.Equal("No se ha podido iniciar sesión con el usuario facturador", (await Assert.ThrowsAsync<Exception>(() => RUC.ConsultarRUC("80012345"))).Message);
             }
             finally
             {
+                configuracion.Log.OnRegister -= registrar;
                 DEConfig.config = configuracion;
             }
         }

@@ -45,7 +45,7 @@ namespace FE.Ws.Envio
             }
             else
             {
-                await DEConfig.config.Log.Register("Error en la recepción, Código:" + (((int)rs.StatusCode)).ToString() + "\nMensaje:\n" + rs.Content.ReadAsStringAsync()?.ToString(), log_id);
+                await DEConfig.config.Log.Register("Error en la recepción, Código:" + (((int)rs.StatusCode)).ToString() + "\nMensaje:\n" + await rs.Content.ReadAsStringAsync(), log_id);
 
             }
             throw new Exception("No se ha recibido respuesta de la API o hubo un error en la peticion");
@@ -79,7 +79,7 @@ namespace FE.Ws.Envio
             }
             else
             {
-                await DEConfig.config.Log.Register("Error en la recepción, Código:" + (((int)rs.StatusCode)).ToString() + "\nMensaje:\n" + rs.Content.ReadAsStringAsync()?.ToString(), log_id);
+                await DEConfig.config.Log.Register("Error en la recepción, Código:" + (((int)rs.StatusCode)).ToString() + "\nMensaje:\n" + await rs.Content.ReadAsStringAsync(), log_id);
 
             }
             throw new Exception("No se ha recibido respuesta de la API o hubo un error en la peticion");
@@ -114,7 +114,7 @@ namespace FE.Ws.Envio
             }
             else
             {
-                await DEConfig.config.Log.Register("Error en la recepción, Código:" + (((int)rs.StatusCode)).ToString() + "\nMensaje:\n" + rs.Content.ReadAsStringAsync()?.ToString(), log_id);
+                await DEConfig.config.Log.Register("Error en la recepción, Código:" + (((int)rs.StatusCode)).ToString() + "\nMensaje:\n" + await rs.Content.ReadAsStringAsync(), log_id);
 
             }
             throw new Exception("No se ha recibido respuesta de la API o hubo un error en la peticion");
@@ -143,12 +143,18 @@ namespace FE.Ws.Envio
             }
             else if (((int)rs.StatusCode) <= 500 && ((int)rs.StatusCode) > 401)
             {
-                await DEConfig.config.Log.Register("Error en la recepción\nMensaje:\n" + JsonConvert.DeserializeObject<ErrorMessage>(await rs.Content.ReadAsStringAsync())?.error, log_id);
-
+                try
+                {
+                    await DEConfig.config.Log.Register("Error en la recepción\nMensaje:\n" + JsonConvert.DeserializeObject<ErrorMessage>(await rs.Content.ReadAsStringAsync()).error, log_id);
+                }
+                catch (Exception ex)
+                {
+                    await DEConfig.config.Log.Register("Error en la recepción\nMensaje:\n" + ex.ToString() + "\n" + await rs.Content.ReadAsStringAsync(), log_id);
+                }
             }
             else
             {
-                await DEConfig.config.Log.Register("Error en la recepción, Código:" + (((int)rs.StatusCode)).ToString() + "\nMensaje:\n" + rs.Content.ReadAsStringAsync()?.ToString(), log_id);
+                await DEConfig.config.Log.Register("Error en la recepción, Código:" + (((int)rs.StatusCode)).ToString() + "\nMensaje:\n" + await rs.Content.ReadAsStringAsync(), log_id);
 
             }
             return null;
@@ -166,7 +172,7 @@ namespace FE.Ws.Envio
                     logID: log_id,
                     auth: true,
                     queryParams: parametros.ToArray());
-            if (rs.StatusCode == HttpStatusCode.OK)
+            if (rs?.StatusCode == HttpStatusCode.OK)
             {
                 var value = JsonConvert.DeserializeObject<List<ConsultaCDC_Response.Comprobante>>(await rs.Content.ReadAsStringAsync());
                 return new ConsultaCDC_Response()
@@ -174,19 +180,25 @@ namespace FE.Ws.Envio
                     Comprobantes = value.ToArray()
                 };
             }
-            else if (((int)rs.StatusCode) == 0)
+            else if (((int?)rs?.StatusCode ?? 0) == 0)
             {
                 await DEConfig.config.Log.Register("Error en el envio a la API", log_id);
 
             }
             else if (((int)rs.StatusCode) <= 500 && ((int)rs.StatusCode) > 401)
             {
-                await DEConfig.config.Log.Register("Error en la recepción\nMensaje:\n" + JsonConvert.DeserializeObject<ErrorMessage>(await rs.Content.ReadAsStringAsync()).error, log_id);
-
+                try
+                {
+                    await DEConfig.config.Log.Register("Error en la recepción\nMensaje:\n" + JsonConvert.DeserializeObject<ErrorMessage>(await rs.Content.ReadAsStringAsync()).error, log_id);
+                }
+                catch (Exception ex)
+                {
+                    await DEConfig.config.Log.Register("Error en la recepción\nMensaje:\n" + ex.ToString() + "\n" + await rs.Content.ReadAsStringAsync(), log_id);
+                }
             }
             else
             {
-                await DEConfig.config.Log.Register("Error en la recepción, Código:" + (((int)rs.StatusCode)).ToString() + "\nMensaje:\n" + rs.Content.ReadAsStringAsync()?.ToString(), log_id);
+                await DEConfig.config.Log.Register("Error en la recepción, Código:" + (((int)rs.StatusCode)).ToString() + "\nMensaje:\n" + await rs.Content.ReadAsStringAsync(), log_id);
             }
             return null;
 

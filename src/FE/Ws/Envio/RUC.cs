@@ -37,7 +37,7 @@ namespace FE.Ws.Envio
             }
             else
             {
-                await DEConfig.config.Log.Register("Error en la recepción, Código:" + (((int)rs.StatusCode)).ToString() + "\nMensaje:\n" + rs.Content.ReadAsStringAsync()?.ToString(), log_id);
+                await DEConfig.config.Log.Register("Error en la recepción, Código:" + (((int)rs.StatusCode)).ToString() + "\nMensaje:\n" + await rs.Content.ReadAsStringAsync(), log_id);
 
             }
             throw new Exception("No se ha recibido respuesta de la API o hubo un error en la peticion");

@@ -62,19 +62,19 @@ namespace FE.Ws.Envio
             login_request.password = password;
             var rs = await webService.Post(login_request.GetLoginURI(), JsonConvert.SerializeObject(login_request,Formatting.Indented,DEConfig.config.JsonSerializerSettings), logID: log_id);
 
-            if (rs.StatusCode == HttpStatusCode.OK)
+            if (rs?.StatusCode == HttpStatusCode.OK)
             {
                 var response = JsonConvert.DeserializeObject<Token>(await rs.Content.ReadAsStringAsync());
                 return response;
             }
-            else if (((int)rs.StatusCode) == 0)
+            else if (((int?)rs?.StatusCode ?? 0) == 0)
             {
                 await DEConfig.config.Log.Register("Error en el envio a la API", log_id);
 
             }
             else
             {
-                await DEConfig.config.Log.Register("Error en la recepción\nMensaje:\n" + JsonConvert.DeserializeObject<ErrorMessage>(await rs.Content.ReadAsStringAsync()).error, log_id);
+                await DEConfig.config.Log.Register("Error en la recepción\nMensaje:\n" + JsonConvert.DeserializeObject<ErrorMessage>(await rs.Content.ReadAsStringAsync())?.error, log_id);
 
             }
             return null;

@@ -3,20 +3,20 @@ using System;
 using System.Net;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace FE.Ws.Envio
 {
     public class WebService
     {
-        private readonly HttpClient _client;
+        private static readonly HttpClient _client = new HttpClient();
         public WebService()
         {
             if (DEConfig.config == null)
             {
                 throw new Exception("No se ha cargado la configuración");
             }
-            _client = new HttpClient();
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
         }
         public class Header
@@ -59,17 +59,18 @@ namespace FE.Ws.Envio
             await DEConfig.config.Log.Register(bodyLog, logID);
             try
             {
+                using var limite = new CancellationTokenSource();
                 if (timeout > 0)
                 {
-                    _client.Timeout = TimeSpan.FromMilliseconds(timeout);
+                    limite.CancelAfter(TimeSpan.FromMilliseconds(timeout));
                 }
-                HttpResponseMessage response = await _client.SendAsync(request);
+                HttpResponseMessage response = await _client.SendAsync(request, limite.Token);
                 if (response.StatusCode == HttpStatusCode.Unauthorized && auth)
                 {
                     request = CopiarRequest(request);
                     await DEConfig.config.TokenManager.RefreshToken(request);
                     request = await DEConfig.config.TokenManager.AuthenticateRequest(request);
-                    response = await _client.SendAsync(request);
+                    response = await _client.SendAsync(request, limite.Token);
                 }
                 return response;
             }
@@ -109,17 +110,18 @@ namespace FE.Ws.Envio
             }
             try
             {
+                using var limite = new CancellationTokenSource();
                 if (timeout > 0)
                 {
-                    _client.Timeout = TimeSpan.FromMilliseconds(timeout);
+                    limite.CancelAfter(TimeSpan.FromMilliseconds(timeout));
                 }
-                HttpResponseMessage response = await _client.SendAsync(request);
+                HttpResponseMessage response = await _client.SendAsync(request, limite.Token);
                 if (response.StatusCode == HttpStatusCode.Unauthorized && auth)
                 {
                     request = CopiarRequest(request);
                     await DEConfig.config.TokenManager.RefreshToken(request);
                     request = await DEConfig.config.TokenManager.AuthenticateRequest(request);
-                    response = await _client.SendAsync(request);
+                    response = await _client.SendAsync(request, limite.Token);
                 }
                 return response;
             }
@@ -158,17 +160,18 @@ namespace FE.Ws.Envio
             }
             try
             {
+                using var limite = new CancellationTokenSource();
                 if (timeout > 0)
                 {
-                    _client.Timeout = TimeSpan.FromMilliseconds(timeout);
+                    limite.CancelAfter(TimeSpan.FromMilliseconds(timeout));
                 }
-                HttpResponseMessage response = await _client.SendAsync(request);
+                HttpResponseMessage response = await _client.SendAsync(request, limite.Token);
                 if (response.StatusCode == HttpStatusCode.Unauthorized && auth)
                 {
                     request = CopiarRequest(request);
                     await DEConfig.config.TokenManager.RefreshToken(request);
                     request = await DEConfig.config.TokenManager.AuthenticateRequest(request);
-                    response = await _client.SendAsync(request);
+                    response = await _client.SendAsync(request, limite.Token);
                 }
                 return response;
             }
