@@ -214,7 +214,14 @@ public class ElrivoContext : DbContext
                 if (tableName.Length > MAX_ENTITY_LENGTH)
                 {
                     string shortTableName = Strings.Left(tableName, MAX_ENTITY_LENGTH);
-                    entity.SetViewName(shortTableName);
+                    if (entity.GetViewName() != null)
+                    {
+                        entity.SetViewName(shortTableName);
+                    }
+                    else
+                    {
+                        entity.SetTableName(shortTableName);
+                    }
                 }
             }
             IEnumerable<Microsoft.EntityFrameworkCore.Metadata.IMutableProperty> properties = entity.GetProperties();
@@ -235,10 +242,11 @@ public class ElrivoContext : DbContext
                 if (used_shortnames.Contains(column_name))
                 {
                     int cont = 0;
+                    string base_name = column_name;
                     do
                     {
                         cont++;
-                        column_name = Strings.Left(column_name, MAX_PROPERTY_LENGTH - 1) + cont;
+                        column_name = Strings.Left(base_name, MAX_PROPERTY_LENGTH - cont.ToString().Length) + cont;
                     } while (used_shortnames.Contains(column_name));
                 }
 

@@ -1,6 +1,9 @@
 using Aplicacion.DE;
 using Aplicacion.ManejadorError;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Metadata;
+using Microsoft.EntityFrameworkCore.Metadata.Conventions.Infrastructure;
 using Microsoft.Extensions.DependencyInjection;
 using Persistencia;
 using Xunit;
@@ -56,6 +59,42 @@ namespace Pruebas
             Assert.Equal("Debe de ingresar el codigo de NotaDebito", sinCodigo.Errores);
             var desconocido = await Assert.ThrowsAsync<ManejadorExcepcion>(() => mediador.Send(new NotaRemision.ConsultarNotaRemision { codigoNotaRemision = "NR-9999" }));
             Assert.Equal("No se han podido encontrar los datos de la NotaRemision.", desconocido.Errores);
+        }
+
+        /// <summary>
+        /// El modelo tal como lo arma OnModelCreating, sin validarlo (nombres acortados pueden coincidir entre vistas)
+        /// </summary>
+        private class ContextoSinValidar() : ElrivoContext(new DbContextOptionsBuilder<ElrivoContext>().UseNpgsql("Host=localhost").Options)
+        {
+            public IMutableModel Modelo()
+            {
+                var convenciones = new DbContext(new DbContextOptionsBuilder().UseNpgsql("Host=localhost").Options).GetService<IConventionSetBuilder>();
+                var constructor = new ModelBuilder(convenciones.CreateConventionSet());
+                OnModelCreating(constructor);
+                return constructor.Model;
+            }
+        }
+
+        [Fact]
+        public void NombresMasLargosQueElMaximo_SeAcortanSinRepetirse()
+        {
+            var (entidad, propiedad) = (ElrivoContext.MAX_ENTITY_LENGTH, ElrivoContext.MAX_PROPERTY_LENGTH);
+            (ElrivoContext.MAX_ENTITY_LENGTH, ElrivoContext.MAX_PROPERTY_LENGTH) = (14, 2);
+            try
+            {
+                var modelo = new ContextoSinValidar().Modelo();
+                Assert.Equal("HISTORICO_ENVI", modelo.FindEntityType(typeof(FE.Dominio.TABLAS.HISTORICO_ENVIO)).GetTableName());
+                Assert.All(modelo.GetEntityTypes(), e =>
+                {
+                    var columnas = e.GetProperties().Select(p => p.GetColumnName()).ToList();
+                    Assert.All(columnas, c => Assert.True(c.Length <= 2, e.Name + "." + c));
+                    Assert.Equal(columnas.Count, columnas.Distinct().Count());
+                });
+            }
+            finally
+            {
+                (ElrivoContext.MAX_ENTITY_LENGTH, ElrivoContext.MAX_PROPERTY_LENGTH) = (entidad, propiedad);
+            }
         }
     }
 }
