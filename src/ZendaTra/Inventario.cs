@@ -55,8 +55,8 @@ namespace ZendaTra
                 codsucursal = Convert.ToInt64(suc);
 
                 cmd.CommandText = "SELECT ISNULL(MAX(CODINVENTARIO ),0) from inventario where CODINVENTARIOAPERTURA = " + Convert.ToString(codinventarioapertura);
-                var existe_inventario = 0;
                 var existe_inventario_resultado = await cmd.ExecuteScalarAsync(cancellationToken);
+                var existe_inventario = Convert.ToInt64(existe_inventario_resultado);
 
                 if (existe_inventario == 0)
                 {
@@ -119,6 +119,8 @@ namespace ZendaTra
                             "UPDATE \"DETPC\" SET ULTIMO = (SELECT NUMERO FROM N) WHERE IP = @IP AND CODEMPRESA = 1 " +
                             "AND CODSUCURSAL = " + Convert.ToString(codsucursal) + " AND CODCOMPROBANTE = " + Convert.ToString(codcomprobante);
                     cmd.Parameters.AddWithValue("@IP", codigo_ip ?? "");
+                    cmd.CommandText = sql;
+                    cmd.ExecuteNonQuery();
                 }
                 else
                 {
@@ -126,9 +128,6 @@ namespace ZendaTra
                 }
 
                 retorno = "";
-
-                cmd.CommandText = sql;
-                cmd.ExecuteNonQuery();
 
                 cmd.CommandText = "SELECT NUMINVENTARIO FROM INVENTARIO WHERE CODINVENTARIO = " + Convert.ToString(CodInventario);
                 retorno = Convert.ToString(cmd.ExecuteScalar());
@@ -189,7 +188,7 @@ namespace ZendaTra
                 {
                     if (tran.Connection != null)
                     {
-                        return "0";
+                        throw new AggregateException(ex, ex1);
                     }
                 }
 
@@ -261,7 +260,7 @@ namespace ZendaTra
                 {
                     if (tran.Connection != null)
                     {
-                        return 0;
+                        throw new AggregateException(ex, ex1);
                     }
                 }
 
@@ -333,7 +332,7 @@ namespace ZendaTra
                 {
                     if (tran.Connection != null)
                     {
-                        return Convert.ToString(0);
+                        throw new AggregateException(ex, ex1);
                     }
                 }
 
@@ -430,7 +429,7 @@ namespace ZendaTra
             }
             catch (System.Exception ex)
             {
-                return new DataTable();
+                throw;
             }
             finally
             {

@@ -115,24 +115,20 @@ namespace Pruebas
                 .GetProperty("cantidad").GetDecimal();
 
         [Fact]
-        public async Task Insertar_GuardaLoContadoBajoElNumeroQueResponde()
-        {
-            var cliente = await ClienteControlador();
-            string numero = await Insertar(cliente, "192.0.2.20", Contados("AP-0002", 11, (1001, 7), (1002, 3)));
-            Assert.Equal("201", numero);
-            cliente.DefaultRequestHeaders.Remove("numapertura");
-            cliente.DefaultRequestHeaders.Add("numapertura", "AP-0002");
-            Assert.Equal(7m, await Cantidad(cliente, "ProductosInventariadosxd", numero, 1001));
-            Assert.Equal(3m, await Cantidad(cliente, "ProductosInventariadosxd", numero, 1002));
-        }
-
-        [Fact]
-        public async Task Insertar_NumeraDesdeElUltimoDeLaPCSaltandoLosUsados()
+        public async Task Insertar_NumeraDesdeElUltimoDeLaPCYAgregaAlInventarioDeLaApertura()
         {
             // ULTIMO de la PC 192.0.2.10 es 120 y el 121 es del inventario 50
-            Assert.Equal("122", await Insertar(await ClienteControlador(), "192.0.2.10", Contados("AP-0002", 11, (1003, 4))));
+            var cliente = await ClienteControlador();
+            Assert.Equal("122", await Insertar(cliente, "192.0.2.10", Contados("AP-0002", 11, (1001, 7))));
             var rango = await programa.Mediador().Send(new RangoComprobante.EjecutaRangoComprobante { codsucursal = 1, codcomprobante = 3, IP = "192.0.2.10" });
             Assert.Equal(122m, rango.ultimo);
+
+            // La apertura ya tiene inventario: lo contado se agrega a el, sin otra cabecera
+            Assert.Equal("122", await Insertar(cliente, "192.0.2.20", Contados("AP-0002", 11, (1002, 3))));
+            cliente.DefaultRequestHeaders.Remove("numapertura");
+            cliente.DefaultRequestHeaders.Add("numapertura", "AP-0002");
+            Assert.Equal(7m, await Cantidad(cliente, "ProductosInventariadosxd", "122", 1001));
+            Assert.Equal(3m, await Cantidad(cliente, "ProductosInventariadosxd", "122", 1002));
         }
 
         [Fact]
