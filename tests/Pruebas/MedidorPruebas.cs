@@ -2,6 +2,8 @@ using System.IO.Ports;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Runtime.InteropServices;
+using Microsoft.Win32.SafeHandles;
 using Aplicacion.Recursos;
 using Librerias.Clases;
 using Xunit;
@@ -10,7 +12,7 @@ namespace Pruebas
 {
     public class MedidorPruebas
     {
-        private readonly Modbus modbus = new Modbus((TcpClient)null);
+        private readonly Modbus modbus = new Modbus(new SerialPort());
 
         [Fact]
         public void ComandoLectura_ArmaLaTramaConSuCRC()
@@ -110,7 +112,40 @@ namespace Pruebas
             Assert.False(disp.EstaConectado());
             Assert.False(disp.ConexionId(4099, 1));   // vuelve a conectar por TCP, pero nadie responde
             Assert.True(disp.EstaConectado());
+            escucha.AcceptTcpClient().Dispose();   // la primera conexion, ya cerrada por Desconectar
+            using var anterior = escucha.AcceptTcpClient();
+            disp.ConectarTCP("127.0.0.1", ((IPEndPoint)escucha.LocalEndpoint).Port);
+            anterior.ReceiveTimeout = 2000;
+            anterior.GetStream().ReadExactly(new byte[12]);   // la lectura de ConexionId
+            Assert.Equal(0, anterior.GetStream().Read(new byte[1]));   // la conexion anterior se cerro
             escucha.Stop();
+            Assert.Throws<InvalidOperationException>(() => new Modbus(new TcpClient()));   // sin flujo no queda un Modbus sin protocolo
+        }
+
+        [DllImport("libc")] private static extern int posix_openpt(int flags);
+        [DllImport("libc")] private static extern int grantpt(int fd);
+        [DllImport("libc")] private static extern int unlockpt(int fd);
+        [DllImport("libc")] private static extern IntPtr ptsname(int fd);
+
+        [Fact]
+        public void Lectura_PorPuertoSerie_UnaRespuestaCortadaEsTiempoAgotado()
+        {
+            int maestro = posix_openpt(2 | 0x100);   // O_RDWR | O_NOCTTY: un pseudo terminal hace de puerto serie
+            Assert.True(maestro >= 0 && grantpt(maestro) == 0 && unlockpt(maestro) == 0);
+            using var flujo = new FileStream(new SafeFileHandle(maestro, true), FileAccess.ReadWrite, 1);
+            var disp = new Dispositivo(1) { TIMEOUT_LECTURA = 300 };
+            Assert.Equal(1, disp.Conectar(Marshal.PtrToStringAnsi(ptsname(maestro)), 9600, 0));
+            var medidor = new Thread(() =>
+            {
+                flujo.ReadExactly(new byte[8]);
+                flujo.Write(new byte[] { 0x01, 0x03, 0x02 });   // el medidor deja de responder a mitad de la trama
+            });
+            medidor.Start();
+            byte[] r = new byte[Modbus.CantReg(1)];
+            Assert.Equal(Modbus.RES_ERROR, disp.Lectura(256, 1, ref r));
+            Assert.Contains("TimeoutException", disp.MSG_ERROR_TIMEOUT);
+            medidor.Join();
+            disp.Desconectar();
         }
 
         [Fact]
@@ -132,6 +167,8 @@ namespace Pruebas
             var textos = new Textos(idioma);
             Assert.Equal(salir, textos.Idiomas.Get("Salir"));
             Assert.Equal(hora, textos.Idiomas.Get("Hora"));
+            Assert.True(textos.Idiomas.Existe("Salir"));
+            Assert.False(textos.Idiomas.Existe(idioma));
         }
     }
 }

@@ -29,13 +29,10 @@ namespace Librerias.Clases
                 string ModeloDispositivo = Application.Current.Resources["AppModeloDispositivo"] as string;
                 string AppVersion = Application.Current.Resources["AppVersion"] as string;
 
-                Microsoft.Win32.RegistryKey lcSoftware = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software", true);
-                Microsoft.Win32.RegistryKey lcEmpresa = lcSoftware.OpenSubKey(EmpresaNombre, true);
-                if (lcEmpresa == null) { lcEmpresa = lcSoftware.CreateSubKey(EmpresaNombre); }
-                Microsoft.Win32.RegistryKey lcDispositivo = lcEmpresa.OpenSubKey(ModeloDispositivo, true);
-                if (lcDispositivo == null) { lcDispositivo = lcEmpresa.CreateSubKey(ModeloDispositivo, true); }
-                Microsoft.Win32.RegistryKey lcAppVersion = lcDispositivo.OpenSubKey(AppVersion, true);
-                if (lcAppVersion == null) { lcAppVersion = lcDispositivo.CreateSubKey(AppVersion, true); }
+                using Microsoft.Win32.RegistryKey lcSoftware = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software", true);
+                using Microsoft.Win32.RegistryKey lcEmpresa = lcSoftware.OpenSubKey(EmpresaNombre, true) ?? lcSoftware.CreateSubKey(EmpresaNombre);
+                using Microsoft.Win32.RegistryKey lcDispositivo = lcEmpresa.OpenSubKey(ModeloDispositivo, true) ?? lcEmpresa.CreateSubKey(ModeloDispositivo, true);
+                using Microsoft.Win32.RegistryKey lcAppVersion = lcDispositivo.OpenSubKey(AppVersion, true) ?? lcDispositivo.CreateSubKey(AppVersion, true);
 
                 lcAppVersion.SetValue(lcId, pIdioma);
             }
@@ -52,18 +49,18 @@ namespace Librerias.Clases
                 string ModeloDispositivo = Application.Current.Resources["AppModeloDispositivo"] as string;
                 string AppVersion = Application.Current.Resources["AppVersion"] as string;
 
-                Microsoft.Win32.RegistryKey lcSoftware = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software", true);
+                using Microsoft.Win32.RegistryKey lcSoftware = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software", true);
 
                 if (lcSoftware != null)
                 {
-                    Microsoft.Win32.RegistryKey lcEmpresa = lcSoftware.OpenSubKey(EmpresaNombre, true);
+                    using Microsoft.Win32.RegistryKey lcEmpresa = lcSoftware.OpenSubKey(EmpresaNombre, true);
 
                     if (lcEmpresa != null)
                     {
-                        Microsoft.Win32.RegistryKey lcDispositivo = lcEmpresa.OpenSubKey(ModeloDispositivo, true);
+                        using Microsoft.Win32.RegistryKey lcDispositivo = lcEmpresa.OpenSubKey(ModeloDispositivo, true);
                         if (lcDispositivo != null)
                         {
-                            Microsoft.Win32.RegistryKey lcAppVersion = lcDispositivo.OpenSubKey(AppVersion, true);
+                            using Microsoft.Win32.RegistryKey lcAppVersion = lcDispositivo.OpenSubKey(AppVersion, true);
 
                             if (lcAppVersion != null)
                             {

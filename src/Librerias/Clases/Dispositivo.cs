@@ -148,6 +148,7 @@ namespace Librerias.Clases
                 this.DIRECCION_TCPIP = pDireccionTCPIP;
                 this.PUERTO_TCPIP = pPuertoTCPIP;
 
+                this.TcpCliente?.Close();
                 this.TcpCliente = new System.Net.Sockets.TcpClient(DIRECCION_TCPIP, pPuertoTCPIP == -1 ? Modbus.TCP_PUERTO : pPuertoTCPIP);
                 this.modbus = new Modbus(TcpCliente);
 

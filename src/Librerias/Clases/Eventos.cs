@@ -111,7 +111,7 @@ namespace Librerias.Clases
             {
                 TabItem tabItem = (TabItem)sender;
                 String sInfo = pIdiomas.Get(tabItem.Header.ToString());
-                tabItem.Header = (sInfo != "") ? sInfo : tabItem.Header.ToString();
+                tabItem.Header = (sInfo != "") ? sInfo : tabItem.Header;
             }
             catch (Exception) { }
 

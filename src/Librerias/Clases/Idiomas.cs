@@ -87,7 +87,7 @@ namespace Librerias.Clases
             {
                 try
                 {
-                    int pIndex = Buscar(pId);
+                    int pIndex = l_Idiomas[Buscar(IdiomaActual)].Buscar(pId);
                     if (pIndex == -1)
                         return false;
                     return true;

@@ -67,7 +67,7 @@ namespace Librerias.Clases
                 ns_Datos.ReadTimeout = 5000; //lectura
                 ns_Datos.WriteTimeout = 5000; //escritura
                 MODO_PROTOCOLO = Modbus.MODO_PROTOCOLO_TCP;
-            }catch(Exception) { }
+            }catch(Exception) { throw; }
         }
 
         public bool EstaConectado()
@@ -194,7 +194,7 @@ namespace Librerias.Clases
                     }
                 }
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
         }
 
         private void ObtenerRespuestaTCP(NetworkStream pns_Datos, ref byte[] pRespuesta)

@@ -158,7 +158,7 @@ namespace Librerias.Controles
                 }
                 if (_dd && !_mm && _aa)
                 {
-                    if (txt_Dia.Text != "" || txt_Año.Text != "") { return; }
+                    if (txt_Dia.Text == "" || txt_Año.Text == "") { return; }
                     if (Convert.ToInt32(txt_Dia.Text) > 31) { Limpiar(); }
                 }
 

@@ -71,7 +71,7 @@ namespace Librerias.Controles
                     //Se crean los datos en la posición de cada columna
                     for (int vip = 0; vip < g_Cabecera.ColumnDefinitions.Count; vip++)
                     {
-                        Label vmt = new Label() { Content = vc[vip].TrimStart().TrimEnd(), Style = (Style)Resources["Tmp_EtiquetaValor"] };
+                        Label vmt = new Label() { Content = vip < vc.Length ? vc[vip].TrimStart().TrimEnd() : "", Style = (Style)Resources["Tmp_EtiquetaValor"] };
                         g_Datos.Children.Add(vmt);
                         System.Windows.Controls.Grid.SetRow(vmt, vir);
                         System.Windows.Controls.Grid.SetColumn(vmt, vip);
