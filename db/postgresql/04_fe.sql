@@ -15,6 +15,17 @@ CREATE TABLE "HISTORICO_ENVIO" (
     "TIMBRADO" text,
     PRIMARY KEY ("ID")
 );
+CREATE TABLE "DE_PENDIENTE_RESPUESTA" (
+    "OperationID" uuid,
+    "CODIGO" text,
+    "CDC" text,
+    "CODCOMPROBANTESET" numeric,
+    "FECGRA" timestamp without time zone,
+    "NUMERO" text,
+    "SERIE" text,
+    "TIMBRADO" text,
+    PRIMARY KEY ("OperationID", "CODIGO")
+);
 CREATE TABLE "NOTADEBITODE" (
     "Codigo" text,
     "CDC" text,

@@ -10,6 +10,7 @@ using Microsoft.EntityFrameworkCore;
 using AutoMapper;
 using Aplicacion.ManejadorError;
 using System.Net;
+using System.Globalization;
 using Microsoft.VisualBasic;
 
 namespace Aplicacion
@@ -65,7 +66,7 @@ namespace Aplicacion
                 {
                     throw new ManejadorExcepcion(HttpStatusCode.BadRequest, "Campo importe(Requerido) no ingresado");
                 }
-                if (long.Parse(request.importe) <= 0)
+                if (!long.TryParse(request.importe, out long monto) || monto <= 0)
                 {
                     throw new ManejadorExcepcion(HttpStatusCode.BadRequest, "Campo importe debe ser mayor a 0");
                 }
@@ -99,7 +100,7 @@ namespace Aplicacion
                 }
 
                 
-                var importe = Strings.Left(request.importe, request.importe.Length - 2) +"."+ Strings.Right(request.importe, 2) ;
+                var importe = (monto / 100m).ToString("0.00", CultureInfo.InvariantCulture);
 
                 var query = context.Database.IsNpgsql() ? "SELECT * FROM SP_INSERTAR_COBRANZA_PRONET({0}, {1}, {2}, {3}, {4}, {5}, {6})" : "Exec SP_INSERTAR_COBRANZA_PRONET {0}, {1}, {2}, {3}, {4}, {5}, {6}";
 

@@ -29,6 +29,8 @@ public class ElrivoContext : DbContext
 
     public DbSet<HISTORICO_ENVIO> HISTORICO_ENVIO { get; set; }
 
+    public DbSet<DE_PENDIENTE_RESPUESTA> DE_PENDIENTE_RESPUESTA { get; set; }
+
     public DbSet<V_FACTURA_CABECERA> V_FACTURA_CABECERA { get; set; }
 
     public DbSet<V_FACTURA_DETALLE> V_FACTURA_DETALLE { get; set; }
@@ -192,6 +194,13 @@ public class ElrivoContext : DbContext
         modelBuilder.Entity<HISTORICO_ENVIO>(
             fc =>{
                 fc.ToTable("HISTORICO_ENVIO");
+            });
+
+        // Un registro por documento de cada envio: la operacion sola no lo identifica
+        modelBuilder.Entity<DE_PENDIENTE_RESPUESTA>(
+            fc =>{
+                fc.ToTable("DE_PENDIENTE_RESPUESTA");
+                fc.HasKey(p => new { p.OperationID, p.CODIGO });
             });
 
         modelBuilder.Entity<V_Random>(

@@ -68,6 +68,8 @@ namespace Pruebas
             Assert.Equal("000", (await mediador.Send(Cobro("F-0012", "2027-01-10", "TX0101"))).codRetorno);
             Assert.Equal(("001", "Cuota ya cobrada"), Respuesta(await mediador.Send(Cobro("F-0012", "2027-01-10", "TX0102"))));
             Assert.Equal(("002", "Cuota no existe"), Respuesta(await mediador.Send(Cobro("F-0012", "2027-02-10", "TX0103"))));
+            var centavos = Cobro("F-0012", "2027-02-10", "TX0107"); centavos.importe = "5";
+            Assert.Equal(("002", "Cuota no existe"), Respuesta(await mediador.Send(centavos)));
             Assert.Equal(("002", "Transaccion no existe"), Respuesta(await mediador.Send(Anulacion("F-0012", "TX0104", "TX0199"))));
             Assert.Equal("000", (await mediador.Send(Anulacion("F-0012", "TX0105", "TX0101"))).codRetorno);
             Assert.Equal(("002", "Transaccion no existe"), Respuesta(await mediador.Send(Anulacion("F-0012", "TX0106", "TX0101"))));
@@ -81,12 +83,14 @@ namespace Pruebas
             var mediador = programa.Mediador();
             var sinFactura = Cobro(null, "2026-02-10", "TX-1");
             var importeCero = Cobro("F-0001", "2026-02-10", "TX-1"); importeCero.importe = "0";
+            var importeConComa = Cobro("F-0001", "2026-02-10", "TX-1"); importeConComa.importe = "1500,50";
             var codigoLargo = Cobro("F-0001", "2026-02-10", "1234567890123456");
             var sinVencimiento = Cobro("F-0001", null, "TX-1");
             var otroUsuario = Cobro("F-0001", "2026-02-10", "TX-1"); otroUsuario.usuario = "jgomez"; otroUsuario.password = "inv123";
 
             Assert.Equal("Campo nroFactura(Requerido) no ingresado", await Error(mediador.Send((object)sinFactura)));
             Assert.Equal("Campo importe debe ser mayor a 0", await Error(mediador.Send((object)importeCero)));
+            Assert.Equal("Campo importe debe ser mayor a 0", await Error(mediador.Send((object)importeConComa)));
             Assert.Equal("Campo codTransaccion debe ser menor o igual a 15", await Error(mediador.Send((object)codigoLargo)));
             Assert.Equal("Campo fechaVencimiento(Requerido) no ingresado", await Error(mediador.Send((object)sinVencimiento)));
             Assert.Equal("Usuario y/o Contraseña incorrectos", await Error(mediador.Send((object)otroUsuario)));

@@ -61,6 +61,7 @@ namespace Pruebas
         {
             var cliente = programa.CreateClient();
             var marca = Guid.NewGuid().ToString();
+            if (Directory.Exists("Logs")) Directory.Delete("Logs", true);   // sin la carpeta de registros, se crea
             var respuesta = await cliente.PostAsJsonAsync("/General/auditoria", new { uri = "/x", error = marca, errorInfo = "i", detalle = "d" });
             Assert.Equal(HttpStatusCode.OK, respuesta.StatusCode);
             var hoy = DateTime.Today;

@@ -68,6 +68,9 @@ namespace Pruebas
 
             cliente.DefaultRequestHeaders.Add("numapertura", "AP-9999");
             Assert.Equal("Numero de Apertura no encontrado. Verifique!!!", Json(await cliente.GetAsync("/api/Inventario/Consulta")).GetProperty("errores").GetString());
+            Assert.Equal("Numero de Apertura no encontrado. Verifique!!!", Json(await cliente.GetAsync("/api/Inventario/Consulta/Producto")).GetProperty("errores").GetString());
+            cliente.DefaultRequestHeaders.Add("codigobarra", "7790001000028");
+            Assert.Equal("Numero de Apertura no encontrado. Verifique!!!", Json(await cliente.GetAsync("/api/Inventario/Consulta/Producto")).GetProperty("errores").GetString());
         }
 
         [Fact]

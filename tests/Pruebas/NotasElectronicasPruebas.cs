@@ -26,6 +26,7 @@ namespace Pruebas
             string cdc = enviadas.Single(r => r.numeroComprobante == "001-001-0000201").codigoControl;
             Assert.Equal(44, cdc.Length);
             Assert.True(await Contexto().HISTORICO_ENVIO.AnyAsync(h => h.CODIGO == "ND-0002" && h.CDC.StartsWith("06")));
+            Assert.True(await Contexto().DE_PENDIENTE_RESPUESTA.AnyAsync(p => p.CODIGO == "ND-0001" && p.CDC == cdc));
 
             var consulta = await programa.Mediador().Send(new NotaDebito.ConsultarNotaDebito { codigoNotaDebito = "ND-0001" });
             Assert.Equal("Aprobado", consulta.DE_List.Single().estado);
@@ -43,6 +44,7 @@ namespace Pruebas
         {
             var enviadas = await programa.Mediador().Send(new NotaRemision.SendNotaRemision { codigoNotaRemision = new List<string> { "NR-0001", "NR-0002" } });
             Assert.All(enviadas, r => Assert.Equal("Aprobado", r.estado));
+            Assert.Equal(2, await Contexto().DE_PENDIENTE_RESPUESTA.CountAsync(p => p.CODIGO.StartsWith("NR-") && p.CDC.Length == 44));
 
             var consulta = await programa.Mediador().Send(new NotaRemision.ConsultarNotaRemision { codigoNotaRemision = "NR-0002" });
             Assert.Equal("001-002-0000302", consulta.DE_List.Single().numeroComprobante);

@@ -73,6 +73,7 @@ namespace Aplicacion.DE
                 pendiente = FE.Dominio.TABLAS.DE_PENDIENTE_RESPUESTA.SetCDC(de_Response, pendiente);
                 historico = FE.Dominio.TABLAS.HISTORICO_ENVIO.SetCDC(de_Response, historico);
 
+                await context.DE_PENDIENTE_RESPUESTA.AddRangeAsync(pendiente, cancellationToken);
                 await context.HISTORICO_ENVIO.AddRangeAsync(historico, cancellationToken);
                 await context.SaveChangesAsync(cancellationToken);
 
@@ -110,8 +111,6 @@ namespace Aplicacion.DE
                     throw new ManejadorExcepcion(HttpStatusCode.BadRequest, "No se han podido encontrar los datos de la NotaDebito.");
                 }
 
-                FE.Dominio.TABLAS.NotaDebitoDE notaDebitoDE = new();
-
                 var resultado = await FE.Ws.Envio.DE.ConsultarDTE(6, cabecera.numeroComprobante, cabecera.timbrado, cabecera,string.Empty);
 
                 if(resultado == null) 
@@ -126,6 +125,7 @@ namespace Aplicacion.DE
 
                     if(de.estado.ToLower().Contains("aprobado"))
                     {
+                        FE.Dominio.TABLAS.NotaDebitoDE notaDebitoDE = new();
                         var consultaCDC = await FE.Ws.Envio.DE.ConsultarCDC(de.codigoControl, cabecera, OperationID);
 
                         notaDebitoDE.OperationID = Guid.Parse(OperationID);

@@ -75,6 +75,7 @@ namespace Aplicacion.DE
                 pendiente = FE.Dominio.TABLAS.DE_PENDIENTE_RESPUESTA.SetCDC(de_Response, pendiente);
                 historico = FE.Dominio.TABLAS.HISTORICO_ENVIO.SetCDC(de_Response, historico);
                 
+                await context.DE_PENDIENTE_RESPUESTA.AddRangeAsync(pendiente, cancellationToken);
                 await context.HISTORICO_ENVIO.AddRangeAsync(historico, cancellationToken);
                 await context.SaveChangesAsync(cancellationToken);
 
@@ -112,8 +113,6 @@ namespace Aplicacion.DE
                     throw new ManejadorExcepcion(HttpStatusCode.BadRequest, "No se han podido encontrar los datos de la NotaRemision.");
                 }
 
-                FE.Dominio.TABLAS.RemisionDE RemisionDE = new();
-
                 var resultado = await FE.Ws.Envio.DE.ConsultarDTE(7, cabecera.numeroComprobante, cabecera.timbrado, cabecera,string.Empty);
 
                 if(resultado == null) 
@@ -128,6 +127,7 @@ namespace Aplicacion.DE
 
                     if(de.estado.ToLower().Contains("aprobado"))
                     {
+                        FE.Dominio.TABLAS.RemisionDE RemisionDE = new();
                         var consultaCDC = await FE.Ws.Envio.DE.ConsultarCDC(de.codigoControl, cabecera, OperationID);
 
                         RemisionDE.OperationID = Guid.Parse(OperationID);

@@ -22,6 +22,7 @@ namespace Aplicacion.General
         private readonly GeneralService _generalService;
         private readonly Utilitarios _utilitarios = new Utilitarios();
         private readonly IConfiguration _configuracion;
+        private static readonly object _bloqueoAuditoria = new object();
 
         public GeneralController(Conexion con, IConfiguration conf)
         {
@@ -42,17 +43,21 @@ namespace Aplicacion.General
                 var directorioActual = Directory.GetCurrentDirectory();
                 string filePath = Path.Combine(directorioActual + "/Logs/");
                 string files = $"{filePath}{fecha.Day}-{fecha.Month}-{fecha.Year}.txt";
+                Directory.CreateDirectory(filePath);
 
-                if (!System.IO.File.Exists(files))
+                lock (_bloqueoAuditoria)
                 {
-                    using StreamWriter sw = System.IO.File.CreateText(files);
-                    sw.WriteLine($"****************************************************\nURI: {error.uri}\nERROR: {error.error}\nINFO: {error.errorInfo}\nDETALLE: {error.detalle}\nHORA: {hora}\n");
-                }
-                else
-                {
-                    using StreamWriter sw = new StreamWriter(files, true);
-                    sw.WriteLine($"****************************************************\nURI: {error.uri}\nERROR: {error.error}\nINFO: {error.errorInfo}\nDETALLE: {error.detalle}\nHORA: {hora}\n");
+                    if (!System.IO.File.Exists(files))
+                    {
+                        using StreamWriter sw = System.IO.File.CreateText(files);
+                        sw.WriteLine($"****************************************************\nURI: {error.uri}\nERROR: {error.error}\nINFO: {error.errorInfo}\nDETALLE: {error.detalle}\nHORA: {hora}\n");
+                    }
+                    else
+                    {
+                        using StreamWriter sw = new StreamWriter(files, true);
+                        sw.WriteLine($"****************************************************\nURI: {error.uri}\nERROR: {error.error}\nINFO: {error.errorInfo}\nDETALLE: {error.detalle}\nHORA: {hora}\n");
 
+                    }
                 }
                 return Ok();
             }

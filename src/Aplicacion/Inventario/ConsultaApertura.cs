@@ -81,7 +81,7 @@ namespace Aplicacion.Inventario
                     var apertura = await context.V_PRODUCTO_INVENTARIO_APERTURA.Where(c => c.numapertura.Trim().Equals(request.numapertura.Trim()))
                                .AsNoTracking().ToListAsync(cancellationToken);
 
-                    if (apertura == null)
+                    if (apertura.Count == 0)
                     {
                         throw new ManejadorExcepcion(System.Net.HttpStatusCode.BadRequest, "Numero de Apertura no encontrado. Verifique!!!");
                     }
@@ -92,7 +92,7 @@ namespace Aplicacion.Inventario
                 var apertura_prod = await context.V_PRODUCTO_INVENTARIO_APERTURA.Where(c => c.numapertura.Trim().Equals(request.numapertura.Trim()) && c.codigobarra.Trim().Equals(request.codigobarra.Trim()))
             .AsNoTracking().ToListAsync(cancellationToken);
 
-                if (apertura_prod == null)
+                if (apertura_prod.Count == 0)
                 {
                     throw new ManejadorExcepcion(System.Net.HttpStatusCode.BadRequest, "Numero de Apertura no encontrado. Verifique!!!");
                 }
