@@ -30,7 +30,10 @@ namespace Aplicacion
             pantalla_Anterior = pPantalla;
 
             if (pDisp.EstaConectado() == false)
-                PantallaSalir();
+            {
+                Dispatcher.BeginInvoke(new Action(() => PantallaSalir()));   // se cierra despues de que quien la abre la muestre
+                return;
+            }
 
             CargarDatos();
         }
@@ -55,8 +58,12 @@ namespace Aplicacion
             {
                 int reg_ini = 31;
                 byte[] dato = new byte[Modbus.CantReg(reg_ini)];
-                disp.Lectura(4096, reg_ini, ref dato, VariablesEquipo.RESPUESTA_TIEMPO * 4);
-                
+                if (disp.Lectura(4096, reg_ini, ref dato, VariablesEquipo.RESPUESTA_TIEMPO * 4) != Modbus.RES_OK)
+                {
+                    new Popup(pantalla_Anterior, Textos.Idiomas.Get("Alerta"), Textos.Idiomas.Get("No se pudo conectar al dispositivo")).ShowDialog();
+                    return;
+                }
+
                 txt_SerieNumero.Text = dato[3].ToString() + dato[4].ToString() + dato[5].ToString() + dato[6].ToString() + dato[7].ToString() + dato[8].ToString();
                 txt_IDModbus.Text = Variables.getInt16(dato[9], dato[10]).ToString();
                 cb_Baudios.SelectedIndex = Variables.getInt16(dato[27], dato[28]) - 1;
@@ -68,7 +75,10 @@ namespace Aplicacion
                 txt_VersionFirmware.Text = Variables.getInt16(dato[11], dato[12]).ToString();
                 txt_VersionHardware.Text = Variables.getInt16(dato[13], dato[14]).ToString();
             }
-            catch (Exception) { }
+            catch (Exception)
+            {
+                new Popup(pantalla_Anterior, Textos.Idiomas.Get("Alerta"), Textos.Idiomas.Get("No se pudo conectar al dispositivo")).ShowDialog();
+            }
         }
 
         void PantallaSalir(int pOpcion = 1)
@@ -119,9 +129,11 @@ namespace Aplicacion
                 dato[1] = (byte)Convert.ToInt16(txt_IDModbus.Text);
                 res = new byte[Modbus.VAR_REG_RES_ESC];
                 if (disp.Escritura(4099, max_reg, dato, ref res, (int)(VariablesEquipo.RESPUESTA_TIEMPO * 2.5), Modbus.MB_COMANDO_ESCRITURA_0x10) == Modbus.RES_OK)
+                {
                     valores_guardados++;
-                // Actualizar Identidad
-                disp.SetIdentidad(Convert.ToInt32(txt_IDModbus.Text));
+                    // Actualizar Identidad
+                    disp.SetIdentidad(Convert.ToInt32(txt_IDModbus.Text));
+                }
 
 
                 dato = new byte[2];
@@ -129,12 +141,16 @@ namespace Aplicacion
                 dato[1] = (byte)disp.getBaudiosIndice(Convert.ToInt32(cb_Baudios.Text));
                 res = new byte[Modbus.VAR_REG_RES_ESC];
                 if (disp.Escritura(4108, max_reg, dato, ref res, (int)(VariablesEquipo.RESPUESTA_TIEMPO * 2.5), Modbus.MB_COMANDO_ESCRITURA_0x10) == Modbus.RES_OK)
+                {
                     valores_guardados++;
-                // Actualizar Conexion
-                disp.Conectar(disp.getPuerto(), Convert.ToInt32(cb_Baudios.Text), -1);
+                    // Actualizar Conexion
+                    disp.Conectar(disp.getPuerto(), Convert.ToInt32(cb_Baudios.Text), -1);
+                }
 
                 if (valores_guardados == 5)
                     new Alerta(this, Alerta.ICO_OK, Textos.Idiomas.Get("DATOS ACTUALIZADOS")).Show();
+                else
+                    new Alerta(this, Alerta.ICO_ERROR, Textos.Idiomas.Get("NO SE PUDO GUARDAR")).Show();
             }
             catch (Exception)
             {

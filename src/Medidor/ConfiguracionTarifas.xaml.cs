@@ -25,7 +25,8 @@ namespace Aplicacion
 
             if (!pDisp.EstaConectado())
             {
-                PantallaSalir(1);
+                Dispatcher.BeginInvoke(new Action(() => PantallaSalir(1)));   // se cierra despues de que quien la abre la muestre
+                return;
             }
 
             this.disp = pDisp;
@@ -91,8 +92,9 @@ namespace Aplicacion
                     var alerta = new Librerias.Componentes.Alerta(this, Librerias.Componentes.Alerta.ICO_OK, Textos.Idiomas.Get("DATOS ACTUALIZADOS"));
                     alerta.Show();
                 }
+                else new Librerias.Componentes.Alerta(this, Librerias.Componentes.Alerta.ICO_ERROR, Textos.Idiomas.Get("NO SE PUDO GUARDAR")).Show();
             }
-            catch (Exception) { }
+            catch (Exception) { new Librerias.Componentes.Alerta(this, Librerias.Componentes.Alerta.ICO_ERROR, Textos.Idiomas.Get("NO SE PUDO GUARDAR")).Show(); }
         }
         private void btn_GuardarFestivosFechas_Click(object sender, RoutedEventArgs e)
         {
@@ -132,8 +134,9 @@ namespace Aplicacion
                     var alerta = new Librerias.Componentes.Alerta(this, Librerias.Componentes.Alerta.ICO_OK, Textos.Idiomas.Get("DATOS ACTUALIZADOS"));
                     alerta.Show();
                 }
+                else new Librerias.Componentes.Alerta(this, Librerias.Componentes.Alerta.ICO_ERROR, Textos.Idiomas.Get("NO SE PUDO GUARDAR")).Show();
             }
-            catch (Exception) { }
+            catch (Exception) { new Librerias.Componentes.Alerta(this, Librerias.Componentes.Alerta.ICO_ERROR, Textos.Idiomas.Get("NO SE PUDO GUARDAR")).Show(); }
         }
         private void btn_GuardarFestivosHoras_Click(object sender, RoutedEventArgs e)
         {
@@ -165,8 +168,9 @@ namespace Aplicacion
                     var alerta = new Librerias.Componentes.Alerta(this, Librerias.Componentes.Alerta.ICO_OK, Textos.Idiomas.Get("DATOS ACTUALIZADOS"));
                     alerta.Show();
                 }
+                else new Librerias.Componentes.Alerta(this, Librerias.Componentes.Alerta.ICO_ERROR, Textos.Idiomas.Get("NO SE PUDO GUARDAR")).Show();
             }
-            catch (Exception) { }
+            catch (Exception) { new Librerias.Componentes.Alerta(this, Librerias.Componentes.Alerta.ICO_ERROR, Textos.Idiomas.Get("NO SE PUDO GUARDAR")).Show(); }
         }
         private void btn_Salir_Click(object sender, RoutedEventArgs e)
         {
@@ -330,6 +334,7 @@ namespace Aplicacion
             }
             catch (Exception)
             {
+                new Librerias.Componentes.Popup(pantalla_Anterior, Textos.Idiomas.Get("Alerta"), Textos.Idiomas.Get("No se pudo conectar al dispositivo")).ShowDialog();
             }
         }
         private void CargarTab2()
@@ -355,6 +360,7 @@ namespace Aplicacion
             }
             catch (Exception)
             {
+                new Librerias.Componentes.Popup(pantalla_Anterior, Textos.Idiomas.Get("Alerta"), Textos.Idiomas.Get("No se pudo conectar al dispositivo")).ShowDialog();
             }
         }
         private void CargarTab3()
@@ -376,6 +382,7 @@ namespace Aplicacion
             }
             catch (Exception)
             {
+                new Librerias.Componentes.Popup(pantalla_Anterior, Textos.Idiomas.Get("Alerta"), Textos.Idiomas.Get("No se pudo conectar al dispositivo")).ShowDialog();
             }
         }
         private void CargarDatos()

@@ -29,7 +29,10 @@ namespace Aplicacion
             this.pantalla_Anterior = pPantalla;
 
             if (!pDisp.EstaConectado())
-                PantallaSalir(1);
+            {
+                Dispatcher.BeginInvoke(new Action(() => PantallaSalir(1)));   // se cierra despues de que quien la abre la muestre
+                return;
+            }
 
             CargarPerfiles();
             CargarDatos();
@@ -102,10 +105,11 @@ namespace Aplicacion
                 {
                     new Librerias.Componentes.Alerta(this, Alerta.ICO_OK, Textos.Idiomas.Get("DATOS ACTUALIZADOS")).Show();
                 }
+                else new Alerta(this, Alerta.ICO_ERROR, Textos.Idiomas.Get("NO SE PUDO GUARDAR")).Show();
             }
             catch (Exception ex)
             {
-
+                new Alerta(this, Alerta.ICO_ERROR, Textos.Idiomas.Get("NO SE PUDO GUARDAR")).Show();
             }
         }
         private void btn_GuardarPerfilFestivo_Click(object sender, RoutedEventArgs e)
@@ -156,16 +160,17 @@ namespace Aplicacion
                 valores[30] = 0;
                 valores[31] = (byte)(cb_Tipo2_Tarifa_8.SelectedIndex + 1);
 
-                disp.Escritura(0x8130, count, valores, ref respuesta, ((int)(VariablesEquipo.RESPUESTA_TIEMPO * 1.75)), Modbus.MB_COMANDO_ESCRITURA_0x10);
+                bool guardado = disp.Escritura(0x8130, count, valores, ref respuesta, ((int)(VariablesEquipo.RESPUESTA_TIEMPO * 1.75)), Modbus.MB_COMANDO_ESCRITURA_0x10) == Modbus.RES_OK;
 
-                if (disp.Escritura(0x8110, count, valores, ref respuesta, ((int)(VariablesEquipo.RESPUESTA_TIEMPO * 1.75)), Modbus.MB_COMANDO_ESCRITURA_0x10) == Modbus.RES_OK)                
+                if (disp.Escritura(0x8110, count, valores, ref respuesta, ((int)(VariablesEquipo.RESPUESTA_TIEMPO * 1.75)), Modbus.MB_COMANDO_ESCRITURA_0x10) == Modbus.RES_OK && guardado)
                 {
                     new Librerias.Componentes.Alerta(this, Alerta.ICO_OK, Textos.Idiomas.Get("DATOS ACTUALIZADOS")).Show();
                 }
+                else new Alerta(this, Alerta.ICO_ERROR, Textos.Idiomas.Get("NO SE PUDO GUARDAR")).Show();
             }
             catch (Exception ex)
             {
-
+                new Alerta(this, Alerta.ICO_ERROR, Textos.Idiomas.Get("NO SE PUDO GUARDAR")).Show();
             }
         }
         private void btn_GuardarFestivosFechas_Click(object sender, RoutedEventArgs e)
@@ -241,10 +246,11 @@ namespace Aplicacion
                 {
                     new Librerias.Componentes.Alerta(this, Alerta.ICO_OK, Textos.Idiomas.Get("DATOS ACTUALIZADOS")).Show();
                 }
+                else new Alerta(this, Alerta.ICO_ERROR, Textos.Idiomas.Get("NO SE PUDO GUARDAR")).Show();
             }
             catch (Exception ex)
             {
-
+                new Alerta(this, Alerta.ICO_ERROR, Textos.Idiomas.Get("NO SE PUDO GUARDAR")).Show();
             }
         }
         #endregion
@@ -299,7 +305,7 @@ namespace Aplicacion
             }
             catch (Exception ex)
             {
-
+                new Popup(pantalla_Anterior, Textos.Idiomas.Get("Alerta"), Textos.Idiomas.Get("No se pudo conectar al dispositivo")).ShowDialog();
             }
         }
         private void CargarTab2()
@@ -338,7 +344,7 @@ namespace Aplicacion
             }
             catch (Exception ex)
             {
-
+                new Popup(pantalla_Anterior, Textos.Idiomas.Get("Alerta"), Textos.Idiomas.Get("No se pudo conectar al dispositivo")).ShowDialog();
             }
         }
         private void CargarTab3()
@@ -377,7 +383,7 @@ namespace Aplicacion
             }
             catch (Exception ex)
             {
-
+                new Popup(pantalla_Anterior, Textos.Idiomas.Get("Alerta"), Textos.Idiomas.Get("No se pudo conectar al dispositivo")).ShowDialog();
             }
         }
 

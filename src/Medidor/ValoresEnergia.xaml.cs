@@ -62,6 +62,7 @@ namespace Aplicacion
             {
                 if (Respuesta_2 == null || Respuesta_3 == null || Respuesta_4 == null)
                 {
+                    new Librerias.Componentes.Alerta(this, Librerias.Componentes.Alerta.ICO_ERROR, Textos.Idiomas.Get("No se pudo conectar al dispositivo")).Show();
                     return;
                 }
 
@@ -97,6 +98,7 @@ namespace Aplicacion
             }
             catch (Exception ex)
             {
+                new Librerias.Componentes.Alerta(this, Librerias.Componentes.Alerta.ICO_ERROR, Textos.Idiomas.Get("No se pudo conectar al dispositivo")).Show();
             }
         }
 
@@ -130,6 +132,7 @@ namespace Aplicacion
             }
             catch (Exception ex)
             {
+                new Librerias.Componentes.Popup(pantalla_Anterior, Textos.Idiomas.Get("Alerta"), Textos.Idiomas.Get("No se pudo conectar al dispositivo")).ShowDialog();
             }
         }
 
@@ -172,29 +175,26 @@ namespace Aplicacion
             while (!BGW_Datos.CancellationPending)
             {
                 int Modbus_CantReg;
-                byte[] Respuesta;
+                byte[] Respuesta, Respuesta2, Respuesta3;
 
                 //=====================================================
                 Modbus_CantReg = 10;                
                 Respuesta = new byte[Modbus.CantReg(Modbus_CantReg)];
                 Modbus_CantReg = 10;                
                 Respuesta = new byte[Modbus.CantReg(Modbus_CantReg)];                
-                disp.Lectura(0x0140, Modbus_CantReg, ref Respuesta, VariablesEquipo.RESPUESTA_TIEMPO / 2);
-                Respuesta_2 = Respuesta;
+                Respuesta2 = disp.Lectura(0x0140, Modbus_CantReg, ref Respuesta, VariablesEquipo.RESPUESTA_TIEMPO / 2) == Modbus.RES_OK ? Respuesta : null;
                 Modbus_CantReg = 20;
                 Respuesta = new byte[Modbus.CantReg(Modbus_CantReg)];
-                disp.Lectura(0x010E, Modbus_CantReg, ref Respuesta, VariablesEquipo.RESPUESTA_TIEMPO * 2);
-                Respuesta_3 = Respuesta;
+                Respuesta3 = disp.Lectura(0x010E, Modbus_CantReg, ref Respuesta, VariablesEquipo.RESPUESTA_TIEMPO * 2) == Modbus.RES_OK ? Respuesta : null;
                 Modbus_CantReg = 20;
                 Respuesta = new byte[Modbus.CantReg(Modbus_CantReg)];
-                disp.Lectura(0x012C, Modbus_CantReg, ref Respuesta, VariablesEquipo.RESPUESTA_TIEMPO * 2);
-                Respuesta_4 = Respuesta;                
+                if (disp.Lectura(0x012C, Modbus_CantReg, ref Respuesta, VariablesEquipo.RESPUESTA_TIEMPO * 2) != Modbus.RES_OK) Respuesta = null;
 
                 // Suspender mientras reciba datos
                 System.Threading.Thread.Sleep(disp.TIEMPO_DATOS);  
 
                 //=====================================================
-                BGW_Datos.ReportProgress(0);
+                BGW_Datos.ReportProgress(0, new byte[][] { Respuesta2, Respuesta3, Respuesta });   // las respuestas pasan al hilo de la pantalla
 
                 if (BGW_Datos.CancellationPending)
                 {
@@ -206,6 +206,10 @@ namespace Aplicacion
 
         private void BGW_Datos_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
+            byte[][] respuestas = (byte[][])e.UserState;
+            Respuesta_2 = respuestas[0];
+            Respuesta_3 = respuestas[1];
+            Respuesta_4 = respuestas[2];
             CargarDatos();
             disp.TIEMPO_DATOS = 3000;
         }

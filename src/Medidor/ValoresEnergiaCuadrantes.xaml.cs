@@ -58,6 +58,7 @@ namespace Aplicacion {
                 this.txt_EnergiaReactivaTotal4Cuadrante4.Set((Librerias.Clases.Variables.getInt32(datos[79], datos[80], datos[81], datos[82]) / 100d).ToString(), "kvarh");
                 this.Respuesta = null;
             } catch (Exception) {
+                new Librerias.Componentes.Alerta(this, Librerias.Componentes.Alerta.ICO_ERROR, Textos.Idiomas.Get("No se pudo conectar al dispositivo")).Show();
             }
         }
 
@@ -75,6 +76,7 @@ namespace Aplicacion {
 
                 this.lbl_EnergiaReactivaTotal4Cuadrante1.Visibility = this.txt_EnergiaReactivaTotal4Cuadrante1.Visibility = this.lbl_EnergiaReactivaTotal4Cuadrante2.Visibility = this.txt_EnergiaReactivaTotal4Cuadrante2.Visibility = this.lbl_EnergiaReactivaTotal4Cuadrante3.Visibility = this.txt_EnergiaReactivaTotal4Cuadrante3.Visibility = this.lbl_EnergiaReactivaTotal4Cuadrante4.Visibility = this.txt_EnergiaReactivaTotal4Cuadrante4.Visibility = this.TIENE_TARIFA_4 ? Visibility.Visible : Visibility.Hidden;
             } catch (Exception) {
+                new Librerias.Componentes.Popup(this.pantalla_Anterior, this.Textos.Idiomas.Get("Alerta"), this.Textos.Idiomas.Get("No se pudo conectar al dispositivo")).ShowDialog();
             }
         }
 

@@ -52,7 +52,7 @@ namespace Aplicacion
 										txt_DemandaReactivaMaximaImportada.Set((getInt32(DATOS[39], DATOS[40], DATOS[41], DATOS[42]) / 100d).ToString(), "kvar");
 										Respuesta = null;
 			}
-			catch (Exception) { }
+			catch (Exception) { new Librerias.Componentes.Alerta(this, Librerias.Componentes.Alerta.ICO_ERROR, Textos.Idiomas.Get("No se pudo conectar al dispositivo")).Show(); }
 		}
 
 		void CargaCamposTarifas()

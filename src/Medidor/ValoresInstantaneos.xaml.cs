@@ -42,7 +42,7 @@ namespace Aplicacion
 					txt_Frecuencia.Set((getInt16(DATOS[23], DATOS[24])/10d).ToString(), "Hz");
 					txt_PotenciaFactor.Set((getInt16(DATOS[25], DATOS[26]) / 1000d).ToString(), "PF");
 			}
-			catch (Exception) { }
+			catch (Exception) { new Librerias.Componentes.Alerta(this, Librerias.Componentes.Alerta.ICO_ERROR, Textos.Idiomas.Get("No se pudo conectar al dispositivo")).Show(); }
 		}
 
 		/// <summary>

@@ -159,14 +159,15 @@ namespace Pruebas
         }
 
         [Theory]
-        [InlineData("Español", "Salir", "Hora")]
-        [InlineData("English", "Exit", "Hour")]
-        [InlineData("Français", "Sortir", "Heure")]
-        public void Textos_TraduceSegunElIdioma(string idioma, string salir, string hora)
+        [InlineData("Español", "Salir", "Hora", "Mayo", "Tiempo")]
+        [InlineData("English", "Exit", "Hour", "May", "Time")]
+        [InlineData("Français", "Sortir", "Heure", "Mai", "Temps")]
+        public void Textos_TraduceSegunElIdioma(string idioma, string salir, string hora, string mayo, string tiempo)
         {
             var textos = new Textos(idioma);
             Assert.Equal(salir, textos.Idiomas.Get("Salir"));
             Assert.Equal(hora, textos.Idiomas.Get("Hora"));
+            Assert.Equal((mayo, tiempo), (textos.Idiomas.Get("Mayo"), textos.Idiomas.Get("Tiempo")));
             Assert.True(textos.Idiomas.Existe("Salir"));
             Assert.False(textos.Idiomas.Existe(idioma));
         }

@@ -29,7 +29,10 @@ namespace Aplicacion
       pantalla_Anterior = pPantalla;
 
       if(!pDisp.EstaConectado())
-        PantallaSalir();
+      {
+        Dispatcher.BeginInvoke(new Action(() => PantallaSalir()));   // se cierra despues de que quien la abre la muestre
+        return;
+      }
 
       CargarDatos();
       CargarTareasAutomaticas();
@@ -64,7 +67,7 @@ namespace Aplicacion
       }
       catch (Exception)
       { 
-
+        new Alerta(this, Alerta.ICO_ERROR, Textos.Idiomas.Get("No se pudo conectar al dispositivo")).Show();
       }
     }
 
@@ -82,12 +85,14 @@ namespace Aplicacion
         DATOS[5] = (byte)(Variables.EnteroAHex(tp_Hora.Hora));
         DATOS[6] = (byte)(Variables.EnteroAHex(tp_Hora.Minuto));
         DATOS[7] = (byte)(Variables.EnteroAHex(tp_Hora.Segundo));
-        disp.Escritura(4103, 4, DATOS, ref res, VariablesEquipo.RESPUESTA_TIEMPO, Modbus.MB_COMANDO_ESCRITURA_0x10);
-        new Alerta(this, Alerta.ICO_OK, Textos.Idiomas.Get("DATOS ACTUALIZADOS")).Show();
+        if(disp.Escritura(4103, 4, DATOS, ref res, VariablesEquipo.RESPUESTA_TIEMPO, Modbus.MB_COMANDO_ESCRITURA_0x10) == Modbus.RES_OK)
+          new Alerta(this, Alerta.ICO_OK, Textos.Idiomas.Get("DATOS ACTUALIZADOS")).Show();
+        else
+          new Alerta(this, Alerta.ICO_ERROR, Textos.Idiomas.Get("NO SE PUDO GUARDAR")).Show();
       }
       catch (Exception)
       {
-
+        new Alerta(this, Alerta.ICO_ERROR, Textos.Idiomas.Get("NO SE PUDO GUARDAR")).Show();
       }
     }
 

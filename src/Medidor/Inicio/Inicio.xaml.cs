@@ -128,6 +128,8 @@ namespace Aplicacion
           Visibility = Visibility.Hidden;
         }
       }catch(Exception){
+        disp.Desconectar();
+        new Popup(this, Textos.Idiomas.Get("Alerta"), Textos.Idiomas.Get("No se pudo conectar al dispositivo")).ShowDialog();
       }
     }
 

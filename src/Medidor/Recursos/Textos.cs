@@ -304,7 +304,7 @@ namespace Aplicacion.Recursos
                     { "Febrero", "Février"},
                     { "Marzo", "Mars"},
                     { "Abril", "Avril"},
-                    { "Mayo", "Peut"},
+                    { "Mayo", "Mai"},
                     { "Junio", "Juin"},
                     { "Julio", "Juillet"},
                     { "Agosto", "Août"},
@@ -321,7 +321,7 @@ namespace Aplicacion.Recursos
                     { "NO SE PUDO GUARDAR", "IMPOSSIBLE D'ENREGISTRER" },
 
                     { "CONFIGURACIÓN DE TARIFAS", "CONFIGURATION DES TARIFS" },
-                    { "Tiempo", "La météo" },
+                    { "Tiempo", "Temps" },
                     { "Períodos", "Périodes" },
                     { "Período 1", "Période 1" },
                     { "Período 2", "Période 2" },
