@@ -427,10 +427,6 @@ namespace ZendaTra
 
                 return Datos;
             }
-            catch (System.Exception ex)
-            {
-                throw;
-            }
             finally
             {
                 if(oConnection != null && oConnection.State == ConnectionState.Open)

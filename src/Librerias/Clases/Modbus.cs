@@ -60,14 +60,11 @@ namespace Librerias.Clases
 
         public Modbus(TcpClient ptc_PuertoTCP)
         {
-            try
-            {
-                tc_PuertoTCP = ptc_PuertoTCP;
-                ns_Datos = tc_PuertoTCP.GetStream();
-                ns_Datos.ReadTimeout = 5000; //lectura
-                ns_Datos.WriteTimeout = 5000; //escritura
-                MODO_PROTOCOLO = Modbus.MODO_PROTOCOLO_TCP;
-            }catch(Exception) { throw; }
+            tc_PuertoTCP = ptc_PuertoTCP;
+            ns_Datos = tc_PuertoTCP.GetStream();
+            ns_Datos.ReadTimeout = 5000; //lectura
+            ns_Datos.WriteTimeout = 5000; //escritura
+            MODO_PROTOCOLO = Modbus.MODO_PROTOCOLO_TCP;
         }
 
         public bool EstaConectado()
@@ -166,35 +163,31 @@ namespace Librerias.Clases
         /// <param name="Respuesta">Vector de respuesta</param>
         private void ObtenerRespuestaRTU(ref byte[] pRespuesta)
         {
-            try
+            if (!EstaConectado())    //si el puerto no esta abierto
+                return;
+
+            DateTime now = DateTime.Now;
+            if (pRespuesta != null)
             {
-                if (!EstaConectado())    //si el puerto no esta abierto
-                    return;
-
-                DateTime now = DateTime.Now;
-                if (pRespuesta != null)
+                for (int i = 0; i < pRespuesta.Length; i++)
                 {
-                    for (int i = 0; i < pRespuesta.Length; i++)
-                    {
-                        pRespuesta[i] = (byte)s_Puerto.ReadByte();
-                        if ((DateTime.Now - now).TotalMilliseconds > TIMEOUT_RTU)
-                            break;
-                    }
-                }
-                else
-                {
-                    int tam = s_Puerto.BytesToRead;
-
-                    pRespuesta = new byte[tam];
-                    for (int i = 0; i < tam; i++)
-                    {
-                        pRespuesta[i] = (byte)s_Puerto.ReadByte();
-                        if ((DateTime.Now - now).TotalMilliseconds > TIMEOUT_RTU)
-                            break;
-                    }
+                    pRespuesta[i] = (byte)s_Puerto.ReadByte();
+                    if ((DateTime.Now - now).TotalMilliseconds > TIMEOUT_RTU)
+                        break;
                 }
             }
-            catch (Exception) { throw; }
+            else
+            {
+                int tam = s_Puerto.BytesToRead;
+
+                pRespuesta = new byte[tam];
+                for (int i = 0; i < tam; i++)
+                {
+                    pRespuesta[i] = (byte)s_Puerto.ReadByte();
+                    if ((DateTime.Now - now).TotalMilliseconds > TIMEOUT_RTU)
+                        break;
+                }
+            }
         }
 
         private void ObtenerRespuestaTCP(NetworkStream pns_Datos, ref byte[] pRespuesta)
